@@ -1,0 +1,22 @@
+using Rhino.Geometry;
+using 촤;
+
+namespace RenreTor.Voxels
+{
+    internal struct CellEdge
+    {
+        public 쵻 Kind { get; private set; }
+
+        public CellIndex Start { get; private set; }
+
+        public Line Line { get; private set; }
+
+        public CellEdge(CellIndex index, 쵻 kind, Point3d origin, double len) : this()
+        {
+            Start = index;
+            CellIndex end = index.Step(kind);
+            Kind = kind;
+            Line = new Line(Start.ToPoint(len, origin), end.ToPoint(len, origin));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalvaRel.brasaRo
+{
+    internal interface IHelper
+    {
+        ushort CategoryIndex { get; }
+    }
+}

@@ -1,0 +1,58 @@
+using Rhino.Geometry;
+using System.Collections.Generic;
+
+
+namespace 촤
+{
+    internal static class 촛
+    {
+        public static double 촤(Mesh mesh)
+        {
+            double shortest = double.MaxValue;
+            int edgeCount = mesh.TopologyEdges.Count;
+            for (int i = 0; i < edgeCount; i++)
+            {
+                double edgeLength = mesh.TopologyEdges.EdgeLine(i).Length;
+    
+                if (shortest > edgeLength)
+                {
+                    shortest = edgeLength;
+                }
+            }
+            return shortest / 10.0;
+        }
+        public static double 촤(List<Mesh> meshes)
+        {
+            double shortest = double.MaxValue;
+            foreach (Mesh mesh in meshes)
+            {
+                int edgeCount = mesh.TopologyEdges.Count;
+                for (int i = 0; i < edgeCount; i++)
+                {
+                    double edgeLength = mesh.TopologyEdges.EdgeLine(i).Length;
+        
+                    if (shortest > edgeLength)
+                    {
+                        shortest = edgeLength;
+                    }
+                }
+            }
+            return shortest / 10.0;
+        }
+        public static double 촠(Mesh mesh)
+        {
+            double length = 0.0;
+            int edgeCount = mesh.TopologyEdges.Count;
+            for (int i = 0; i < edgeCount; i++)
+            {
+                length += mesh.TopologyEdges.EdgeLine(i).Length;
+            }
+            length /= edgeCount;
+            return length;
+        }
+        public static double 춌(Mesh mesh)
+        {
+            return AreaMassProperties.Compute(mesh).Area;
+        }
+    }
+}
