@@ -6,10 +6,11 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
+using RenreTor.Midi;
 
 namespace RenreTor.Sets
 {
-	public class EveryTwo_3 : GH_Component, IRenreTorComponent
+	public class EveryTwo_3 : GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 3;
 

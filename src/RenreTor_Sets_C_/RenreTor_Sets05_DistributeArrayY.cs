@@ -7,10 +7,12 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
+using RenreTor.Midi;
+using TalvaRel.brasaRo;
 
 namespace RenreTor.Sets
 {
-	public class DistributeArrayY_1 : GH_Component, IRenreTorComponent
+	public class DistributeArrayY_1 : GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 1;
 
@@ -39,7 +41,7 @@ namespace RenreTor.Sets
 			DA.GetDataList(0, source);
 			DA.GetData(1, ref num);
 			DA.GetData(2, ref plane);
-			List<GeometryBase> geoms = GeometryUtil.Goo2Geom(source, true);
+			List<GeometryBase> geoms = Cast.CastToGeometryBase(source, true);
 			if (geoms.Count == 0)
 			{
 				return;

@@ -8,10 +8,11 @@ using Rhino.DocObjects;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Special;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class SubListOne : GH_Component, IGH_HideObject
+    public class SubListOne : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 6;
 

@@ -8,10 +8,11 @@ using Rhino.Geometry;
 
 using a = TalvaRel.Globale;
 using Fonction = TalvaRel.Fonction;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class NegPosi : GH_Component, Fonction.IGH_VariableParameterComponent
+    public class NegPosi : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex
         {

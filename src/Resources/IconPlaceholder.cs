@@ -1,0 +1,10 @@
+// The plug-in's icon art is not part of its source: every icon provider hands out this blank placeholder.
+using System.Drawing;
+
+namespace RenreTor
+{
+    internal static class IconPlaceholder
+    {
+        internal static Bitmap Blank() => new Bitmap(24, 24);
+    }
+}
