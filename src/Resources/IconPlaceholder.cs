@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace RenreTor
 {
-    internal static class IconPlaceholder
+    internal static partial class IconPlaceholder
     {
         internal static Bitmap Blank() => new Bitmap(24, 24);
     }

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace RenreTor.Localization
 {
-    internal static class Texts
+    internal static partial class Texts
     {
         internal static string Category() => "RenreTor";
         internal static string SubCategory() => "Sets";
@@ -55,7 +55,7 @@ namespace RenreTor.Localization
         internal static string ValueDescription() => "The values picked from the source";
     }
 
-    internal static class Sources
+    internal static partial class Sources
     {
         internal static Bitmap WidthAreaDistribute() => IconPlaceholder.Blank();
         internal static Bitmap HeightDistribute() => IconPlaceholder.Blank();
@@ -68,12 +68,12 @@ namespace RenreTor.Localization
     /// The check for a newer plug-in release. No release feed is reachable from this plug-in, so the
     /// check never learns of a newer version.
     /// </summary>
-    internal static class PluginVersion
+    internal static partial class PluginVersion
     {
         internal static void Check() => GhEnv.AboutPluginVersion = false;
     }
 
-    internal static class GhEnv
+    internal static partial class GhEnv
     {
         internal static bool AboutPluginVersion { get; set; }
     }

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace TalvaRel
 {
-    internal static class Globale
+    internal static partial class Globale
     {
         internal static string Premium_description => "A newer version of the plug-in is available.";
         internal static string Val_name => "Value";
@@ -18,7 +18,7 @@ namespace TalvaRel
         internal static string NegPosi_GUID => "eef3350a-b84a-4757-81e0-8ba4106d37fd";
     }
 
-    internal static class Fonction
+    internal static partial class Fonction
     {
         internal static string Titre => "RenreTor";
         internal static string SousTitre_Utilitaire => "Utility";
@@ -27,14 +27,14 @@ namespace TalvaRel
         /// The check for a newer plug-in release. No release feed is reachable from this plug-in, so the
         /// check never finds an update.
         /// </summary>
-        internal static class info_plugins
+        internal static partial class info_plugins
         {
             internal static bool MisAJourDisponible { get; private set; }
             internal static void testVersion() => MisAJourDisponible = false;
         }
     }
 
-    internal static class Ressources
+    internal static partial class Ressources
     {
         internal static Bitmap NegPosi => RenreTor.IconPlaceholder.Blank();
     }
@@ -42,7 +42,7 @@ namespace TalvaRel
 
 namespace TalvaRel.Properties
 {
-    internal static class Resources
+    internal static partial class Resources
     {
         internal static Bitmap SubListOneIcon_24x24 => RenreTor.IconPlaceholder.Blank();
     }

@@ -1,7 +1,7 @@
 // RenreTor's string table (names, descriptions and ids the components and the plug-in info read).
 namespace a
 {
-    internal static class ar
+    internal static partial class ar
     {
         internal static string 촤() => "RenreTor";
         internal static string 촠() => "Grasshopper tools for curves, rectangles, meshes, surfaces, blocks, planes, views and lists.";

@@ -7,7 +7,7 @@ using Rhino.Geometry;
 namespace Rhino.Collections
 {
     /// <summary>A List with Rhino's extra members (First, Last, negative-safe access).</summary>
-    public class RhinoList<T> : IList<T>, IReadOnlyList<T>
+    public partial class RhinoList<T> : IList<T>, IReadOnlyList<T>
     {
         protected readonly List<T> m_items;
 
@@ -48,7 +48,7 @@ namespace Rhino.Collections
         IEnumerator IEnumerable.GetEnumerator() => m_items.GetEnumerator();
     }
 
-    public class Point3dList : RhinoList<Point3d>
+    public partial class Point3dList : RhinoList<Point3d>
     {
         public Point3dList() { }
         public Point3dList(int initialCapacity) : base(initialCapacity) { }

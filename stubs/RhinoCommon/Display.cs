@@ -10,7 +10,7 @@ namespace Rhino.Display
     public enum PointStyle { Simple = 0, ControlPoint = 1, ActivePoint = 2, X = 3, RoundSimple = 4, RoundControlPoint = 5, RoundActivePoint = 6, Square = 7 }
 
     /// <summary>One recorded draw call.</summary>
-    public class DrawRecord
+    public partial class DrawRecord
     {
         public DrawRecord(string kind, object geometry, Color color) { Kind = kind; Geometry = geometry; Color = color; }
         public string Kind { get; }
@@ -19,7 +19,7 @@ namespace Rhino.Display
         public override string ToString() => Kind + ": " + Geometry;
     }
 
-    public class DisplayPipeline
+    public partial class DisplayPipeline
     {
         private readonly List<DrawRecord> m_drawn = new List<DrawRecord>();
 
@@ -97,7 +97,7 @@ namespace Rhino.Display
         }
     }
 
-    public class DrawEventArgs : EventArgs
+    public partial class DrawEventArgs : EventArgs
     {
         internal DrawEventArgs(DisplayPipeline display, RhinoDoc doc) { Display = display; RhinoDoc = doc; }
         public DisplayPipeline Display { get; }
@@ -105,14 +105,14 @@ namespace Rhino.Display
         public RhinoDoc RhinoDoc { get; }
     }
 
-    public class CalculateBoundingBoxEventArgs : DrawEventArgs
+    public partial class CalculateBoundingBoxEventArgs : DrawEventArgs
     {
         internal CalculateBoundingBoxEventArgs(DisplayPipeline display, RhinoDoc doc) : base(display, doc) { }
         public BoundingBox BoundingBox { get; private set; } = BoundingBox.Empty;
         public void IncludeBoundingBox(BoundingBox box) { BoundingBox b = BoundingBox; b.Union(box); BoundingBox = b; }
     }
 
-    public class DisplayMaterial
+    public partial class DisplayMaterial
     {
         public DisplayMaterial() { }
         public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
@@ -123,7 +123,7 @@ namespace Rhino.Display
         public double BackTransparency { get; set; }
     }
 
-    public class RhinoViewport
+    public partial class RhinoViewport
     {
         internal RhinoViewport(string name) { Name = name; }
         public Guid Id { get; } = Guid.NewGuid();
@@ -146,7 +146,7 @@ namespace Rhino.Display
         public void SetCameraLocations(Point3d targetLocation, Point3d cameraLocation) { CameraTarget = targetLocation; CameraLocation = cameraLocation; }
     }
 
-    public class RhinoView
+    public partial class RhinoView
     {
         internal RhinoView(RhinoDoc doc, string name) { Document = doc; ActiveViewport = new RhinoViewport(name); MainViewport = ActiveViewport; DisplayPipeline = new DisplayPipeline(ActiveViewport); }
         public RhinoDoc Document { get; }
@@ -167,7 +167,7 @@ namespace Rhino.DocObjects
     public enum TextHorizontalAlignment { Left = 0, Center = 1, Right = 2, Auto = 3 }
     public enum TextVerticalAlignment { Top = 0, MiddleOfTop = 1, BottomOfTop = 2, Middle = 3, MiddleOfBottom = 4, Bottom = 5, BottomOfBoundingBox = 6 }
 
-    public class ConstructionPlane
+    public partial class ConstructionPlane
     {
         public Plane Plane { get; set; } = Plane.WorldXY;
         public string Name { get; set; }
@@ -200,7 +200,7 @@ namespace Rhino
     }
 
     /// <summary>Rhino's command line; here it is standard output.</summary>
-    public static class RhinoApp
+    public static partial class RhinoApp
     {
         public static void WriteLine(string message) => Console.WriteLine(message);
         public static void WriteLine(string format, params object[] args) => Console.WriteLine(format, args);
@@ -215,7 +215,7 @@ namespace Rhino.DocObjects.Tables
 {
     using Rhino.Display;
 
-    public class ViewTable : IEnumerable<RhinoView>
+    public partial class ViewTable : IEnumerable<RhinoView>
     {
         private readonly List<RhinoView> m_views = new List<RhinoView>();
         internal ViewTable(RhinoDoc doc)

@@ -3,7 +3,7 @@ using System;
 
 namespace Rhino
 {
-    public static class RhinoMath
+    public static partial class RhinoMath
     {
         public const double UnsetValue = -1.23432101234321E+308;
         public const float UnsetSingle = -1.234321E+38f;

@@ -12,7 +12,7 @@ using Grasshopper.Kernel.Types;
 
 namespace RenreTor.Tests
 {
-    internal static class Host
+    internal static partial class Host
     {
         private static readonly object s_lock = new object();
         private static GH_AssemblyInfo s_info;

@@ -15,7 +15,7 @@ namespace Grasshopper.GUI.Canvas
     public enum GH_CanvasChannel { First = 0, Groups = 10, Wires = 20, Objects = 30, Overlay = 40, Last = 1000 }
     public enum GH_Palette { Normal = 0, Hidden = 1, Locked = 2, Warning = 3, Error = 4, White = 5, Grey = 6, Black = 7, Blue = 8, Pink = 9, Brown = 10, Transparent = 11 }
 
-    public class GH_Viewport
+    public partial class GH_Viewport
     {
         public float Zoom { get; set; } = 1f;
         public PointF Tx { get; set; } = PointF.Empty;
@@ -39,7 +39,7 @@ namespace Grasshopper.GUI.Canvas
     }
 
     /// <summary>The canvas: a view on a document, painted into a Bitmap of its size.</summary>
-    public class GH_Canvas : IDisposable
+    public partial class GH_Canvas : IDisposable
     {
         private GH_Document m_document;
         private IGH_Attributes m_captured;
@@ -202,7 +202,7 @@ namespace Grasshopper.GUI.Canvas
         public void Dispose() { Image?.Dispose(); Image = null; }
     }
 
-    public class GH_CanvasMouseEvent
+    public partial class GH_CanvasMouseEvent
     {
         public GH_CanvasMouseEvent(GH_Viewport viewport, MouseEventArgs e)
         {
@@ -220,7 +220,7 @@ namespace Grasshopper.GUI.Canvas
         public int Delta => WinFormsEventArgs.Delta;
     }
 
-    public class GH_PaletteStyle
+    public partial class GH_PaletteStyle
     {
         public GH_PaletteStyle(Color fill, Color edge, Color text) { Fill = fill; Edge = edge; Text = text; }
         public GH_PaletteStyle(Color fill, Color edge) : this(fill, edge, Color.Black) { }
@@ -229,7 +229,7 @@ namespace Grasshopper.GUI.Canvas
         public Color Text { get; set; }
     }
 
-    public static class GH_Skin
+    public static partial class GH_Skin
     {
         public static Color canvas_back = Color.FromArgb(212, 208, 200);
         public static Color canvas_grid = Color.FromArgb(30, 0, 0, 0);
@@ -251,7 +251,7 @@ namespace Grasshopper.GUI.Canvas
         public static GH_PaletteStyle palette_trans_standard = new GH_PaletteStyle(Color.Transparent, Color.FromArgb(50, 50, 50));
     }
 
-    public class GH_CapsuleRenderEngine
+    public partial class GH_CapsuleRenderEngine
     {
         private readonly GH_Capsule m_capsule;
         internal GH_CapsuleRenderEngine(GH_Capsule capsule) { m_capsule = capsule; }
@@ -328,7 +328,7 @@ namespace Grasshopper.GUI.Canvas
     }
 
     /// <summary>A rounded box with optional grips and text, as components and buttons are drawn.</summary>
-    public class GH_Capsule : IDisposable
+    public partial class GH_Capsule : IDisposable
     {
         private readonly List<float> m_inputs = new List<float>();
         private readonly List<float> m_outputs = new List<float>();
@@ -394,7 +394,7 @@ namespace Grasshopper.GUI
 {
     using Grasshopper.GUI.Canvas;
 
-    public class GH_TooltipDisplayEventArgs : EventArgs
+    public partial class GH_TooltipDisplayEventArgs : EventArgs
     {
         public string Title { get; set; }
         public string Text { get; set; }
@@ -403,7 +403,7 @@ namespace Grasshopper.GUI
         public Bitmap Diagram { get; set; }
     }
 
-    public static class GH_FontServer
+    public static partial class GH_FontServer
     {
         public static Font Standard { get; } = new Font(FontFamily.GenericSansSerif, 8f);
         public static Font StandardAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 8f);
@@ -434,7 +434,7 @@ namespace Grasshopper.GUI
         public static int StringWidth(string text, Font font) => MeasureString(text, font).Width;
     }
 
-    public static class GH_GraphicsUtil
+    public static partial class GH_GraphicsUtil
     {
         /// <summary>The colour made lighter (positive) or darker (negative) by the amount.</summary>
         public static Color OffsetColour(Color colour, int offset)
@@ -452,7 +452,7 @@ namespace Grasshopper.GUI
         public static void ShadowRectangle(Graphics g, Rectangle rec, int size) => ShadowRectangle(g, rec, size, 60);
     }
 
-    public static class GH_TextRenderingConstants
+    public static partial class GH_TextRenderingConstants
     {
         public static StringFormat CenterCenter => new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
         public static StringFormat NearCenter => new StringFormat { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center };
@@ -461,7 +461,7 @@ namespace Grasshopper.GUI
     }
 
     /// <summary>A text box placed in a context menu.</summary>
-    public class GH_MenuTextBox
+    public partial class GH_MenuTextBox
     {
         private readonly ToolStripTextBox m_box;
 
@@ -487,7 +487,7 @@ namespace Grasshopper.GUI
         public void CloseEntireMenuStructure() => Menu.Close();
     }
 
-    internal static class GH_Painter
+    internal static partial class GH_Painter
     {
         internal static void DrawWire(Graphics g, PointF from, PointF to)
         {

@@ -9,7 +9,7 @@ using Grasshopper.GUI.Canvas;
 
 namespace Grasshopper.Kernel
 {
-    public interface IGH_Attributes
+    public partial interface IGH_Attributes
     {
         RectangleF Bounds { get; set; }
         PointF Pivot { get; set; }
@@ -37,7 +37,7 @@ namespace Grasshopper.Kernel
         void SetupTooltip(PointF canvasPoint, GH_TooltipDisplayEventArgs e);
     }
 
-    public abstract class GH_Attributes<T> : IGH_Attributes where T : IGH_DocumentObject
+    public abstract partial class GH_Attributes<T> : IGH_Attributes where T : IGH_DocumentObject
     {
         private bool m_layoutExpired = true;
 
@@ -105,12 +105,12 @@ namespace Grasshopper.Kernel
         }
     }
 
-    public class GH_FloatingParamAttributes : GH_Attributes<IGH_Param>
+    public partial class GH_FloatingParamAttributes : GH_Attributes<IGH_Param>
     {
         public GH_FloatingParamAttributes(IGH_Param param) : base(param) { }
     }
 
-    public class GH_LinkedParamAttributes : GH_Attributes<IGH_Param>
+    public partial class GH_LinkedParamAttributes : GH_Attributes<IGH_Param>
     {
         public GH_LinkedParamAttributes(IGH_Param param, IGH_Attributes parent) : base(param) { Parent = parent; }
         protected override void Layout() { }
@@ -121,7 +121,7 @@ namespace Grasshopper.Kernel
 namespace Grasshopper.Kernel.Attributes
 {
     /// <summary>A component box: inputs on the left, outputs on the right, the name in the middle.</summary>
-    public class GH_ComponentAttributes : GH_Attributes<IGH_Component>
+    public partial class GH_ComponentAttributes : GH_Attributes<IGH_Component>
     {
         protected RectangleF m_innerBounds;
 
@@ -205,7 +205,7 @@ namespace Grasshopper.Kernel.Attributes
     }
 
     /// <summary>Attributes whose box the user can resize by dragging its borders.</summary>
-    public abstract class GH_ResizableAttributes<T> : GH_Attributes<T> where T : IGH_DocumentObject
+    public abstract partial class GH_ResizableAttributes<T> : GH_Attributes<T> where T : IGH_DocumentObject
     {
         protected GH_ResizableAttributes(T owner) : base(owner) { Bounds = new RectangleF(0, 0, 100, 100); }
         protected abstract Size MinimumSize { get; }

@@ -16,14 +16,14 @@ using Rhino.Geometry;
 
 namespace Grasshopper.Kernel
 {
-    public interface IGH_Component : IGH_ActiveObject, IGH_PreviewObject
+    public partial interface IGH_Component : IGH_ActiveObject, IGH_PreviewObject
     {
         GH_ComponentParamServer Params { get; }
         string Message { get; set; }
         int RunCount { get; }
     }
 
-    public abstract class GH_Component : GH_ActiveObject, IGH_Component
+    public abstract partial class GH_Component : GH_ActiveObject, IGH_Component
     {
         private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
 
@@ -200,7 +200,7 @@ namespace Grasshopper.Kernel
 
         // ---------- parameter managers ----------
 
-        public class GH_InputParamManager
+        public partial class GH_InputParamManager
         {
             private readonly GH_Component m_owner;
             internal GH_InputParamManager(GH_Component owner) { m_owner = owner; }
@@ -263,7 +263,7 @@ namespace Grasshopper.Kernel
             public int AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access) => Add(new Param_Geometry(), name, nickname, description, access);
         }
 
-        public class GH_OutputParamManager
+        public partial class GH_OutputParamManager
         {
             private readonly GH_Component m_owner;
             internal GH_OutputParamManager(GH_Component owner) { m_owner = owner; }
@@ -304,7 +304,7 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>The input and output parameters of a component.</summary>
-    public class GH_ComponentParamServer
+    public partial class GH_ComponentParamServer
     {
         private readonly IGH_Component m_owner;
         internal GH_ComponentParamServer(IGH_Component owner) { m_owner = owner; }
@@ -350,7 +350,7 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>How the host ties a parameter to its component and sets its default data.</summary>
-    internal interface IGH_ParamBinding
+    internal partial interface IGH_ParamBinding
     {
         void Bind(GH_ParamKind kind, IGH_Component owner);
         void SetDefaults(object[] values);

@@ -14,7 +14,7 @@ namespace Grasshopper.Kernel
     public enum GH_LibraryLicense { unset = 0, free = 1, opensource = 2, commercial = 3, developer = 4 }
 
     /// <summary>The description a plug-in gives of itself.</summary>
-    public abstract class GH_AssemblyInfo
+    public abstract partial class GH_AssemblyInfo
     {
         public virtual string Name => GetType().Assembly.GetName().Name;
         public virtual Bitmap Icon => null;
@@ -29,7 +29,7 @@ namespace Grasshopper.Kernel
         public string Location => GetType().Assembly.Location;
     }
 
-    public interface IGH_ObjectProxy
+    public partial interface IGH_ObjectProxy
     {
         Guid Guid { get; }
         Guid LibraryGuid { get; }
@@ -41,7 +41,7 @@ namespace Grasshopper.Kernel
         IGH_DocumentObject CreateInstance();
     }
 
-    internal class GH_ObjectProxy : IGH_ObjectProxy
+    internal partial class GH_ObjectProxy : IGH_ObjectProxy
     {
         internal GH_ObjectProxy(IGH_DocumentObject sample, Guid library)
         {
@@ -62,7 +62,7 @@ namespace Grasshopper.Kernel
         public IGH_DocumentObject CreateInstance() => (IGH_DocumentObject)Activator.CreateInstance(Type);
     }
 
-    public class GH_ComponentServer
+    public partial class GH_ComponentServer
     {
         private readonly List<GH_AssemblyInfo> m_libraries = new List<GH_AssemblyInfo>();
         private readonly List<IGH_ObjectProxy> m_proxies = new List<IGH_ObjectProxy>();
@@ -131,7 +131,7 @@ namespace Grasshopper.Kernel
 namespace Grasshopper
 {
     /// <summary>Grasshopper's global objects: the component server and the active canvas.</summary>
-    public static class Instances
+    public static partial class Instances
     {
         private static bool s_conduit;
 
@@ -158,7 +158,7 @@ namespace Grasshopper
         }
     }
 
-    public class GH_DocumentServer : IEnumerable<GH_Document>
+    public partial class GH_DocumentServer : IEnumerable<GH_Document>
     {
         private readonly List<GH_Document> m_docs = new List<GH_Document>();
         public int DocumentCount => m_docs.Count;
@@ -168,7 +168,7 @@ namespace Grasshopper
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public static class Folders
+    public static partial class Folders
     {
         public static string DefaultAssemblyFolder =>
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Grasshopper", "Libraries") + Path.DirectorySeparatorChar;

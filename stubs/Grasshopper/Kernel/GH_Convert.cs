@@ -12,7 +12,7 @@ namespace Grasshopper.Kernel
 {
     public enum GH_Conversion { Primary = 0, Secondary = 1, Both = 2 }
 
-    public static class GH_Convert
+    public static partial class GH_Convert
     {
         private static object Unwrap(object o)
         {

@@ -9,7 +9,7 @@ using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.Kernel
 {
-    public interface IGH_DataAccess
+    public partial interface IGH_DataAccess
     {
         int Iteration { get; }
         bool GetData<T>(int index, ref T destination);
@@ -35,7 +35,7 @@ namespace Grasshopper.Kernel
     /// Outputs go to the path of the input with the most branches; list and tree outputs get the
     /// iteration index appended when a branch runs more than once.
     /// </summary>
-    internal class GH_DataAccess : IGH_DataAccess
+    internal partial class GH_DataAccess : IGH_DataAccess
     {
         private readonly GH_Component m_owner;
         private int m_branch, m_item, m_itemCount;
@@ -209,7 +209,7 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>How data access writes into an output parameter of any type.</summary>
-    internal interface IGH_ParamOutput
+    internal partial interface IGH_ParamOutput
     {
         void Append(object value, GH_Path path);
         void ReplaceLast(object value, GH_Path path);

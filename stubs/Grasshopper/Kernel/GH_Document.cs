@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Grasshopper.Kernel
 {
-    public class GH_Document
+    public partial class GH_Document
     {
         private readonly List<IGH_DocumentObject> m_objects = new List<IGH_DocumentObject>();
         private readonly List<GH_ScheduleDelegate> m_scheduled = new List<GH_ScheduleDelegate>();
@@ -206,7 +206,7 @@ namespace Grasshopper.Kernel
 
     public enum GH_SolutionMode { Default = 0, Silent = 1, CommandLine = 2 }
 
-    public class GH_DocObjectEventArgs : EventArgs
+    public partial class GH_DocObjectEventArgs : EventArgs
     {
         public GH_DocObjectEventArgs(GH_Document document, IEnumerable<IGH_DocumentObject> objects) { Document = document; Objects = objects.ToList(); }
         public GH_Document Document { get; }
@@ -214,7 +214,7 @@ namespace Grasshopper.Kernel
         public int ObjectCount => Objects.Count;
     }
 
-    public class GH_SolutionEventArgs : EventArgs
+    public partial class GH_SolutionEventArgs : EventArgs
     {
         public GH_SolutionEventArgs(GH_Document document) { Document = document; }
         public GH_Document Document { get; }
@@ -222,7 +222,7 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>Gives the owning component of a parameter without knowing its goo type.</summary>
-    internal interface GH_ParamOwnerAccess
+    internal partial interface GH_ParamOwnerAccess
     {
         IGH_Component OwnerComponent { get; }
     }

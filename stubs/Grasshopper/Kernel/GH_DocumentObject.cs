@@ -25,7 +25,7 @@ namespace Grasshopper.Kernel
         hidden = -1, primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32, senary = 64, septenary = 128, obscure = 65536
     }
 
-    public interface IGH_InstanceDescription
+    public partial interface IGH_InstanceDescription
     {
         string Name { get; set; }
         string NickName { get; set; }
@@ -37,7 +37,7 @@ namespace Grasshopper.Kernel
         string InstanceDescription { get; }
     }
 
-    public class GH_InstanceDescription : IGH_InstanceDescription
+    public partial class GH_InstanceDescription : IGH_InstanceDescription
     {
         public GH_InstanceDescription() { }
         public GH_InstanceDescription(string name, string nickname, string description, string category, string subCategory)
@@ -57,7 +57,7 @@ namespace Grasshopper.Kernel
         public virtual string InstanceDescription => Description;
     }
 
-    public interface IGH_DocumentObject : IGH_InstanceDescription
+    public partial interface IGH_DocumentObject : IGH_InstanceDescription
     {
         Guid ComponentGuid { get; }
         Guid InstanceGuid { get; }
@@ -77,7 +77,7 @@ namespace Grasshopper.Kernel
         bool Read(GH_IReader reader);
     }
 
-    public abstract class GH_DocumentObject : GH_InstanceDescription, IGH_DocumentObject, GH_ISerializable
+    public abstract partial class GH_DocumentObject : GH_InstanceDescription, IGH_DocumentObject, GH_ISerializable
     {
         protected IGH_Attributes m_attributes;
         internal GH_Document m_document;
@@ -191,14 +191,14 @@ namespace Grasshopper.Kernel
         public override string ToString() => $"{Name} ({NickName})";
     }
 
-    public class GH_ObjectChangedEventArgs : EventArgs
+    public partial class GH_ObjectChangedEventArgs : EventArgs
     {
         public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, string reason) { Sender = sender; Reason = reason; }
         public IGH_DocumentObject Sender { get; }
         public string Reason { get; }
     }
 
-    public interface IGH_ActiveObject : IGH_DocumentObject
+    public partial interface IGH_ActiveObject : IGH_DocumentObject
     {
         bool Locked { get; set; }
         GH_SolutionPhase Phase { get; set; }
@@ -213,7 +213,7 @@ namespace Grasshopper.Kernel
         bool DependsOn(IGH_ActiveObject potentialSource);
     }
 
-    public abstract class GH_ActiveObject : GH_DocumentObject, IGH_ActiveObject
+    public abstract partial class GH_ActiveObject : GH_DocumentObject, IGH_ActiveObject
     {
         private readonly List<KeyValuePair<GH_RuntimeMessageLevel, string>> m_messages = new List<KeyValuePair<GH_RuntimeMessageLevel, string>>();
         private bool m_locked;
@@ -270,7 +270,7 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>Objects that draw a preview in the Rhino viewports.</summary>
-    public interface IGH_PreviewObject
+    public partial interface IGH_PreviewObject
     {
         bool Hidden { get; set; }
         bool IsPreviewCapable { get; }
@@ -279,7 +279,7 @@ namespace Grasshopper.Kernel
         void DrawViewportMeshes(IGH_PreviewArgs args);
     }
 
-    public interface IGH_PreviewArgs
+    public partial interface IGH_PreviewArgs
     {
         Rhino.Display.DisplayPipeline Display { get; }
         Rhino.Display.RhinoViewport Viewport { get; }
@@ -291,7 +291,7 @@ namespace Grasshopper.Kernel
         int DefaultCurveThickness { get; }
     }
 
-    internal class GH_PreviewArgs : IGH_PreviewArgs
+    internal partial class GH_PreviewArgs : IGH_PreviewArgs
     {
         internal GH_PreviewArgs(GH_Document doc, Rhino.Display.DisplayPipeline display) { Document = doc; Display = display; }
         public Rhino.Display.DisplayPipeline Display { get; }
@@ -304,7 +304,7 @@ namespace Grasshopper.Kernel
         public int DefaultCurveThickness => 2;
     }
 
-    public class GH_PreviewWireArgs
+    public partial class GH_PreviewWireArgs
     {
         public GH_PreviewWireArgs(Rhino.Display.RhinoViewport viewport, Rhino.Display.DisplayPipeline pipeline, Color color, int thickness)
         { Viewport = viewport; Pipeline = pipeline; Color = color; Thickness = thickness; }
@@ -315,5 +315,5 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>Interfaces with no members that callers need (markers in this host).</summary>
-    public interface IGH_InitCodeAware { }
+    public partial interface IGH_InitCodeAware { }
 }

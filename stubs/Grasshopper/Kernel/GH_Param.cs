@@ -12,7 +12,7 @@ using Grasshopper.Kernel.Types;
 
 namespace Grasshopper.Kernel
 {
-    public interface IGH_Param : IGH_ActiveObject
+    public partial interface IGH_Param : IGH_ActiveObject
     {
         GH_ParamKind Kind { get; }
         GH_ParamAccess Access { get; set; }
@@ -38,7 +38,7 @@ namespace Grasshopper.Kernel
         void AddVolatileDataTree(IGH_Structure tree);
     }
 
-    public abstract class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamBinding, IGH_ParamOutput, GH_ParamOwnerAccess where T : class, IGH_Goo
+    public abstract partial class GH_Param<T> : GH_ActiveObject, IGH_Param, IGH_ParamBinding, IGH_ParamOutput, GH_ParamOwnerAccess where T : class, IGH_Goo
     {
         protected GH_Structure<T> m_data = new GH_Structure<T>();
         private readonly List<IGH_Param> m_sources = new List<IGH_Param>();
@@ -208,7 +208,7 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>A parameter that also keeps data of its own (used when it has no sources).</summary>
-    public abstract class GH_PersistentParam<T> : GH_Param<T> where T : class, IGH_Goo
+    public abstract partial class GH_PersistentParam<T> : GH_Param<T> where T : class, IGH_Goo
     {
         private GH_Structure<T> m_persistent = new GH_Structure<T>();
 
@@ -239,7 +239,7 @@ namespace Grasshopper.Kernel
         protected override void CollectVolatileData_Custom() => m_data = m_persistent.Duplicate();
     }
 
-    public abstract class GH_PersistentGeometryParam<T> : GH_PersistentParam<T> where T : class, IGH_GeometricGoo
+    public abstract partial class GH_PersistentGeometryParam<T> : GH_PersistentParam<T> where T : class, IGH_GeometricGoo
     {
         protected GH_PersistentGeometryParam(IGH_InstanceDescription tag) : base(tag) { }
         protected GH_PersistentGeometryParam(IGH_InstanceDescription tag, GH_ParamAccess access) : base(tag, access) { }

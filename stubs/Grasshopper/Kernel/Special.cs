@@ -9,7 +9,7 @@ using Grasshopper.Kernel.Types;
 namespace Grasshopper.Kernel.Special
 {
     /// <summary>A text panel: without sources it gives its text, one item per line.</summary>
-    public class GH_Panel : GH_Param<GH_String>
+    public partial class GH_Panel : GH_Param<GH_String>
     {
         public GH_Panel() : base(new GH_InstanceDescription("Panel", "Panel", "A panel for custom notes and text values", "Params", "Input")) { }
         public override Guid ComponentGuid => new Guid("59e0b89a-e487-49f8-bab8-b5bab16be14c");
@@ -24,7 +24,7 @@ namespace Grasshopper.Kernel.Special
         }
     }
 
-    public class GH_BooleanToggle : GH_Param<GH_Boolean>
+    public partial class GH_BooleanToggle : GH_Param<GH_Boolean>
     {
         public GH_BooleanToggle() : base(new GH_InstanceDescription("Boolean Toggle", "Toggle", "Boolean (true/false) toggle", "Params", "Input")) { }
         public override Guid ComponentGuid => new Guid("2e78987b-9dfb-42a2-8b76-3923ac8bd91a");
@@ -33,7 +33,7 @@ namespace Grasshopper.Kernel.Special
     }
 
     /// <summary>A button: true while it is pressed, false otherwise.</summary>
-    public class GH_ButtonObject : GH_Param<GH_Boolean>
+    public partial class GH_ButtonObject : GH_Param<GH_Boolean>
     {
         public GH_ButtonObject() : base(new GH_InstanceDescription("Button", "Button", "Button object with two values", "Params", "Input")) { }
         public override Guid ComponentGuid => new Guid("a8b97322-2d53-47cd-905e-b932c3ccd74e");
@@ -41,7 +41,7 @@ namespace Grasshopper.Kernel.Special
         protected override void CollectVolatileData_Custom() => m_data.Append(new GH_Boolean(ButtonDown), new Data.GH_Path(0));
     }
 
-    public class GH_Group : GH_DocumentObject
+    public partial class GH_Group : GH_DocumentObject
     {
         public GH_Group() : base(new GH_InstanceDescription("Group", "Group", "A group of objects", "Params", "Util")) { }
         public override Guid ComponentGuid => new Guid("c552a431-af5b-46a9-a8a4-0fcbc27ef596");
@@ -65,7 +65,7 @@ namespace Grasshopper.Kernel.Special
         }
     }
 
-    public class GH_Scribble : GH_DocumentObject
+    public partial class GH_Scribble : GH_DocumentObject
     {
         public GH_Scribble() : base(new GH_InstanceDescription("Scribble", "Scribble", "A quick note", "Params", "Util")) { }
         public override Guid ComponentGuid => new Guid("7f5c6c55-f846-4a08-9c9a-cfdc285cc6fe");
@@ -76,7 +76,7 @@ namespace Grasshopper.Kernel.Special
     }
 
     /// <summary>Plain box attributes for objects that are not parameters.</summary>
-    internal class GH_FloatingParamAttributesOf : GH_Attributes<IGH_DocumentObject>
+    internal partial class GH_FloatingParamAttributesOf : GH_Attributes<IGH_DocumentObject>
     {
         internal GH_FloatingParamAttributesOf(IGH_DocumentObject owner) : base(owner) { }
     }

@@ -6,7 +6,7 @@ using System.Globalization;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public struct Interval : IEquatable<Interval>
+    public partial struct Interval : IEquatable<Interval>
     {
         public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
         public Interval(Interval other) { T0 = other.T0; T1 = other.T1; }
@@ -70,7 +70,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct BoundingBox
+    public partial struct BoundingBox
     {
         private Point3d m_min, m_max;
 

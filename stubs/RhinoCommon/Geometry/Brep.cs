@@ -13,7 +13,7 @@ namespace Rhino.Geometry
     public enum BrepLoopType { Unknown = 0, Outer = 1, Inner = 2, Slit = 3, CurveOnSurface = 4, PointOnSurface = 5 }
     public enum BrepTrimType { Unknown = 0, Boundary = 1, Mated = 2, Seam = 3, Singular = 4, CurveOnSurface = 5, PointOnSurface = 6, Slit = 7 }
 
-    public class Brep : GeometryBase
+    public partial class Brep : GeometryBase
     {
         internal readonly List<BrepFace> m_faces = new List<BrepFace>();
 
@@ -316,7 +316,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public class MeshingParameters
+    public partial class MeshingParameters
     {
         public static MeshingParameters Default => new MeshingParameters();
         public static MeshingParameters FastRenderMesh => new MeshingParameters();
@@ -328,7 +328,7 @@ namespace Rhino.Geometry
         public bool SimplePlanes { get; set; }
     }
 
-    public struct ComponentIndex
+    public partial struct ComponentIndex
     {
         public ComponentIndex(ComponentIndexType type, int index) { ComponentIndexType = type; Index = index; }
         public ComponentIndexType ComponentIndexType { get; }
@@ -338,7 +338,7 @@ namespace Rhino.Geometry
     public enum ComponentIndexType { InvalidType = 0, BrepVertex = 1, BrepEdge = 2, BrepFace = 3, BrepTrim = 4, BrepLoop = 5, MeshVertex = 11, MeshFace = 15 }
 
     /// <summary>A face: a surface, trimmed by its loops when it has them (outer loop first).</summary>
-    public class BrepFace : Surface
+    public partial class BrepFace : Surface
     {
         private readonly Brep m_brep;
         private readonly Surface m_surface;
@@ -516,7 +516,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public class BrepLoop
+    public partial class BrepLoop
     {
         private readonly Curve m_curve;
         private List<BrepTrim> m_trims;
@@ -538,7 +538,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public class BrepTrim
+    public partial class BrepTrim
     {
         internal BrepEdge m_edge;
         internal BrepTrim(BrepLoop loop, int index, Curve curve) { Loop = loop; IndexInLoop = index; TrimCurve3d = curve; }
@@ -553,7 +553,7 @@ namespace Rhino.Geometry
         public bool IsReversed() => TrimCurve3d.PointAtStart.DistanceTo(Edge.PointAtStart) > RhinoMath.SqrtEpsilon;
     }
 
-    public class BrepEdge : CurveProxyBase
+    public partial class BrepEdge : CurveProxyBase
     {
         internal readonly List<BrepTrim> m_trims = new List<BrepTrim>();
         internal BrepVertex m_start, m_end;
@@ -581,14 +581,14 @@ namespace Rhino.Geometry
 
     public enum EdgeAdjacency { None = 0, Naked = 1, Interior = 2, NonManifold = 3 }
 
-    public class BrepVertex : Point
+    public partial class BrepVertex : Point
     {
         internal BrepVertex(int index, Point3d location) : base(location) { VertexIndex = index; }
         public int VertexIndex { get; }
     }
 
     /// <summary>A curve that stands for another (edges stand for their curve).</summary>
-    public abstract class CurveProxyBase : Curve
+    public abstract partial class CurveProxyBase : Curve
     {
         internal readonly Curve Inner;
         protected CurveProxyBase(Curve inner) { Inner = inner; }
@@ -608,7 +608,7 @@ namespace Rhino.Geometry
 
 namespace Rhino.Geometry.Collections
 {
-    public class BrepFaceList : IEnumerable<BrepFace>
+    public partial class BrepFaceList : IEnumerable<BrepFace>
     {
         private readonly Brep m_brep;
         internal BrepFaceList(Brep brep) { m_brep = brep; }
@@ -627,7 +627,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepSurfaceList : IEnumerable<Surface>
+    public partial class BrepSurfaceList : IEnumerable<Surface>
     {
         private readonly Brep m_brep;
         internal BrepSurfaceList(Brep brep) { m_brep = brep; }
@@ -637,7 +637,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepEdgeList : IEnumerable<BrepEdge>
+    public partial class BrepEdgeList : IEnumerable<BrepEdge>
     {
         private readonly List<BrepEdge> m_edges;
         internal BrepEdgeList(Brep brep, List<BrepEdge> edges) { m_edges = edges; }
@@ -647,7 +647,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepVertexList : IEnumerable<BrepVertex>
+    public partial class BrepVertexList : IEnumerable<BrepVertex>
     {
         private readonly List<BrepVertex> m_vertices;
         internal BrepVertexList(List<BrepVertex> vertices) { m_vertices = vertices; }
@@ -657,7 +657,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepLoopList : IEnumerable<BrepLoop>
+    public partial class BrepLoopList : IEnumerable<BrepLoop>
     {
         private readonly List<BrepLoop> m_loops;
         internal BrepLoopList(List<BrepLoop> loops) { m_loops = loops; }
@@ -667,7 +667,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepTrimList : IEnumerable<BrepTrim>
+    public partial class BrepTrimList : IEnumerable<BrepTrim>
     {
         private readonly List<BrepTrim> m_trims;
         internal BrepTrimList(List<BrepTrim> trims) { m_trims = trims; }
@@ -677,7 +677,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class BrepCurveList : IEnumerable<Curve>
+    public partial class BrepCurveList : IEnumerable<Curve>
     {
         private readonly List<Curve> m_curves;
         internal BrepCurveList(List<Curve> curves) { m_curves = curves; }

@@ -15,7 +15,7 @@ namespace Rhino.Geometry
     public enum CurveKnotStyle { Uniform = 0, Chord = 1, ChordSquareRoot = 2, UniformPeriodic = 3, ChordPeriodic = 4, ChordSquareRootPeriodic = 5 }
     public enum BlendContinuity { Position = 0, Tangency = 1, Curvature = 2 }
 
-    public abstract class Curve : GeometryBase
+    public abstract partial class Curve : GeometryBase
     {
         public override ObjectType ObjectType => ObjectType.Curve;
 

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Rhino.Geometry
 {
-    public class LineCurve : Curve
+    public partial class LineCurve : Curve
     {
         private Line m_line;
         private Interval m_domain;
@@ -56,7 +56,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public class PolylineCurve : Curve
+    public partial class PolylineCurve : Curve
     {
         private readonly List<Point3d> m_points;
         private readonly List<double> m_t;
@@ -185,7 +185,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public class ArcCurve : Curve
+    public partial class ArcCurve : Curve
     {
         private Arc m_arc;
         private Interval m_domain;
@@ -261,7 +261,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public struct ControlPoint
+    public partial struct ControlPoint
     {
         public ControlPoint(Point3d pt) { Location = pt; Weight = 1.0; }
         public ControlPoint(Point3d pt, double weight) { Location = pt; Weight = weight; }
@@ -275,7 +275,7 @@ namespace Rhino.Geometry
         public static ControlPoint Unset => new ControlPoint(Point3d.Unset, RhinoMath.UnsetValue);
     }
 
-    public class NurbsCurve : Curve
+    public partial class NurbsCurve : Curve
     {
         private int m_degree;
         internal readonly List<ControlPoint> m_cvs;
@@ -572,12 +572,12 @@ namespace Rhino.Geometry
     }
 
     /// <summary>A read-only list of points (what GrevillePoints returns).</summary>
-    public class Point3dListAccess : Rhino.Collections.Point3dList
+    public partial class Point3dListAccess : Rhino.Collections.Point3dList
     {
         public Point3dListAccess(IEnumerable<Point3d> points) : base(points) { }
     }
 
-    public class NurbsCurvePointList : IEnumerable<ControlPoint>
+    public partial class NurbsCurvePointList : IEnumerable<ControlPoint>
     {
         private readonly NurbsCurve m_curve;
         internal NurbsCurvePointList(NurbsCurve curve) { m_curve = curve; }
@@ -604,7 +604,7 @@ namespace Rhino.Geometry
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class NurbsCurveKnotList : IEnumerable<double>
+    public partial class NurbsCurveKnotList : IEnumerable<double>
     {
         private readonly NurbsCurve m_curve;
         internal NurbsCurveKnotList(NurbsCurve curve) { m_curve = curve; }
@@ -616,7 +616,7 @@ namespace Rhino.Geometry
     }
 
     /// <summary>Curves joined end to end; parameters run through the segments' own domains in turn.</summary>
-    public class PolyCurve : Curve
+    public partial class PolyCurve : Curve
     {
         private readonly List<Curve> m_segments = new List<Curve>();
         private double m_start;

@@ -5,7 +5,7 @@ using Rhino.DocObjects;
 
 namespace Rhino.Runtime
 {
-    public abstract class CommonObject : IDisposable
+    public abstract partial class CommonObject : IDisposable
     {
         private Dictionary<string, string> m_userStrings;
 
@@ -39,7 +39,7 @@ namespace Rhino.Runtime
         }
     }
 
-    public static class HostUtils
+    public static partial class HostUtils
     {
         public static bool RunningOnWindows => Environment.OSVersion.Platform == PlatformID.Win32NT;
         public static bool RunningOnOSX => false;
@@ -63,7 +63,7 @@ namespace Rhino.DocObjects
 
 namespace Rhino.Geometry
 {
-    public abstract class GeometryBase : Runtime.CommonObject
+    public abstract partial class GeometryBase : Runtime.CommonObject
     {
         public abstract ObjectType ObjectType { get; }
 
@@ -113,7 +113,7 @@ namespace Rhino.Geometry
     }
 
     /// <summary>A single point object.</summary>
-    public class Point : GeometryBase
+    public partial class Point : GeometryBase
     {
         public Point(Point3d location) { Location = location; }
         public Point3d Location { get; set; }
@@ -128,7 +128,7 @@ namespace Rhino.Geometry
 namespace Rhino.Geometry
 {
     /// <summary>A deformation of space; Morph moves the geometry's defining points through MorphPoint.</summary>
-    public abstract class SpaceMorph
+    public abstract partial class SpaceMorph
     {
         public double Tolerance { get; set; }
         public bool QuickPreview { get; set; }

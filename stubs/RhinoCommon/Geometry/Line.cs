@@ -7,7 +7,7 @@ using Rhino.Collections;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public struct Line : IEquatable<Line>
+    public partial struct Line : IEquatable<Line>
     {
         public Line(Point3d from, Point3d to) { From = from; To = to; }
         public Line(Point3d start, Vector3d span) { From = start; To = start + span; }
@@ -108,7 +108,7 @@ namespace Rhino.Geometry
     }
 
     /// <summary>An ordered list of points; its parameter runs from 0 to SegmentCount, one per segment.</summary>
-    public class Polyline : Point3dList
+    public partial class Polyline : Point3dList
     {
         public Polyline() { }
         public Polyline(int initialCapacity) : base(initialCapacity) { }

@@ -10,7 +10,7 @@ using Rhino.Geometry.Collections;
 
 namespace Rhino.Geometry
 {
-    public struct MeshFace : IEquatable<MeshFace>
+    public partial struct MeshFace : IEquatable<MeshFace>
     {
         public MeshFace(int a, int b, int c) : this(a, b, c, c) { }
         public MeshFace(int a, int b, int c, int d) { A = a; B = b; C = c; D = d; }
@@ -35,7 +35,7 @@ namespace Rhino.Geometry
         public override string ToString() => IsTriangle ? $"T({A},{B},{C})" : $"Q({A},{B},{C},{D})";
     }
 
-    public struct IndexPair
+    public partial struct IndexPair
     {
         public IndexPair(int i, int j) { I = i; J = j; }
         public int I { get; set; }
@@ -43,7 +43,7 @@ namespace Rhino.Geometry
         public int this[int index] => index == 0 ? I : J;
     }
 
-    public class MeshPoint
+    public partial class MeshPoint
     {
         public Mesh Mesh { get; internal set; }
         public Point3d Point { get; internal set; }
@@ -52,7 +52,7 @@ namespace Rhino.Geometry
         public double[] T { get; internal set; }
     }
 
-    public class Mesh : GeometryBase
+    public partial class Mesh : GeometryBase
     {
         internal readonly List<Point3f> m_vertices = new List<Point3f>();
         internal readonly List<MeshFace> m_faces = new List<MeshFace>();
@@ -550,7 +550,7 @@ namespace Rhino.Geometry
 
 namespace Rhino.Geometry.Collections
 {
-    public class MeshVertexList : IEnumerable<Point3f>
+    public partial class MeshVertexList : IEnumerable<Point3f>
     {
         private readonly Mesh m_mesh;
         internal MeshVertexList(Mesh mesh) { m_mesh = mesh; }
@@ -660,7 +660,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class MeshFaceList : IEnumerable<MeshFace>
+    public partial class MeshFaceList : IEnumerable<MeshFace>
     {
         private readonly Mesh m_mesh;
         internal MeshFaceList(Mesh mesh) { m_mesh = mesh; }
@@ -723,7 +723,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class MeshVertexNormalList : IEnumerable<Vector3f>
+    public partial class MeshVertexNormalList : IEnumerable<Vector3f>
     {
         private readonly Mesh m_mesh;
         internal MeshVertexNormalList(Mesh mesh) { m_mesh = mesh; }
@@ -759,7 +759,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class MeshFaceNormalList : IEnumerable<Vector3f>
+    public partial class MeshFaceNormalList : IEnumerable<Vector3f>
     {
         private readonly Mesh m_mesh;
         internal MeshFaceNormalList(Mesh mesh) { m_mesh = mesh; }
@@ -775,7 +775,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class MeshVertexColorList : IEnumerable<Color>
+    public partial class MeshVertexColorList : IEnumerable<Color>
     {
         private readonly Mesh m_mesh;
         internal MeshVertexColorList(Mesh mesh) { m_mesh = mesh; }
@@ -789,7 +789,7 @@ namespace Rhino.Geometry.Collections
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class MeshNgonList : IEnumerable<MeshNgon>
+    public partial class MeshNgonList : IEnumerable<MeshNgon>
     {
         private readonly Mesh m_mesh;
         internal MeshNgonList(Mesh mesh) { m_mesh = mesh; }
@@ -802,7 +802,7 @@ namespace Rhino.Geometry.Collections
     }
 
     /// <summary>Topology edges: each distinct vertex pair used by a face edge.</summary>
-    public class MeshTopologyEdgeList
+    public partial class MeshTopologyEdgeList
     {
         private readonly Mesh m_mesh;
         private readonly List<(int, int)> m_edges;
@@ -828,7 +828,7 @@ namespace Rhino.Geometry.Collections
     }
 
     /// <summary>Topology vertices: here one per mesh vertex.</summary>
-    public class MeshTopologyVertexList
+    public partial class MeshTopologyVertexList
     {
         private readonly Mesh m_mesh;
         internal MeshTopologyVertexList(Mesh mesh) { m_mesh = mesh; }
@@ -843,7 +843,7 @@ namespace Rhino.Geometry.Collections
 
 namespace Rhino.Geometry
 {
-    public class MeshNgon
+    public partial class MeshNgon
     {
         internal readonly List<int> m_vertices;
         internal readonly List<int> m_faces;

@@ -6,7 +6,7 @@ using System.Globalization;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public struct Plane : IEquatable<Plane>
+    public partial struct Plane : IEquatable<Plane>
     {
         private Point3d m_origin;
         private Vector3d m_x, m_y, m_z;

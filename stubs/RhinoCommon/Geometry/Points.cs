@@ -6,7 +6,7 @@ using System.Globalization;
 namespace Rhino.Geometry
 {
     [Serializable]
-    public struct Point3d : IEquatable<Point3d>, IComparable<Point3d>
+    public partial struct Point3d : IEquatable<Point3d>, IComparable<Point3d>
     {
         public double X { get; set; }
         public double Y { get; set; }
@@ -107,7 +107,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>
+    public partial struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>
     {
         public double X { get; set; }
         public double Y { get; set; }
@@ -256,7 +256,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Point3f : IEquatable<Point3f>
+    public partial struct Point3f : IEquatable<Point3f>
     {
         public float X { get; set; }
         public float Y { get; set; }
@@ -279,7 +279,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Vector3f
+    public partial struct Vector3f
     {
         public float X { get; set; }
         public float Y { get; set; }
@@ -302,7 +302,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Point2d
+    public partial struct Point2d
     {
         public double X { get; set; }
         public double Y { get; set; }
@@ -312,7 +312,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Point2f
+    public partial struct Point2f
     {
         public float X { get; set; }
         public float Y { get; set; }
@@ -321,7 +321,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Point4d
+    public partial struct Point4d
     {
         public double X { get; set; }
         public double Y { get; set; }

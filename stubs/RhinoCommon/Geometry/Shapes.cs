@@ -8,7 +8,7 @@ namespace Rhino.Geometry
     public enum PointContainment { Unset = 0, Inside = 1, Outside = 2, Coincident = 3 }
 
     [Serializable]
-    public struct Rectangle3d
+    public partial struct Rectangle3d
     {
         private Plane m_plane;
         private Interval m_x, m_y;
@@ -104,7 +104,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Circle
+    public partial struct Circle
     {
         public Circle(double radius) : this(Plane.WorldXY, radius) { }
         public Circle(Plane plane, double radius) { Plane = plane; Radius = radius; }
@@ -176,7 +176,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Arc
+    public partial struct Arc
     {
         public Arc(Circle circle, double angleRadians) : this(circle, new Interval(0, angleRadians)) { }
         public Arc(Circle circle, Interval angleIntervalRadians) { Plane = circle.Plane; Radius = circle.Radius; AngleDomain = angleIntervalRadians; }
@@ -274,7 +274,7 @@ namespace Rhino.Geometry
     }
 
     [Serializable]
-    public struct Box
+    public partial struct Box
     {
         public Box(Plane basePlane, Interval xSize, Interval ySize, Interval zSize) { Plane = basePlane; X = xSize; Y = ySize; Z = zSize; }
         public Box(BoundingBox bbox) : this(Plane.WorldXY, bbox) { }

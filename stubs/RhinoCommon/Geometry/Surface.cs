@@ -9,7 +9,7 @@ namespace Rhino.Geometry
 {
     public enum IsoStatus { None = 0, X = 1, Y = 2, West = 3, South = 4, East = 5, North = 6 }
 
-    public abstract class Surface : GeometryBase
+    public abstract partial class Surface : GeometryBase
     {
         public override ObjectType ObjectType => ObjectType.Surface;
 
@@ -187,7 +187,7 @@ namespace Rhino.Geometry
     }
 
     /// <summary>A surface limited to sub-intervals of another surface's domains.</summary>
-    internal class TrimmedSurface : Surface
+    internal partial class TrimmedSurface : Surface
     {
         private readonly Surface m_base;
         private Interval m_u, m_v;
@@ -203,7 +203,7 @@ namespace Rhino.Geometry
         public override NurbsSurface ToNurbsSurface() => NurbsSurface.FromGrid(this, 16, 16);
     }
 
-    internal class TransposedSurface : Surface
+    internal partial class TransposedSurface : Surface
     {
         private readonly Surface m_base;
         internal TransposedSurface(Surface s) { m_base = (Surface)s.Duplicate(); }
@@ -216,7 +216,7 @@ namespace Rhino.Geometry
         public override NurbsSurface ToNurbsSurface() => NurbsSurface.FromGrid(this, 16, 16);
     }
 
-    public class PlaneSurface : Surface
+    public partial class PlaneSurface : Surface
     {
         private Plane m_plane;
         private Interval m_x, m_y;
@@ -265,7 +265,7 @@ namespace Rhino.Geometry
     }
 
     /// <summary>A tensor-product NURBS surface: rows of control points along u, one row per v.</summary>
-    public class NurbsSurface : Surface
+    public partial class NurbsSurface : Surface
     {
         internal NurbsCurve[] m_rows; // one curve in u per v control row
         internal NurbsCurve m_vShape; // carries the v degree and knots
@@ -395,7 +395,7 @@ namespace Rhino.Geometry
         }
     }
 
-    public class NurbsSurfacePointList
+    public partial class NurbsSurfacePointList
     {
         private readonly NurbsSurface m_s;
         internal NurbsSurfacePointList(NurbsSurface s) { m_s = s; }
@@ -411,7 +411,7 @@ namespace Rhino.Geometry
         public bool SetWeight(int u, int v, double weight) => m_s.m_rows[v].Points.SetWeight(u, weight);
     }
 
-    public class NurbsSurfaceKnotList
+    public partial class NurbsSurfaceKnotList
     {
         private readonly NurbsSurface m_s;
         private readonly int m_dir;
@@ -425,7 +425,7 @@ namespace Rhino.Geometry
     }
 
     /// <summary>A profile curve moved along a straight path (u along the profile, v along the path).</summary>
-    public class Extrusion : Surface
+    public partial class Extrusion : Surface
     {
         private Curve m_profile;
         private Vector3d m_path;

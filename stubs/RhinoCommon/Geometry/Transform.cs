@@ -6,7 +6,7 @@ namespace Rhino.Geometry
     public enum TransformSimilarityType { OrientationReversing = -1, NotSimilarity = 0, OrientationPreserving = 1 }
 
     [Serializable]
-    public struct Transform : IEquatable<Transform>
+    public partial struct Transform : IEquatable<Transform>
     {
         public double M00, M01, M02, M03, M10, M11, M12, M13, M20, M21, M22, M23, M30, M31, M32, M33;
 

@@ -8,7 +8,7 @@ using Grasshopper.Kernel.Types;
 namespace Grasshopper.Kernel.Data
 {
     /// <summary>A branch address such as {0;2;1}.</summary>
-    public sealed class GH_Path : IComparable<GH_Path>, IEquatable<GH_Path>
+    public sealed partial class GH_Path : IComparable<GH_Path>, IEquatable<GH_Path>
     {
         private readonly int[] m_indices;
 
@@ -75,7 +75,7 @@ namespace Grasshopper.Kernel.Data
     }
 
     /// <summary>Untyped view of a data structure (what a parameter holds).</summary>
-    public interface IGH_Structure
+    public partial interface IGH_Structure
     {
         IList<GH_Path> Paths { get; }
         int PathCount { get; }
@@ -90,7 +90,7 @@ namespace Grasshopper.Kernel.Data
     }
 
     /// <summary>Anything that can be set on an output as a tree (GH_Structure or DataTree).</summary>
-    public interface IGH_DataTree
+    public partial interface IGH_DataTree
     {
         IList<GH_Path> Paths { get; }
         int BranchCount { get; }
@@ -98,10 +98,10 @@ namespace Grasshopper.Kernel.Data
         int DataCount { get; }
     }
 
-    public interface IGH_StructureEnumerator : IEnumerable<IGH_Goo> { }
+    public partial interface IGH_StructureEnumerator : IEnumerable<IGH_Goo> { }
 
     /// <summary>Branches of goo kept in path order.</summary>
-    public class GH_Structure<T> : IGH_Structure, IGH_DataTree, IEnumerable<T> where T : IGH_Goo
+    public partial class GH_Structure<T> : IGH_Structure, IGH_DataTree, IEnumerable<T> where T : IGH_Goo
     {
         private readonly SortedList<GH_Path, List<T>> m_data = new SortedList<GH_Path, List<T>>();
 
@@ -226,7 +226,7 @@ namespace Grasshopper
     using Grasshopper.Kernel.Data;
 
     /// <summary>A tree of plain values (not goo), as script components build them.</summary>
-    public class DataTree<T> : IGH_DataTree, IEnumerable<T>
+    public partial class DataTree<T> : IGH_DataTree, IEnumerable<T>
     {
         private readonly SortedList<GH_Path, List<T>> m_data = new SortedList<GH_Path, List<T>>();
 

@@ -6,7 +6,7 @@ using Rhino.Geometry;
 
 namespace Grasshopper.Kernel.Types
 {
-    public interface IGH_Goo
+    public partial interface IGH_Goo
     {
         bool IsValid { get; }
         string IsValidWhyNot { get; }
@@ -19,7 +19,7 @@ namespace Grasshopper.Kernel.Types
         string ToString();
     }
 
-    public abstract class GH_Goo<T> : IGH_Goo
+    public abstract partial class GH_Goo<T> : IGH_Goo
     {
         protected T m_value;
 
@@ -51,7 +51,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => m_value == null ? "<null>" : m_value.ToString();
     }
 
-    public interface IGH_GeometricGoo : IGH_Goo
+    public partial interface IGH_GeometricGoo : IGH_Goo
     {
         BoundingBox Boundingbox { get; }
         BoundingBox GetBoundingBox(Transform xform);
@@ -63,7 +63,7 @@ namespace Grasshopper.Kernel.Types
         bool IsGeometryLoaded { get; }
     }
 
-    public abstract class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo
+    public abstract partial class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo
     {
         protected GH_GeometricGoo() { }
         protected GH_GeometricGoo(T internal_data) : base(internal_data) { }
@@ -79,7 +79,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_Goo Duplicate() => DuplicateGeometry();
     }
 
-    public class GH_Number : GH_Goo<double>
+    public partial class GH_Number : GH_Goo<double>
     {
         public GH_Number() { }
         public GH_Number(double number) : base(number) { }
@@ -91,7 +91,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => m_value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    public class GH_Integer : GH_Goo<int>
+    public partial class GH_Integer : GH_Goo<int>
     {
         public GH_Integer() { }
         public GH_Integer(int number) : base(number) { }
@@ -101,7 +101,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_Goo Duplicate() => new GH_Integer(m_value);
     }
 
-    public class GH_Boolean : GH_Goo<bool>
+    public partial class GH_Boolean : GH_Goo<bool>
     {
         public GH_Boolean() { }
         public GH_Boolean(bool value) : base(value) { }
@@ -112,7 +112,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => m_value ? "True" : "False";
     }
 
-    public class GH_String : GH_Goo<string>
+    public partial class GH_String : GH_Goo<string>
     {
         public GH_String() { m_value = string.Empty; }
         public GH_String(string text) : base(text) { }
@@ -122,7 +122,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_Goo Duplicate() => new GH_String(m_value);
     }
 
-    public class GH_Guid : GH_Goo<Guid>
+    public partial class GH_Guid : GH_Goo<Guid>
     {
         public GH_Guid() { }
         public GH_Guid(Guid id) : base(id) { }
@@ -132,7 +132,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_Goo Duplicate() => new GH_Guid(m_value);
     }
 
-    public class GH_Colour : GH_Goo<Color>
+    public partial class GH_Colour : GH_Goo<Color>
     {
         public GH_Colour() { }
         public GH_Colour(Color colour) : base(colour) { }
@@ -143,7 +143,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => $"{m_value.R},{m_value.G},{m_value.B}";
     }
 
-    public class GH_Interval : GH_Goo<Interval>
+    public partial class GH_Interval : GH_Goo<Interval>
     {
         public GH_Interval() { }
         public GH_Interval(Interval interval) : base(interval) { }
@@ -154,7 +154,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => $"{m_value.T0} To {m_value.T1}";
     }
 
-    public class GH_Transform : GH_Goo<Rhino.Geometry.Transform>
+    public partial class GH_Transform : GH_Goo<Rhino.Geometry.Transform>
     {
         public GH_Transform() { m_value = Rhino.Geometry.Transform.Identity; }
         public GH_Transform(Rhino.Geometry.Transform xform) : base(xform) { }
@@ -165,7 +165,7 @@ namespace Grasshopper.Kernel.Types
     }
 
     /// <summary>Wraps any object that has no goo of its own.</summary>
-    public class GH_ObjectWrapper : GH_Goo<object>
+    public partial class GH_ObjectWrapper : GH_Goo<object>
     {
         public GH_ObjectWrapper() { }
         public GH_ObjectWrapper(object value) : base(value is IGH_Goo g ? g.ScriptVariable() : value) { }
@@ -175,7 +175,7 @@ namespace Grasshopper.Kernel.Types
         public override bool CastFrom(object source) { m_value = source is IGH_Goo g ? g.ScriptVariable() : source; return true; }
     }
 
-    public class GH_Point : GH_GeometricGoo<Point3d>
+    public partial class GH_Point : GH_GeometricGoo<Point3d>
     {
         public GH_Point() { m_value = Point3d.Origin; }
         public GH_Point(Point3d point) : base(point) { }
@@ -190,7 +190,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{{{0}, {1}, {2}}}", m_value.X, m_value.Y, m_value.Z);
     }
 
-    public class GH_Vector : GH_Goo<Vector3d>
+    public partial class GH_Vector : GH_Goo<Vector3d>
     {
         public GH_Vector() { }
         public GH_Vector(Vector3d vector) : base(vector) { }
@@ -201,7 +201,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{{{0}, {1}, {2}}}", m_value.X, m_value.Y, m_value.Z);
     }
 
-    public class GH_Plane : GH_GeometricGoo<Plane>
+    public partial class GH_Plane : GH_GeometricGoo<Plane>
     {
         public GH_Plane() { m_value = Plane.WorldXY; }
         public GH_Plane(Plane plane) : base(plane) { }
@@ -214,7 +214,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_GeometricGoo Transform(Rhino.Geometry.Transform xform) { Plane p = m_value; p.Transform(xform); return new GH_Plane(p); }
     }
 
-    public class GH_Line : GH_GeometricGoo<Line>
+    public partial class GH_Line : GH_GeometricGoo<Line>
     {
         public GH_Line() { }
         public GH_Line(Line line) : base(line) { }
@@ -227,7 +227,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_GeometricGoo Transform(Rhino.Geometry.Transform xform) { Line l = m_value; l.Transform(xform); return new GH_Line(l); }
     }
 
-    public class GH_Circle : GH_GeometricGoo<Circle>
+    public partial class GH_Circle : GH_GeometricGoo<Circle>
     {
         public GH_Circle() { }
         public GH_Circle(Circle circle) : base(circle) { }
@@ -240,7 +240,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_GeometricGoo Transform(Rhino.Geometry.Transform xform) { Circle c = m_value; c.Transform(xform); return new GH_Circle(c); }
     }
 
-    public class GH_Arc : GH_GeometricGoo<Arc>
+    public partial class GH_Arc : GH_GeometricGoo<Arc>
     {
         public GH_Arc() { }
         public GH_Arc(Arc arc) : base(arc) { }
@@ -253,7 +253,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_GeometricGoo Transform(Rhino.Geometry.Transform xform) { Arc a = m_value; a.Transform(xform); return new GH_Arc(a); }
     }
 
-    public class GH_Rectangle : GH_GeometricGoo<Rectangle3d>
+    public partial class GH_Rectangle : GH_GeometricGoo<Rectangle3d>
     {
         public GH_Rectangle() { }
         public GH_Rectangle(Rectangle3d rectangle) : base(rectangle) { }
@@ -266,7 +266,7 @@ namespace Grasshopper.Kernel.Types
         public override IGH_GeometricGoo Transform(Rhino.Geometry.Transform xform) { Rectangle3d r = m_value; r.Transform(xform); return new GH_Rectangle(r); }
     }
 
-    public class GH_Box : GH_GeometricGoo<Box>
+    public partial class GH_Box : GH_GeometricGoo<Box>
     {
         public GH_Box() { }
         public GH_Box(Box box) : base(box) { }
@@ -280,7 +280,7 @@ namespace Grasshopper.Kernel.Types
     }
 
     /// <summary>Goo for geometry held by reference (curves, surfaces, breps, meshes).</summary>
-    public abstract class GH_GeometryGoo<T> : GH_GeometricGoo<T> where T : GeometryBase
+    public abstract partial class GH_GeometryGoo<T> : GH_GeometricGoo<T> where T : GeometryBase
     {
         protected GH_GeometryGoo() { }
         protected GH_GeometryGoo(T value) : base(value) { }
@@ -298,7 +298,7 @@ namespace Grasshopper.Kernel.Types
         }
     }
 
-    public class GH_Curve : GH_GeometryGoo<Curve>
+    public partial class GH_Curve : GH_GeometryGoo<Curve>
     {
         public GH_Curve() { }
         public GH_Curve(Curve curve) : base(curve) { }
@@ -308,7 +308,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => m_value == null ? "Null Curve" : m_value is LineCurve ? "Line-like Curve" : m_value is PolylineCurve ? "Polyline Curve" : m_value is ArcCurve ? "Arc-like Curve" : "Curve";
     }
 
-    public class GH_Surface : GH_GeometryGoo<Brep>
+    public partial class GH_Surface : GH_GeometryGoo<Brep>
     {
         public GH_Surface() { }
         public GH_Surface(Brep brep) : base(brep) { }
@@ -319,7 +319,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => m_value == null ? "Null Surface" : "Untrimmed Surface";
     }
 
-    public class GH_Brep : GH_GeometryGoo<Brep>
+    public partial class GH_Brep : GH_GeometryGoo<Brep>
     {
         public GH_Brep() { }
         public GH_Brep(Brep brep) : base(brep) { }
@@ -329,7 +329,7 @@ namespace Grasshopper.Kernel.Types
         public override string ToString() => m_value == null ? "Null Brep" : (m_value.IsSolid ? "Closed Brep" : "Open Brep");
     }
 
-    public class GH_Mesh : GH_GeometryGoo<Mesh>
+    public partial class GH_Mesh : GH_GeometryGoo<Mesh>
     {
         public GH_Mesh() { }
         public GH_Mesh(Mesh mesh) : base(mesh) { }
