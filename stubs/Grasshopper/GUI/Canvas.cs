@@ -26,6 +26,7 @@ namespace Grasshopper.GUI.Canvas
         public RectangleF VisibleRegion => new RectangleF(-Tx.X, -Tx.Y, Size.Width / Zoom, Size.Height / Zoom);
         public bool IsVisible(RectangleF region) => VisibleRegion.IntersectsWith(region);
         public bool IsVisible(ref PointF point, float padding) => RectangleF.Inflate(VisibleRegion, padding, padding).Contains(point);
+        public bool IsVisible(ref RectangleF region, float padding) => RectangleF.Inflate(VisibleRegion, padding, padding).IntersectsWith(region);
         public PointF UnprojectPoint(PointF controlPoint) => new PointF(controlPoint.X / Zoom - Tx.X, controlPoint.Y / Zoom - Tx.Y);
         public PointF ProjectPoint(PointF canvasPoint) => new PointF((canvasPoint.X + Tx.X) * Zoom, (canvasPoint.Y + Tx.Y) * Zoom);
         public Matrix XFormMatrix(GH_Viewport.GH_DisplayMatrix matrix)
@@ -342,6 +343,7 @@ namespace Grasshopper.GUI.Canvas
         public string Text { get; set; }
         public Font Font { get; set; }
         public GH_CapsuleRenderEngine RenderEngine { get; }
+        public GraphicsPath OutlineShape => GH_CapsuleRenderEngine.CreateRoundedRectangle(Box, Radius);
         internal IReadOnlyList<float> InputGrips => m_inputs;
         internal IReadOnlyList<float> OutputGrips => m_outputs;
 

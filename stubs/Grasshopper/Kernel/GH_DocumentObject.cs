@@ -316,4 +316,5 @@ namespace Grasshopper.Kernel
 
     /// <summary>Interfaces with no members that callers need (markers in this host).</summary>
     public partial interface IGH_InitCodeAware { }
+    public partial interface IGH_VariableParameterComponent { }
 }

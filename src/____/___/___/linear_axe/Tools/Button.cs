@@ -7,7 +7,6 @@ using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
 using System;
 using System.Windows.Forms;
-using TalvaRel.selveVia.Control;
 using static TalvaRel.norsaDex.Tools;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
@@ -17,7 +16,7 @@ namespace TalvaRel.norsaDex
 {
     public abstract class Component_AdditionButton : GH_Component
     {
-        public bool ButtonDowning => ((CustomAttributes)m_attributes).IsClicking;
+        public bool ButtonDowning => ((Component_AdditionButtonAttribute)m_attributes).buttoonDown;
         public string tooltipTitle = "灰犀牛帮助工具";// 工具提示标题
         public string tooltipText = " 当前鼠标位于弹窗帮助按钮上方 ";
 
@@ -26,7 +25,7 @@ namespace TalvaRel.norsaDex
         public override void CreateAttributes()
         {
             base.CreateAttributes();
-            m_attributes = new CustomAttributes(this);
+            m_attributes = new Component_AdditionButtonAttribute(this);
         }
 
         public virtual void ButtonDown()
@@ -43,7 +42,7 @@ namespace TalvaRel.norsaDex
         public override void CreateAttributes()
         {
             base.CreateAttributes();
-            m_attributes = new CustomAttributes_CI(this);
+            m_attributes = new Component_ClickIconAttribute(this);
         }
 
         protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
