@@ -4,12 +4,12 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using RenreTor.Properties;
-using RenreTor.Common;
+using RenreTor.Midi;
 using Rhino.Geometry;
 
 namespace RenreTor.Filter
 {
-    public class FilterClosed_3 : GH_Component, ICategorized
+    public class FilterClosed_3 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 3;
 

@@ -7,11 +7,11 @@ using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using Rhino.Geometry;
 using Grasshopper;
-using RenreTor.Common;
+using RenreTor.Midi;
 
 namespace RenreTor.Filter
 {
-	    public class FilterGroupBy_4 : GH_Component, ICategorized
+	    public class FilterGroupBy_4 : GH_Component, ICategoryIndexed
             {
                 public ushort CategoryIndex => 4;
 

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
 using RenreTor.Properties;
-using RenreTor.Common;
+using RenreTor.Midi;
 
 namespace RenreTor.Filter
 {
-    public class GetCurveRegion_5 : GH_Component, ICategorized
+    public class GetCurveRegion_5 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 5;
 
@@ -50,7 +50,7 @@ namespace RenreTor.Filter
             for (int i = 0; i < nurbs.Points.Count; i++)
             {
                 Point4d pt = new Point4d();
-                nurbs.Points.GetPoint(i,ref pt);
+                nurbs.Points.GetPoint(i,out pt);
                 pt.Z = 0;
                 nurbs.Points.SetPoint(i, pt);
             }
@@ -65,7 +65,7 @@ namespace RenreTor.Filter
                 for (int i = 0; i < nurbs.Points.Count; i++)
                 {
                     Point4d pt = new Point4d();
-                    nurbs.Points.GetPoint(i, ref pt);
+                    nurbs.Points.GetPoint(i, out pt);
                     pt.Z = 0;
                     nurbs.Points.SetPoint(i, pt);
                 }

@@ -4,12 +4,13 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using RenreTor.Properties;
-using RenreTor.Common;
+using RenreTor.Midi;
+using TalvaRel.brasaRo;
 using Rhino.Geometry;
 
 namespace RenreTor.Filter
 {
-    public class PlaneFilter_7 : GH_Component, ICategorized
+    public class PlaneFilter_7 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 7;
 
@@ -43,7 +44,7 @@ namespace RenreTor.Filter
 
             foreach (var goo in geoGoos)
             {
-                var geo = GooConverter.ToGeometry(goo);
+                var geo = Cast.CastToGeometryBase(goo);
                 if (geo is null) { continue; }
 
                 if (plane.ValueAt(geo.GetBoundingBox(false).Center) > 0)

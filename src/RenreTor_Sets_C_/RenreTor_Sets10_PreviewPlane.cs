@@ -5,11 +5,12 @@ using RenreTor.Localization;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
+using RenreTor.Midi;
 using Rhino.Geometry;
 
 namespace RenreTor.Sets
 {
-	public class PreviewPlane_9 : GH_Component, IRenreTorComponent
+	public class PreviewPlane_9 : GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 9;
 

@@ -4,10 +4,11 @@ using System.Drawing;
 using RenreTor.Localization;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
+using RenreTor.Midi;
 
 namespace RenreTor.Sets
 {
-	public class JitterList_11 : GH_Component, IRenreTorComponent
+	public class JitterList_11 : GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 11;
 

@@ -7,10 +7,12 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.DocObjects;
 using Rhino.Geometry;
+using RenreTor.Midi;
+using RenreTor.Filter;
 
 namespace TalvaRel
 {
-    public class FilterByContain : GH_Component, IGH_HideObject
+    public class FilterByContain : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 1;
 
@@ -149,7 +151,7 @@ namespace TalvaRel
             {
                 foreach (var creg in items2)
                 {
-                    var geo = creg.GetGeometry();
+                    var geo = brasaRo.Cast.CastToGeometryBase(creg);
                     var r = new FilterRegion(geo, out var valid);
 
                     if (valid) regions.Add(r);
@@ -173,7 +175,7 @@ namespace TalvaRel
 
                 foreach (var itm in items)
                 {
-                    var obj = itm.GetGeometry();
+                    var obj = brasaRo.Cast.CastToGeometryBase(itm);
                     
                     points.Add(obj != null ? obj.GetBoundingBox(true).Center : Point3d.Unset);
                 }

@@ -8,11 +8,11 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Collections;
 using Rhino.Geometry;
-using Rhino.UI;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class XYZPosition : GH_Component, IComponentCategoryIndex
+    public class XYZPosition : GH_Component, ICategoryIndexed
     {
 
         public ushort CategoryIndex => 7;
@@ -45,7 +45,7 @@ namespace TalvaRel
         {
             List<IGH_Goo> inputs = new List<IGH_Goo>();
             DA.GetDataList(0, inputs);
-            List<GeometryBase> geometries = inputs.RemoveNullItem(true);
+            List<GeometryBase> geometries = brasaRo.Cast.CastToGeometryBase(inputs, false);
             Plane plane = Plane.Unset;
             DA.GetData(1, ref plane);
             if (!plane.IsValid) plane = Plane.WorldXY;

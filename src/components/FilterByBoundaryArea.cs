@@ -4,7 +4,7 @@ using Grasshopper.Kernel.Types;
 using System.Collections.Generic;
 using Rhino.Geometry;
 using System.Linq;
-using Common;
+using RenreTor.Midi;
 using TextResources;
 
 namespace RenreTor
@@ -106,7 +106,7 @@ namespace RenreTor
             }
             else if (goo.CastTo(out Mesh mesh))
             {
-                return mesh.ComputeArea();
+                return TalvaRel.calreRa.Evaluate.MeshArea(mesh);
             }
             else
             {

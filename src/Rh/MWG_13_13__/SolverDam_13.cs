@@ -7,15 +7,15 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
+using RenreTor.Midi;
 
 namespace RenreTor.Rh
 {
-    public class SolverDam_14 : GH_Component, IGH_HasCategoryIndex
+    public class SolverDam_14 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 14;
         public SolverDam_14()

@@ -89,7 +89,7 @@ namespace Grasshopper.Kernel.Data
         string DataDescription(bool includeIndices, bool includePaths);
     }
 
-    /// <summary>Anything that can be set on an output as a tree (GH_Structure or DataTree).</summary>
+    /// <summary>A tree that can be set on an output (DataTree; a GH_Structure is set as an IGH_Structure).</summary>
     public partial interface IGH_DataTree
     {
         IList<GH_Path> Paths { get; }
@@ -101,7 +101,7 @@ namespace Grasshopper.Kernel.Data
     public partial interface IGH_StructureEnumerator : IEnumerable<IGH_Goo> { }
 
     /// <summary>Branches of goo kept in path order.</summary>
-    public partial class GH_Structure<T> : IGH_Structure, IGH_DataTree, IEnumerable<T> where T : IGH_Goo
+    public partial class GH_Structure<T> : IGH_Structure, IEnumerable<T> where T : IGH_Goo
     {
         private readonly SortedList<GH_Path, List<T>> m_data = new SortedList<GH_Path, List<T>>();
 
@@ -126,7 +126,6 @@ namespace Grasshopper.Kernel.Data
         IList IGH_Structure.get_Branch(int index) => m_data.Values[index];
         public List<T> get_Branch(GH_Path path) => m_data.TryGetValue(path, out List<T> b) ? b : null;
         IList IGH_Structure.get_Branch(GH_Path path) => get_Branch(path);
-        IList IGH_DataTree.Branch(GH_Path path) => get_Branch(path);
         public GH_Path get_Path(int index) => m_data.Keys[index];
         public T get_DataItem(GH_Path path, int index)
         {

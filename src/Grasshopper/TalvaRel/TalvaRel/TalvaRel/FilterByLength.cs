@@ -5,6 +5,7 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Types;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {

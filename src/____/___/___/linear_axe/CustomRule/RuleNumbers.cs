@@ -16,11 +16,11 @@ using Rhino.Geometry;
 
 using GH_IO.Serialization;
 
-using TalvaRel.selveVia.Control;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class RuleNumbers : GH_Component, ICategoryIndex
+    public class RuleNumbers : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 10;
 

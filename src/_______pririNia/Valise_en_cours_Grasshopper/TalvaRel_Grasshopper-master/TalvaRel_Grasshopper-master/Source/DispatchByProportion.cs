@@ -15,10 +15,11 @@ using TalvaRel.norsaDex;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class DispatchByProportion : Component_ClickIcon, Fonction.IGH_VariableParameterComponent
+    public class DispatchByProportion : Component_ClickIcon, ICategoryIndexed
     {
         public ushort CategoryIndex
         {
