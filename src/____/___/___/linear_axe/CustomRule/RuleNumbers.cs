@@ -106,16 +106,16 @@ namespace TalvaRel
         {
             double result = double.NaN;
 
-            string[] rules_items = rules.Split('\n');
+            string[] rules_items = rules.Split('\n', ',');
             foreach (string rule in rules_items)
             {
                 if (rule.StartsWith("<="))
                 {
-                    int split_index = rule.IndexOf('=');
-                    string input_str = rule.Substring(1, split_index - 1);
+                    int split_index = rule.IndexOf('=', 2);
+                    string input_str = rule.Substring(2, split_index - 2);
                     double input = double.Parse(input_str);
                     result = double.Parse(rule.Substring(split_index + 1));
-                    if (ins > input)
+                    if (ins <= input)
                     {
                         return result;
                     }
@@ -126,7 +126,7 @@ namespace TalvaRel
                     string input_str = rule.Substring(1, split_index - 1);
                     double input = double.Parse(input_str);
                     result = double.Parse(rule.Substring(split_index + 1));
-                    if (ins < input)
+                    if (ins > input)
                     {
                         return result;
                     }
