@@ -1,7 +1,5 @@
-// Strings, icons and the product check of the TalvaRel list and filter components
-// (XYZ Position, Rule Numbers, Filter by Contain).
+// Strings and icons of the TalvaRel list and filter components (XYZ Position, Rule Numbers, Filter by Contain).
 using System.Drawing;
-using System.Reflection;
 
 namespace TalvaRel
 {
@@ -38,21 +36,6 @@ namespace TalvaRel
     internal static partial class Pictures
     {
         internal static Bitmap XYZPosition() => RenreTor.IconPlaceholder.Blank();
-    }
-
-    /// <summary>
-    /// Identifies the product the plug-in was built as: a build whose assembly does not carry the RenreTor
-    /// product name is a test build.
-    /// </summary>
-    internal static partial class ProductID
-    {
-        internal static bool testmode { get; private set; }
-
-        internal static void CheckProductIdentifier()
-        {
-            AssemblyProductAttribute product = typeof(ProductID).Assembly.GetCustomAttribute<AssemblyProductAttribute>();
-            testmode = product == null || product.Product != "RenreTor";
-        }
     }
 }
 
