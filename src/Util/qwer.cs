@@ -39,7 +39,7 @@ namespace 촤
                     return true;
                 }
 
-                x = 쵆.촤(c);
+                x = RenreTor.Tools.CurveAnalysis.GetNormal(c);
                 if (x.IsZero)
                 {
                     e = AG.촠촦();
@@ -351,7 +351,7 @@ namespace 촤
 
             if (c.CastTo<Point3d>(out var p3d))
             {
-                return new Point(p3d);
+                return new Rhino.Geometry.Point(p3d);
             }
 
             return null;

@@ -1,4 +1,5 @@
 using a;
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
@@ -7,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace 촤 {
-  internal partial class 촱 : GH_Component, 촏 {
+  public partial class 촱 : GH_Component, ICategoryIndexed {
     public ushort CategoryIndex => 11;
 
     public 촱() : base(ar.쵣촪(), ar.쵣촷(), ar.쵣쵒(), ar.촤(), ar.촠촮()) { }
@@ -26,7 +27,7 @@ namespace 촤 {
     protected override void SolveInstance(IGH_DataAccess DA) {
       Curve curve = null;
       DA.GetData(0, ref curve);
-      Polyline outline = 쵂.촤(curve);
+      Polyline outline = GeometryConvert.AsPolyline(curve);
 
       if ((outline == null) || (outline.Count == 2)) {
         return;

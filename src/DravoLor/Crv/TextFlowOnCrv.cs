@@ -1,16 +1,16 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Rhino.Geometry.Morphs;
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
 namespace RenreTor.Crv {
-    public class TextFlowOnCrv_17 : GH_Component, RenreTor.Helper.GH.IComponentCategory {
+    public class TextFlowOnCrv_17 : GH_Component, ICategoryIndexed {
         #region "  properties"
         public ushort CategoryIndex => 17;
         public override Guid ComponentGuid => new Guid(RenreTor.Helper.Language.TextFlowOnCrvGuid);

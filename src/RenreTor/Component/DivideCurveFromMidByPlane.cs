@@ -3,12 +3,11 @@ using System;
 using System.Drawing;
 using System.Linq;
 using TalvaRel.Resources;
-using TalvaRel.Tools;
-using TalvaRel.Utils;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class DivideCurveFromMidByPlane : GH_Component, ICategoryComponent
+    public class DivideCurveFromMidByPlane : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex { get; } = 11;
         public DivideCurveFromMidByPlane()
@@ -59,7 +58,7 @@ namespace TalvaRel
                 return;
             }
 
-            var ts = curve.GetLengthParameter(rst[0].ParameterA, interval);
+            var ts = brileLor.Evaluate.DivideCurveFromMid(curve, rst[0].ParameterA, interval);
             if (ts == null)
                 return;
 

@@ -1,16 +1,15 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Rhino;
-using Rhino.Commands;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TalvaRel.Resources;
-using TalvaRel.Tools;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class ShrinkAndExtendCurve : GH_Component, ICategoryComponent
+    public class ShrinkAndExtendCurve : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex { get; } = 15;
         public ShrinkAndExtendCurve()

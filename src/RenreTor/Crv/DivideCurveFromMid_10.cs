@@ -1,5 +1,6 @@
 using a;
 using 촤;
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
@@ -45,7 +46,7 @@ namespace RenreTor.Crv
 
 			List<double> parameters;
 
-			parameters = CurveDivider.DivideFromParameter(crv, midParam, len);
+			parameters = Tools.CurveAnalysis.DivideFrom(crv, midParam, len);
 
 
 			if(parameters != null)

@@ -1,5 +1,6 @@
 using a;
 using 촤;
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;

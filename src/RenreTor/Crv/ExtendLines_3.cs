@@ -1,5 +1,6 @@
 using a;
 using 촤;
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
@@ -40,7 +41,7 @@ namespace RenreTor.Crv
 		protected override void SolveInstance(IGH_DataAccess DA)
 		{
 			Message = ar.쵓촰();
-			List<Line> mainLines = InputHelper.GetLines(DA, 0);
+			List<Line> mainLines = GeometryConvert.GetLines(DA, 0);
 
 			List<Curve> obstCrv = new();
 			Plane plane = Plane.Unset;
@@ -56,7 +57,7 @@ namespace RenreTor.Crv
 				return;
 			}
 
-			DA.SetDataList(0, LineExtender.Extend(plane, obstCrv, mainLines, upgrade));
+			DA.SetDataList(0, Tools.CurveEditing.TrimLines(plane, obstCrv, mainLines, upgrade));
 		}
 
 		protected override Bitmap Icon => Resources.extend();

@@ -3,6 +3,7 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using CurveCrafterHopPlugin;
+using RenreTor.Midi;
 using System.Collections.Generic;
 
 // 在此处插入命名空间
@@ -13,7 +14,7 @@ namespace TalvaRel
     /// 每个组件必须有一个唯一的Guid，如果你复制了这个示例，
     /// 请为你的组件生成一个新的Guid。
     /// </summary>
-    public class DivideCurveEvenly : GH_Component, IIndexedComponent
+    public class DivideCurveEvenly : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 2;
 

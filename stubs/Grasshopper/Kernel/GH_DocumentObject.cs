@@ -11,7 +11,7 @@ using Grasshopper.GUI;
 namespace Grasshopper.Kernel
 {
     public enum GH_ParamAccess { item = 0, list = 1, tree = 2 }
-    public enum GH_RuntimeMessageLevel { Blank = 0, Remark = 1, Warning = 10, Error = 20 }
+    public enum GH_RuntimeMessageLevel { Blank = 0, Remark = 1, ApplicationStatus = 2, Warning = 10, Error = 20 }
     public enum GH_ParamKind { unknown = 0, floating = 1, input = 2, output = 3 }
     public enum GH_ParamWireDisplay { @default = 0, faint = 1, hidden = 2 }
     public enum GH_SolutionPhase { Blank = 0, Collecting = 1, Collected = 2, Computing = 3, Computed = 4, Failed = 5 }

@@ -21,6 +21,7 @@ namespace Rhino.Geometry
 
         public abstract Interval Domain { get; set; }
         public abstract Point3d PointAt(double t);
+        /// <summary>Reverses the direction; the domain [a, b] becomes [-b, -a].</summary>
         public abstract bool Reverse();
 
         /// <summary>The curve between two increasing parameters, of the same kind where the kind allows.</summary>

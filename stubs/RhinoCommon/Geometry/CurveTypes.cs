@@ -26,7 +26,7 @@ namespace Rhino.Geometry
         public override Point3d PointAt(double t) => m_line.PointAt(m_domain.NormalizedParameterAt(t));
         public override Vector3d TangentAt(double t) => m_line.UnitTangent;
         internal override List<double> SampleParameters() => new List<double> { m_domain.T0, m_domain.T1 };
-        public override bool Reverse() { m_line.Flip(); return true; }
+        public override bool Reverse() { m_line.Flip(); m_domain = new Interval(-m_domain.T1, -m_domain.T0); return true; }
         public override bool Transform(Transform xform) => m_line.Transform(xform);
         public override GeometryBase Duplicate() { LineCurve c = new LineCurve(this); c.CopyUserStringsFrom(this); return c; }
         protected override Curve SubCurve(double t0, double t1) =>
@@ -121,8 +121,7 @@ namespace Rhino.Geometry
         public override bool Reverse()
         {
             m_points.Reverse();
-            double a = m_t.Count > 0 ? m_t[0] : 0, b = m_t.Count > 0 ? m_t[m_t.Count - 1] : 0;
-            List<double> t = m_t.Select(x => a + b - x).Reverse().ToList();
+            List<double> t = m_t.Select(x => -x).Reverse().ToList();
             m_t.Clear(); m_t.AddRange(t);
             return true;
         }
@@ -219,7 +218,7 @@ namespace Rhino.Geometry
             return Enumerable.Range(0, n + 1).Select(i => m_domain.ParameterAt((double)i / n)).ToList();
         }
 
-        public override bool Reverse() { m_arc.Reverse(); return true; }
+        public override bool Reverse() { m_arc.Reverse(); m_domain = new Interval(-m_domain.T1, -m_domain.T0); return true; }
         public override bool Transform(Transform xform) => m_arc.Transform(xform);
         public override GeometryBase Duplicate() { ArcCurve c = new ArcCurve(this); c.CopyUserStringsFrom(this); return c; }
         protected override Curve SubCurve(double t0, double t1)
@@ -380,8 +379,7 @@ namespace Rhino.Geometry
         public override bool Reverse()
         {
             m_cvs.Reverse();
-            double a = m_knots[0], b = m_knots[m_knots.Count - 1];
-            List<double> k = m_knots.Select(x => a + b - x).Reverse().ToList();
+            List<double> k = m_knots.Select(x => -x).Reverse().ToList();
             m_knots.Clear(); m_knots.AddRange(k);
             return true;
         }
@@ -708,8 +706,10 @@ namespace Rhino.Geometry
 
         public override bool Reverse()
         {
+            double end = Domain.T1;
             m_segments.Reverse();
             foreach (Curve c in m_segments) c.Reverse();
+            m_start = -end;
             return true;
         }
 

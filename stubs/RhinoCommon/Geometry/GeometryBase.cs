@@ -151,6 +151,7 @@ namespace Rhino.Geometry
                 case NurbsCurve nc:
                     for (int i = 0; i < nc.Points.Count; i++) nc.Points.SetPoint(i, MorphPoint(nc.Points[i].Location));
                     return true;
+                case Brep b: return b.MorphFaces(this);
             }
             return false;
         }

@@ -380,8 +380,8 @@ namespace TalvaRel.brileLor
             return Subdivide(
                 lineSideL,
                 lineSideR,
-                Parameters.NormalizedParameterFromDivideCount(xCount),
-                Parameters.NormalizedParameterFromDivideCount(yCount));
+                촤.Division.ByCount(xCount),
+                촤.Division.ByCount(yCount));
         }
 
         public static double GetEdgeAverageLength(int direction, Polyline rec)

@@ -40,7 +40,7 @@ namespace TalvaRel.norsaDex
             return RenderFolderIcon(bounds.X, bounds.Y, bounds.Width, bounds.Height);
         }
 
-        public static Size RenderMessage(string text, RectangleF bounds, Font font, Brush brush, Graphics graphics, TextVerticalAlignment alignment = TextVerticalAlignment.Middle, TextHorizontalAlignment alignmentH = TextHorizontalAlignment.Center)
+        public static Size RenderMessage(string text, RectangleF bounds, System.Drawing.Font font, Brush brush, Graphics graphics, TextVerticalAlignment alignment = TextVerticalAlignment.Middle, TextHorizontalAlignment alignmentH = TextHorizontalAlignment.Center)
         {
             Size size;
             if (!string.IsNullOrEmpty(text))

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using CurveCrafterHopPlugin;
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
@@ -14,7 +15,7 @@ namespace TalvaRel
     /// 每个组件必须有一个唯一的Guid，如果你复制了这个示例，
     /// 请为你的组件生成一个新的Guid。
     /// </summary>
-    public class CurvePlaneIntersect : GH_Component, IIndexedComponent
+    public class CurvePlaneIntersect : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 8;
 

@@ -9,6 +9,7 @@ using Rhino.Geometry.Intersect;
 using Grasshopper.Kernel.Special;
 using GH_IO.Serialization;
 using CurveCrafterHopPlugin;
+using RenreTor.Midi;
 
 // 在此处插入命名空间
 namespace TalvaRel
@@ -18,7 +19,7 @@ namespace TalvaRel
     /// 每个组件必须有一个唯一的Guid，如果你复制了这个示例，
     /// 请为你的组件生成一个新的Guid。
     /// </summary>
-    public class CurvesRegion : GH_Component, IIndexedComponent
+    public class CurvesRegion : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 9;
 

@@ -16,11 +16,12 @@ using Grasshopper.Kernel.Special;
 using Grasshopper;
 using GH_IO.Serialization;
 using CurveCrafterHopPlugin;
+using RenreTor.Midi;
 
 
 namespace TalvaRel
 {
-    public class CurveCharge : GH_Component, IIndexedComponent
+    public class CurveCharge : GH_Component, ICategoryIndexed
     {
         public CurveCharge()
           : base(Language.name_CurveCharge, Language.name_CurveCharge, Language.name_CurveCharge, Language.category_Curve, Language.subcategory_Vector)

@@ -9,6 +9,7 @@ using Grasshopper.GUI;
 using Rhino.Collections;
 using System.Windows.Forms;
 using static RenreTor.Functions;
+using RenreTor.Localization;
 
 namespace RenreTor.Crv // Note the different namespace here.
 {
@@ -80,7 +81,7 @@ namespace RenreTor.Crv // Note the different namespace here.
 
 
             string runtimeMessage = "";
-            Curve[] rs = Wisdom_Offset.Wisdom(curve, amount, targetPlane, cull, sm, out runtimeMessage);
+            Curve[] rs = Tools.CurveOffsets.CreateOutline(curve, amount, targetPlane, cull, sm, out runtimeMessage);
             if (runtimeMessage != Texts.ComponentMessage_Empty()) AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, runtimeMessage);
             DA.SetDataList(0, rs);
             return;

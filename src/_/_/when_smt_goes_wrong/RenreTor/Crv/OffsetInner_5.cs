@@ -3,6 +3,7 @@ using System;
 using Grasshopper.Kernel;
 using System.Drawing;
 using static RenreTor.Functions;
+using RenreTor.Localization;
 using GH = Grasshopper;
 using System.Windows.Forms;
 
@@ -63,7 +64,7 @@ namespace RenreTor.Crv
             }
 
 
-             DA.SetDataList(0, Wisdom_Offset.Wisdom(curve, amount, plane));
+             DA.SetDataList(0, Tools.CurveOffsets.OffsetCurve(curve, amount, plane));
         }
 
 

@@ -5,6 +5,7 @@ using Rhino.Geometry;
 using System;
 using GH = Grasshopper;
 using static RenreTor.Functions;
+using RenreTor.Localization;
 
 namespace RenreTor.Crv // Note the different namespace here.
 
@@ -17,8 +18,8 @@ namespace RenreTor.Crv // Note the different namespace here.
         { }
         public override void AddedToDocument(GH_Document document)
         {
-            v20StyleChecker.CheckBlockDefinitions();
-            if (GH_ComponentParamServer.UpdateMessage) AddRuntimeMessage(GH_RuntimeMessageLevel.ApplicationStatus, Texts.Update());
+            PluginVersion.Check();
+            if (GhEnv.AboutPluginVersion) AddRuntimeMessage(GH_RuntimeMessageLevel.ApplicationStatus, Texts.Update());
         }
 
         protected override void RegisterInputParams( // Parameter initialization
@@ -57,7 +58,7 @@ namespace RenreTor.Crv // Note the different namespace here.
             Curve curve = null;
             DA.GetData(0, ref curve);
 
-            Polyline targetCurve = DionysusZ.WeaveCurve(curve);
+            Polyline targetCurve = 촤.GeometryConvert.ToControlPolygon(curve);
             bool sm = true;
             DA.GetData(2, ref sm);
 
@@ -67,7 +68,7 @@ namespace RenreTor.Crv // Note the different namespace here.
 
             string runtimeMessage;
             Vector3d vector;
-            if (!DionysusZ.WeaveVector(targetCurve, goo, out runtimeMessage, out vector))
+            if (!촤.GeometryConvert.TryGetDirection(targetCurve, goo, out runtimeMessage, out vector))
             {
                 if (vector.IsZero)
                 {

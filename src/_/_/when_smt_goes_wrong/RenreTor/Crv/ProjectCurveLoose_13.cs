@@ -10,6 +10,7 @@ using Grasshopper.GUI;
 using Rhino.Collections;
 using System.Windows.Forms;
 using static RenreTor.Functions;
+using RenreTor.Localization;
 
 namespace RenreTor.Crv // Note the different namespace here.
 {
@@ -26,8 +27,8 @@ namespace RenreTor.Crv // Note the different namespace here.
 
         public override void AddedToDocument(GH_Document document)
         {
-            v20StyleChecker.CheckBlockDefinitions();
-            if (GH_ComponentParamServer.UpdateMessage) AddRuntimeMessage(GH_RuntimeMessageLevel.ApplicationStatus, Texts.Update());
+            PluginVersion.Check();
+            if (GhEnv.AboutPluginVersion) AddRuntimeMessage(GH_RuntimeMessageLevel.ApplicationStatus, Texts.Update());
         }
 
         #endregion
@@ -79,9 +80,9 @@ namespace RenreTor.Crv // Note the different namespace here.
             List<Brep> ListBrep;
 
 
-            if (DionysusZ.WeaveProjectionLoose(geos, out ListMesh, out ListBrep))
+            if (촤.GeometryConvert.SplitMeshesAndBreps(geos, out ListMesh, out ListBrep))
             {
-                Wisdom_ProjectCurveLoose.Wisdom(curveList, vec, ListMesh, ListBrep);
+                Tools.CurveEditing.ProjectControlPoints(curveList, vec, ListMesh, ListBrep);
                 DA.SetDataList(0, curveList);
             }
 

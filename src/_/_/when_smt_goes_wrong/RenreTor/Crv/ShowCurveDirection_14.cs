@@ -14,6 +14,7 @@ using Grasshopper.GUI;
 using GH = Grasshopper;
 using System.Drawing;
 using static RenreTor.Functions;
+using RenreTor.Localization;
 
 namespace RenreTor.Crv
 {
@@ -33,8 +34,8 @@ namespace RenreTor.Crv
 
         public override void AddedToDocument(GH_Document document)
         {
-            v20StyleChecker.CheckBlockDefinitions();
-            if (GH_ComponentParamServer.UpdateMessage) AddRuntimeMessage(GH_RuntimeMessageLevel.ApplicationStatus, Texts.Update());
+            PluginVersion.Check();
+            if (GhEnv.AboutPluginVersion) AddRuntimeMessage(GH_RuntimeMessageLevel.ApplicationStatus, Texts.Update());
         }
         void bx_KeyDown(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
         {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Display;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Rhino;
@@ -12,11 +11,11 @@ using Rhino.Geometry;
 
 using GH_IO.Serialization;
 using Rhino.Geometry.Intersect;
-using TalvaRel.selveVia.Control;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class SlopeLine : GH_Component,ICategoryIndex
+    public class SlopeLine : GH_Component,ICategoryIndexed
     {
         public ushort CategoryIndex => 16;
 

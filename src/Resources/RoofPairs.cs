@@ -1,0 +1,17 @@
+// The rest of the Roof Lines component (촤.촱): its outline's segments taken two by two around the loop.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace 촤
+{
+    partial class 촱
+    {
+        /// <summary>Each item with the next one, the last with the first.</summary>
+        private static IEnumerable<T[]> 촤<T>(IEnumerable<T> items)
+        {
+            List<T> list = items.ToList();
+            for (int i = 0; i < list.Count; i++)
+                yield return new[] { list[i], list[(i + 1) % list.Count] };
+        }
+    }
+}
