@@ -32,7 +32,7 @@ namespace Rhino.DocObjects
             if (string.IsNullOrWhiteSpace(familyName)) return fonts.ToArray();
             using (InstalledFontCollection installed = new InstalledFontCollection())
             {
-                foreach (FontFamily family in installed.Families.Where(f => string.Equals(f.Name, familyName.Trim(), StringComparison.OrdinalIgnoreCase)))
+                foreach (FontFamily family in installed.Families.Where(f => string.Equals(f.Name, familyName.Trim(), StringComparison.OrdinalIgnoreCase)).GroupBy(f => f.Name).Select(g => g.First()))
                 {
                     if (family.IsStyleAvailable(FontStyle.Regular)) fonts.Add(new Font(family.Name, false, false));
                     if (family.IsStyleAvailable(FontStyle.Bold)) fonts.Add(new Font(family.Name, true, false));

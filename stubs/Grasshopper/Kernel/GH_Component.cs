@@ -39,8 +39,9 @@ namespace Grasshopper.Kernel
         public string Message { get; set; }
         public bool Hidden { get; set; }
         public int RunCount { get; private set; }
-        public virtual bool IsPreviewCapable => Params.Output.Any(p => typeof(IGH_GeometricGoo).IsAssignableFrom(p.Type));
-        public virtual bool IsBakeCapable => IsPreviewCapable;
+        /// <summary>True when any input or output carries geometry.</summary>
+        public virtual bool IsPreviewCapable => Params.Input.Concat(Params.Output).Any(p => typeof(IGH_GeometricGoo).IsAssignableFrom(p.Type));
+        public virtual bool IsBakeCapable => Params.Output.Any(p => typeof(IGH_GeometricGoo).IsAssignableFrom(p.Type));
 
         protected abstract void RegisterInputParams(GH_InputParamManager pManager);
         protected abstract void RegisterOutputParams(GH_OutputParamManager pManager);

@@ -101,7 +101,8 @@ namespace Grasshopper.Kernel
             value = default;
             if (goo == null) return false;
             if (goo is T direct) { value = direct; return true; }
-            if (goo.CastTo(out T cast)) { value = cast; return true; }
+            // geometry is handed out as a copy, which the component may change freely
+            if (goo.CastTo(out T cast)) { value = cast is Rhino.Geometry.GeometryBase g ? (T)(object)g.Duplicate() : cast; return true; }
             m_owner.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Invalid cast: {goo.TypeName} » {typeof(T).Name}");
             return false;
         }

@@ -96,7 +96,8 @@ namespace Rhino.Geometry
         public bool ExtendThroughBox(Box box) => ExtendThroughBox(box.BoundingBox);
 
         public LineCurve ToLineCurve() => new LineCurve(this);
-        public NurbsCurve ToNurbsCurve() => NurbsCurve.CreateFromLine(this);
+        /// <summary>The line as a degree-1 NURBS curve keeping the line's own parameters (0 at From, 1 at To).</summary>
+        public NurbsCurve ToNurbsCurve() { NurbsCurve n = NurbsCurve.CreateFromLine(this); n.Domain = new Interval(0, 1); return n; }
 
         public static bool operator ==(Line a, Line b) => a.From == b.From && a.To == b.To;
         public static bool operator !=(Line a, Line b) => !(a == b);

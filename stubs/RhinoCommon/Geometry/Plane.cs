@@ -1,5 +1,6 @@
 // Stand-in for RhinoCommon (Rhino 3D's SDK), not the real library: an orthonormal frame.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -158,7 +159,27 @@ namespace Rhino.Geometry
 
         private static Vector3d SmallestEigenVector(double[,] m)
         {
-            // inverse power iteration on the shifted matrix: the smallest eigenvalue's vector
+            // the smallest eigenvalue in closed form; its vector is the widest cross product of two rows of m - λI
+            double q = (m[0, 0] + m[1, 1] + m[2, 2]) / 3;
+            double p1 = m[0, 1] * m[0, 1] + m[0, 2] * m[0, 2] + m[1, 2] * m[1, 2];
+            double p2 = (m[0, 0] - q) * (m[0, 0] - q) + (m[1, 1] - q) * (m[1, 1] - q) + (m[2, 2] - q) * (m[2, 2] - q) + 2 * p1;
+            double pp = Math.Sqrt(p2 / 6);
+            if (pp > 0)
+            {
+                double[,] bm = new double[3, 3];
+                for (int i = 0; i < 3; i++) for (int j = 0; j < 3; j++) bm[i, j] = (m[i, j] - (i == j ? q : 0)) / pp;
+                double det = bm[0, 0] * (bm[1, 1] * bm[2, 2] - bm[1, 2] * bm[2, 1]) - bm[0, 1] * (bm[1, 0] * bm[2, 2] - bm[1, 2] * bm[2, 0])
+                           + bm[0, 2] * (bm[1, 0] * bm[2, 1] - bm[1, 1] * bm[2, 0]);
+                double phi = Math.Acos(Math.Max(-1, Math.Min(1, det / 2))) / 3;
+                double smallest = q + 2 * pp * Math.Cos(phi + 2 * Math.PI / 3);
+                Vector3d r0 = new Vector3d(m[0, 0] - smallest, m[0, 1], m[0, 2]);
+                Vector3d r1 = new Vector3d(m[1, 0], m[1, 1] - smallest, m[1, 2]);
+                Vector3d r2 = new Vector3d(m[2, 0], m[2, 1], m[2, 2] - smallest);
+                Vector3d best = new[] { Vector3d.CrossProduct(r0, r1), Vector3d.CrossProduct(r0, r2), Vector3d.CrossProduct(r1, r2) }
+                    .OrderByDescending(x => x.Length).First();
+                if (best.Length > 1e-9 * pp * pp && best.Unitize()) return best;
+            }
+            // no single smallest direction: inverse power iteration on the shifted matrix
             double trace = m[0, 0] + m[1, 1] + m[2, 2];
             double[,] a = new double[3, 3];
             for (int i = 0; i < 3; i++) for (int j = 0; j < 3; j++) a[i, j] = (i == j ? trace : 0) - m[i, j];
