@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
@@ -8,7 +9,7 @@ namespace RenreTor.Meshes
     /// <summary>
     /// Fill Mesh Holes
     /// </summary>
-    public class FillMeshHoles_10 : GH_Component, ID.ICategoryIndex
+    public class FillMeshHoles_10 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 10;
 

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
@@ -8,7 +9,7 @@ namespace RenreTor.Meshes
     /// <summary>
     /// Loft Mesh
     /// </summary>
-    public class LoftMesh_2 : GH_Component, ID.ICategoryIndex
+    public class LoftMesh_2 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 2;
 
@@ -43,12 +44,12 @@ namespace RenreTor.Meshes
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             var loftClosed = false;
-            var polylines = DA.ToCurveSet(0);
+            var polylines = TalvaRel.brasaRo.Cast.CastDataAccessToPolylineList(DA, 0);
             if (polylines.Count < 2)
                 return;
             DA.GetData(1, ref loftClosed);
 
-            var outMesh = Mesh_Extrude.Loft(polylines, loftClosed);
+            var outMesh = TalvaRel.calreRa.Create.LoftFromPolylines(polylines, loftClosed);
             DA.SetData(0, outMesh);
         }
 

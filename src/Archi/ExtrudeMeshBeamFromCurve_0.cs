@@ -1,4 +1,4 @@
-using RenreTor.Helper.GH.Extension;
+using RenreTor.Midi;
 using RenreTor.Helper.GH;
 
 using Grasshopper;
@@ -15,7 +15,7 @@ using System.Drawing;
 
 namespace RenreTor.Archi
 {
-    public class ExtrudeMeshBeamFromCurve_0 :GH_Component, V
+    public class ExtrudeMeshBeamFromCurve_0 :GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 0;
         private static bool triggerUI = false;
@@ -65,8 +65,8 @@ namespace RenreTor.Archi
             if (!DA.GetData(1, ref referenceVector)) return;
             if (!DA.GetData(2, ref value)) return;
 
-            string message = Examples.ExtrudeMeshBeamFromCurve_0(curve, referenceVector, value, out Mesh result);
-            if (message == Default.Message)
+            string message = TalvaRel.calreRa.Create.Beam(curve, referenceVector, value, out Mesh result);
+            if (message == a.cf.agz())
                 DA.SetData(0, result);
             else
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, message);

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
@@ -5,7 +6,7 @@ using Grasshopper.Kernel.Types;
 
 namespace TalvaRel
 {
-    public class ExtrudeMeshFromCurve : GH_Component, ICategorizedComponent
+    public class ExtrudeMeshFromCurve : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 1;
 
@@ -39,7 +40,7 @@ namespace TalvaRel
         {
             Curve curve = null;
             DA.GetData(0, ref curve);
-            var c = Utilities.CreateFromClosedCurve(curve);
+            var c = brasaRo.Cast.CastCurveToPolyline(curve);
             if (c == null)
                 return;
 
@@ -52,7 +53,7 @@ namespace TalvaRel
             Vector3d tform;
             if (!DA.GetData(1, ref obj))
                 tform = Vector3d.Zero;
-            else if (!Utilities.GetTransform(c, obj, out string reason, out tform))
+            else if (!brasaRo.Cast.GetCurveOffsetZVectorFromVectororLength(c, obj, out string reason, out tform))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, $"{reason}");
                 return;
@@ -64,7 +65,7 @@ namespace TalvaRel
                 DA.SetData(0, Mesh.CreateFromClosedPolyline(c));
             }
             else
-                DA.SetData(0, Utilities.PipeFromPolylines(c, tform, doubleSided));
+                DA.SetData(0, calreRa.Create.ExtrudeWithCap(c, tform, doubleSided));
         }
 
         protected override System.Drawing.Bitmap Icon => Properties.Resources.ExtrudeMesh;

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
@@ -5,7 +6,7 @@ using System.Collections.Generic;
 
 namespace TalvaRel
 {
-    public class MeshPipe : GH_Component, ICategorizedComponent
+    public class MeshPipe : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 3;
 
@@ -52,7 +53,7 @@ namespace TalvaRel
                     continue;
                 }
 
-                var polyline = c.CreateDivisionPolyline(diameter);
+                var polyline = brasaRo.Cast.CastCurveToPolyline(c, diameter);
                 if (polyline == null || !polyline.IsValid)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The boundary curve could not be divided evenly, pipes will not be uniform!");
@@ -83,7 +84,7 @@ namespace TalvaRel
                 }
             }
 
-            DA.SetDataList(0, Utilities.PipeFromPolylines(polys, diameter));
+            DA.SetDataList(0, calreRa.Create.Pipe(polys, diameter));
         }
 
         protected override System.Drawing.Bitmap Icon => Properties.Resources.MeshPipe;

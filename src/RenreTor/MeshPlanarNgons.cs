@@ -1,9 +1,10 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using System;
 
 namespace TalvaRel
 {
-    public class MeshPlanarNgons : GH_Component, ICategorizedComponent
+    public class MeshPlanarNgons : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 4;
 
@@ -36,7 +37,7 @@ namespace TalvaRel
 
             if (mesh != null)
             {
-                Utilities.PlanarizeMesh(ref mesh, distanceT, angleT);
+                calreRa.Modify.AddNgons(ref mesh, distanceT, angleT);
                 DA.SetData(0, mesh);
             }
         }

@@ -1,10 +1,11 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using System;
 using System.Collections.Generic;
 
 namespace TalvaRel
 {
-    public class MeshToNurbs : GH_Component, ICategorizedComponent
+    public class MeshToNurbs : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 5;
 
@@ -37,12 +38,12 @@ namespace TalvaRel
             if (splitBrep)
             {
                 foreach (var m in meshes)
-                    result.AddRange(Utilities.BrepsFromMesh(m));
+                    result.AddRange(torbeRa.Create.BrepFromNgonsMesh(m));
             }
             else
             {
                 foreach (var m in meshes)
-                    result.Add(Utilities.BrepFromMesh(m));
+                    result.Add(torbeRa.Create.BrepFromMesh(m));
             }
 
             DA.SetDataList(0, result);

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Display;
 using Rhino.Geometry;
@@ -8,7 +9,7 @@ using System.Collections.Generic;
 
 namespace TalvaRel
 {
-    public class MorphMesh : GH_Component, ICategorizedComponent
+    public class MorphMesh : GH_Component, ICategoryIndexed
     {
         private Mesh msh;
         private BoundingBox box = BoundingBox.Empty;

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
@@ -5,7 +6,7 @@ using System.Collections.Generic;
 
 namespace RenreTor
 {
-    public class AlignMeshVertices : GH_Component, ICategoryIndex
+    public class AlignMeshVertices : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex { get => 0; }
 
@@ -120,7 +121,7 @@ namespace RenreTor
             {
                 DA.GetData(2, ref d);
 
-                var innerCurves = GeometryInput.CastCurveList(DA, 1);
+                var innerCurves = TalvaRel.brasaRo.Cast.CastDataAccessToPolylineList(DA, 1);
 
                 if (innerCurves.Count < 1)
                 {

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino;
 using Rhino.Geometry;
@@ -7,7 +8,7 @@ using TalvaRel.Resources;
 
 namespace TalvaRel
 {
-    public class ExtrudeMesh : GH_Component, ICategoryComponent
+    public class ExtrudeMesh : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex { get; } = 9;
         public ExtrudeMesh()

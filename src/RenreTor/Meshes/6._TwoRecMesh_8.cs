@@ -1,10 +1,11 @@
+using RenreTor.Midi;
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 
 using a;using 촤;namespace RenreTor.Meshes
 {
-    public class TwoRecMesh_8 : GH_Component, 촏
+    public class TwoRecMesh_8 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 8; public TwoRecMesh_8() : base(ar.촫촠(), ar.촫춌(), ar.촫쵱(), ar.촤(), ar.촠쵷()) { }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
@@ -21,7 +22,7 @@ using a;using 촤;namespace RenreTor.Meshes
             Curve r = null; Curve r2 = null;
             if (DA.GetData(0, ref r) && DA.GetData(1, ref r2))
             {
-                var pl = 촤.쵂.촤(r); var pl2 = 촤.쵂.촤(r2);
+                var pl = TalvaRel.brasaRo.Cast.CastCurveToPolyline(r); var pl2 = TalvaRel.brasaRo.Cast.CastCurveToPolyline(r2);
                 if (null != pl && null != pl2 && pl.Count == pl2.Count)
                 {
                     DA.SetData(0, 촤.춅.촤(pl, pl2));

@@ -14,7 +14,6 @@ using Rhino.Collections;
 using Rhino.Geometry;
 
 using RenreTor.Trans;
-using RenreTor.Utilities;
 
 namespace RenreTor.Trans
 {
@@ -37,8 +36,8 @@ namespace RenreTor.Trans
         public void ExtractCage(object obj, System.EventArgs args)
         {
             float breadth = Attributes.Bounds.Width;
-            RenreTor.Utilities.SocketMethods.SetInputPlaceholders(OnPingDocument(), Params.Input[0], -breadth,  - Attributes.Bounds.Height , typeof(Cage_Component_0));
-            RenreTor.Utilities.SocketMethods.SetInputPlaceholders(OnPingDocument(), Params.Input[1], -breadth,   Attributes.Bounds.Height * 0.25f, typeof(PlaneShearTransform_2));
+            RenreTor.Utility.ObjectPlacement.AddCageComponent(OnPingDocument(), Params.Input[0], -breadth,  - Attributes.Bounds.Height);
+            RenreTor.Utility.ObjectPlacement.AddCageComponent(OnPingDocument(), Params.Input[1], -breadth,   Attributes.Bounds.Height * 0.25f);
 
             ExpireSolution(true);
         }
@@ -79,14 +78,14 @@ namespace RenreTor.Trans
                 if (DA.GetDataList(2, inGeo))
                 {
                     IGH_Goo socketFrom = inGeo[1];
-                    var geo = inGeo.Translate(true);
+                    var geo = TalvaRel.brasaRo.Cast.CastToGeometryBase(inGeo, true);
 
 
-                    var sockets = new SocketMethods();
-                    sockets.SetSocket(boxFrom, true);
-                    sockets.SetSocket(boxTo, false);
+                    var sockets = new TalvaRel.fenreNo.CageEdit();
+                    sockets.SetCage(boxFrom.Value, true);
+                    sockets.SetCage(boxTo.Value, false);
 
-                    var success = sockets.TransformGeometry(geo);
+                    var success = sockets.TransformGeo(geo);
 
                     if (!success)
                     {

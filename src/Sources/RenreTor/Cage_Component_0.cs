@@ -1,5 +1,3 @@
-using RenreTor.Clipper;
-using RenreTor.Info2;
 using RenreTor.Sockets;
 using System;
 using System.Collections.Generic;

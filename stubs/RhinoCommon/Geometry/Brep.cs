@@ -620,7 +620,7 @@ namespace Rhino.Geometry.Collections
             m_brep.m_faces.RemoveAt(faceIndex);
             return f.DuplicateFace(false);
         }
-        public BrepFace Add(int surfaceIndex) => m_brep.AddSurfaceFace(m_brep.m_faces[surfaceIndex].UnderlyingSurface());
+        public BrepFace Add(int surfaceIndex) => m_brep.AddSurfaceFace(m_brep.SurfaceAt(surfaceIndex));
         public void RemoveAt(int index) => m_brep.m_faces.RemoveAt(index);
         public void Flip(bool onlyReversedFaces) { foreach (BrepFace f in m_brep.m_faces) if (!onlyReversedFaces || f.OrientationIsReversed) f.OrientationIsReversed = !f.OrientationIsReversed; }
         public IEnumerator<BrepFace> GetEnumerator() => m_brep.m_faces.GetEnumerator();

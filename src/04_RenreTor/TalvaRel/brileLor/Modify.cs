@@ -35,7 +35,7 @@ namespace TalvaRel.brileLor
                 count1 += ls[i];
                 prs[i] = (count1 * height) / count;
 
-                x.Points.GetPoint(i, out var pt);
+                x.Points.GetPoint(i, out Point3d pt);
                 pt.Z += prs[i];
                 x.Points.SetPoint(i, pt, x.Points.GetWeight(i));
             }

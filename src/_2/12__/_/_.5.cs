@@ -128,7 +128,7 @@ namespace 촤
                     mesh.Faces.AddFace((i - 1) * columns + j - 1, (i - 1) * columns + j, i * columns + j, i * columns + j - 1);
                 }
             }
-            촓.촤(ref mesh);
+            TalvaRel.calreRa.Modify.FlipSolidOrientation(ref mesh);
             mesh.Unweld(1.0, true);
             return mesh;
         }
@@ -190,7 +190,7 @@ namespace 촤
                 box.Faces.AddFace(3, 2, 6, 7);
                 box.Faces.AddFace(4, 7, 6, 5);
                 box.Unweld(0.1, false);
-                촓.촤(ref box);
+                TalvaRel.calreRa.Modify.FlipSolidOrientation(ref box);
             }
         }
         public static string 촤(Curve curve, Vector3d direction, double thickness, out Mesh mesh)
@@ -205,14 +205,14 @@ namespace 촤
             if (thickness != 0)
             {
                 length = Math.Min(thickness, length);
-                Polyline path = 쵂.촤(curve, length);
+                Polyline path = TalvaRel.brasaRo.Cast.CastCurveToPolyline(curve, length);
                 if (path == null || !path.IsValid || path.Count < 2)
                 {
                     return a.ar.촠쵊();
                 }
                 Plane plane = new Plane(Point3d.Origin, direction);
                 Polyline p1, p2;
-                if (!촵.촤(path, thickness, plane, out p1, out p2))
+                if (!TalvaRel.brileLor.Offset.OffsetLoose(path, thickness, plane, out p1, out p2))
                 {
                     return a.ar.촠촖();
                 }
@@ -228,12 +228,12 @@ namespace 촤
                     mesh.Faces.AddFace(count - 1, 2 * count - 1, 3 * count - 1, 4 * count - 1);
                 }
                 mesh.Vertices.CombineIdentical(true, true);
-                촓.촤(ref mesh);
+                TalvaRel.calreRa.Modify.FlipSolidOrientation(ref mesh);
                 mesh.Unweld(1.0, true);
             }
             else
             {
-                Polyline path = 쵂.촤(curve, length);
+                Polyline path = TalvaRel.brasaRo.Cast.CastCurveToPolyline(curve, length);
                 if (path == null || !path.IsValid || path.Count < 2)
                 {
                     return a.ar.촠쵊();
@@ -243,7 +243,7 @@ namespace 촤
                 p2.Transform(translation);
                 mesh = 촠(new List<Polyline> { p1, p2 }, false);
                 mesh.Vertices.CombineIdentical(true, true);
-                촓.촤(ref mesh);
+                TalvaRel.calreRa.Modify.FlipSolidOrientation(ref mesh);
                 mesh.Unweld(1.0, true);
             }
             return a.ar.촞();
@@ -251,7 +251,7 @@ namespace 촤
         public static Mesh 촤(Polyline polyline, Vector3d direction, bool capped)
         {
             Polyline profile = polyline.Duplicate();
-            if (쵆.촤(profile) * direction < 0)
+            if (TalvaRel.brileLor.Evaluate.PolylineZDirection(profile) * direction < 0)
             {
                 profile.Reverse();
             }
@@ -289,11 +289,11 @@ namespace 촤
         }
         public static Mesh 촤(Polyline path, double size)
         {
-            return 춌(path, 쵤.촤(size));
+            return 춌(path, TalvaRel.brileLor.Poly.CreateCircle(size));
         }
         public static List<Mesh> 촤(List<Polyline> paths, double size)
         {
-            Polyline profile = 쵤.촤(size);
+            Polyline profile = TalvaRel.brileLor.Poly.CreateCircle(size);
             List<Mesh> meshes = new List<Mesh>();
             foreach (Polyline path in paths)
             {

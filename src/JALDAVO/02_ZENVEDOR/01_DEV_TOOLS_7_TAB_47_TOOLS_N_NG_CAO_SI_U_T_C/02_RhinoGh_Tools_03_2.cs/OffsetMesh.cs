@@ -1,10 +1,11 @@
+using RenreTor.Midi;
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 
 namespace TalvaRel
 {
-public class OffsetMesh : GH_Component, vs_BakeInfo
+public class OffsetMesh : GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 7;
 		public OffsetMesh()
@@ -39,7 +40,7 @@ public class OffsetMesh : GH_Component, vs_BakeInfo
 			DA.GetData(1, ref length);
 			DA.GetData(2, ref outward);
 			if(length==0||meshInput==null) { DA.SetData(0,meshInput); return;}
-			DA.SetData(0, meshInput.OffsetBy((float)length, outward));
+			DA.SetData(0, calreRa.Create.OffsetMesh(meshInput, (float)length, outward));
 		}
 
 		protected override System.Drawing.Bitmap Icon => Icons.mesh_offset_;
