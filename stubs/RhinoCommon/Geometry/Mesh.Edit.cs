@@ -16,6 +16,21 @@ namespace Rhino.Geometry
 
     public partial class Mesh
     {
+        /// <summary>For each vertex, its topology vertex: the first vertex at the same location.</summary>
+        internal int[] TopologyIds()
+        {
+            Dictionary<Point3f, int> first = new Dictionary<Point3f, int>();
+            int[] topo = new int[m_vertices.Count];
+            for (int i = 0; i < topo.Length; i++)
+            {
+                if (!first.TryGetValue(m_vertices[i], out int j)) first[m_vertices[i]] = j = i;
+                topo[i] = j;
+            }
+            return topo;
+        }
+
+        internal static int[] TopologyIndices(MeshFace face, int[] topo) => face.Indices().Select(i => topo[i]).ToArray();
+
         /// <summary>
         /// A copy moved the distance along the direction (along each vertex normal when the direction is
         /// not set); with solidify, the original (turned over), the copy and walls along the naked edges
@@ -78,11 +93,13 @@ namespace Rhino.Geometry
             if (m_vertices.Count == 0) return false;
             Plane axes = coordinateSystem == SmoothingCoordinateSystem.CPlane ? plane : Plane.WorldXY;
             bool[] naked = GetNakedEdgePointStatus();
+            int[] topo = TopologyIds();
             List<int>[] neighbours = Enumerable.Range(0, m_vertices.Count).Select(_ => new List<int>()).ToArray();
             foreach ((int a, int b) in EdgeFaces().Keys) { neighbours[a].Add(b); neighbours[b].Add(a); }
             Point3f[] result = m_vertices.ToArray();
-            for (int i = 0; i < m_vertices.Count; i++)
+            for (int v = 0; v < m_vertices.Count; v++)
             {
+                int i = topo[v];
                 if (neighbours[i].Count == 0 || (bFixBoundaries && naked[i])) continue;
                 Vector3d sum = Vector3d.Zero;
                 foreach (int j in neighbours[i]) sum += new Vector3d(m_vertices[j]);
@@ -90,7 +107,7 @@ namespace Rhino.Geometry
                 Vector3d kept = (bXSmooth ? (move * axes.XAxis) * axes.XAxis : Vector3d.Zero)
                               + (bYSmooth ? (move * axes.YAxis) * axes.YAxis : Vector3d.Zero)
                               + (bZSmooth ? (move * axes.ZAxis) * axes.ZAxis : Vector3d.Zero);
-                result[i] = (Point3f)((Point3d)m_vertices[i] + kept);
+                result[v] = (Point3f)((Point3d)m_vertices[i] + kept);
             }
             m_vertices.Clear();
             m_vertices.AddRange(result);
@@ -98,14 +115,15 @@ namespace Rhino.Geometry
             return true;
         }
 
-        /// <summary>Naked edges, each in the direction its face runs it.</summary>
+        /// <summary>Naked edges (topology vertex pairs), each in the direction its face runs it.</summary>
         internal List<(int, int)> NakedDirectedEdges()
         {
             List<(int, int)> edges = new List<(int, int)>();
+            int[] topo = TopologyIds();
             foreach (var kv in EdgeFaces())
             {
                 if (kv.Value.Count != 1) continue;
-                int[] idx = m_faces[kv.Value[0]].Indices();
+                int[] idx = TopologyIndices(m_faces[kv.Value[0]], topo);
                 for (int k = 0; k < idx.Length; k++)
                 {
                     int a = idx[k], b = idx[(k + 1) % idx.Length];
@@ -115,7 +133,7 @@ namespace Rhino.Geometry
             return edges;
         }
 
-        /// <summary>The naked edges chained into closed loops of vertex indices (in the faces' direction).</summary>
+        /// <summary>The naked edges chained into closed loops of topology vertices (in the faces' direction).</summary>
         internal List<List<int>> NakedLoops()
         {
             List<(int, int)> edges = NakedDirectedEdges();
@@ -192,6 +210,7 @@ namespace Rhino.Geometry.Collections
         {
             Mesh m = m_mesh;
             var edgeFaces = m.EdgeFaces();
+            int[] topo = m.TopologyIds();
             bool[] taken = new bool[m.m_faces.Count];
             foreach (MeshNgon n in m.m_ngons) foreach (int f in n.m_faces) if (f < taken.Length) taken[f] = true;
             int added = 0;
@@ -204,7 +223,7 @@ namespace Rhino.Geometry.Collections
                 taken[seed] = true;
                 for (int g = 0; g < group.Count; g++)
                 {
-                    int[] idx = m.m_faces[group[g]].Indices();
+                    int[] idx = Mesh.TopologyIndices(m.m_faces[group[g]], topo);
                     for (int k = 0; k < idx.Length; k++)
                     {
                         int a = idx[k], b = idx[(k + 1) % idx.Length];
@@ -243,11 +262,12 @@ namespace Rhino.Geometry.Collections
             MeshFace x = m_mesh.m_faces[f1], y = m_mesh.m_faces[f2];
             if (!x.IsTriangle || !y.IsTriangle) return false;
             (int p, int q) = m_edges[topologyEdgeIndex];
+            int[] topo = m_mesh.TopologyIds();
             // turn the first face so that it runs a -> b -> c along the shared edge
             int[] t = x.Indices();
-            int s = Enumerable.Range(0, 3).First(k => (t[k] == p && t[(k + 1) % 3] == q) || (t[k] == q && t[(k + 1) % 3] == p));
+            int s = Enumerable.Range(0, 3).First(k => (topo[t[k]] == p && topo[t[(k + 1) % 3]] == q) || (topo[t[k]] == q && topo[t[(k + 1) % 3]] == p));
             int a = t[s], b = t[(s + 1) % 3], c = t[(s + 2) % 3];
-            int d = y.Indices().First(v => v != a && v != b);
+            int d = y.Indices().First(v => topo[v] != p && topo[v] != q);
             m_mesh.m_faces[f1] = new MeshFace(a, d, c);
             m_mesh.m_faces[f2] = new MeshFace(d, b, c);
             m_mesh.m_faceNormals.Clear();

@@ -162,13 +162,14 @@ namespace Rhino.Geometry
             return area;
         }
 
-        /// <summary>Edges (as sorted vertex pairs) with the faces that use them.</summary>
+        /// <summary>Edges (as sorted topology vertex pairs) with the faces that use them.</summary>
         internal Dictionary<(int, int), List<int>> EdgeFaces()
         {
             var map = new Dictionary<(int, int), List<int>>();
+            int[] topo = TopologyIds();
             for (int fi = 0; fi < m_faces.Count; fi++)
             {
-                int[] idx = m_faces[fi].Indices();
+                int[] idx = TopologyIndices(m_faces[fi], topo);
                 for (int k = 0; k < idx.Length; k++)
                 {
                     int a = idx[k], b = idx[(k + 1) % idx.Length];
@@ -186,6 +187,8 @@ namespace Rhino.Geometry
         {
             bool[] naked = new bool[m_vertices.Count];
             foreach (var kv in EdgeFaces()) if (kv.Value.Count == 1) { naked[kv.Key.Item1] = true; naked[kv.Key.Item2] = true; }
+            int[] topo = TopologyIds();
+            for (int i = 0; i < naked.Length; i++) naked[i] = naked[topo[i]];
             return naked;
         }
 
@@ -193,11 +196,12 @@ namespace Rhino.Geometry
         public Polyline[] GetNakedEdges()
         {
             List<(int, int)> edges = new List<(int, int)>();
+            int[] topo = TopologyIds();
             foreach (var kv in EdgeFaces())
                 if (kv.Value.Count == 1)
                 {
                     // keep the face's direction for the edge
-                    int[] idx = m_faces[kv.Value[0]].Indices();
+                    int[] idx = TopologyIndices(m_faces[kv.Value[0]], topo);
                     for (int k = 0; k < idx.Length; k++)
                     {
                         int a = idx[k], b = idx[(k + 1) % idx.Length];
@@ -233,6 +237,7 @@ namespace Rhino.Geometry
         public bool UnifyNormals()
         {
             var edgeFaces = EdgeFaces();
+            int[] topo = TopologyIds();
             bool[] done = new bool[m_faces.Count];
             for (int seed = 0; seed < m_faces.Count; seed++)
             {
@@ -243,14 +248,14 @@ namespace Rhino.Geometry
                 while (q.Count > 0)
                 {
                     int fi = q.Dequeue();
-                    int[] idx = m_faces[fi].Indices();
+                    int[] idx = TopologyIndices(m_faces[fi], topo);
                     for (int k = 0; k < idx.Length; k++)
                     {
                         int a = idx[k], b = idx[(k + 1) % idx.Length];
                         foreach (int nj in edgeFaces[a < b ? (a, b) : (b, a)])
                         {
                             if (nj == fi || done[nj]) continue;
-                            int[] jdx = m_faces[nj].Indices();
+                            int[] jdx = TopologyIndices(m_faces[nj], topo);
                             bool same = false;
                             for (int m = 0; m < jdx.Length; m++) if (jdx[m] == a && jdx[(m + 1) % jdx.Length] == b) same = true;
                             if (same) m_faces[nj] = m_faces[nj].Flip();
@@ -379,6 +384,7 @@ namespace Rhino.Geometry
             int[] comp = new int[m_faces.Count];
             for (int i = 0; i < comp.Length; i++) comp[i] = -1;
             var edgeFaces = EdgeFaces();
+            int[] topo = TopologyIds();
             int count = 0;
             for (int seed = 0; seed < m_faces.Count; seed++)
             {
@@ -389,7 +395,7 @@ namespace Rhino.Geometry
                 while (q.Count > 0)
                 {
                     int fi = q.Dequeue();
-                    int[] idx = m_faces[fi].Indices();
+                    int[] idx = TopologyIndices(m_faces[fi], topo);
                     for (int k = 0; k < idx.Length; k++)
                     {
                         int a = idx[k], b = idx[(k + 1) % idx.Length];
@@ -688,7 +694,7 @@ namespace Rhino.Geometry.Collections
         }
         public void Clear() { m_mesh.m_faces.Clear(); m_mesh.m_faceNormals.Clear(); }
         public Point3d GetFaceCenter(int faceIndex) => m_mesh.FaceCenter(m_mesh.m_faces[faceIndex]);
-        public int[] GetTopologicalVertices(int faceIndex) => m_mesh.m_faces[faceIndex].Indices();
+        public int[] GetTopologicalVertices(int faceIndex) => Mesh.TopologyIndices(m_mesh.m_faces[faceIndex], m_mesh.TopologyIds());
         public bool GetFaceVertices(int faceIndex, out Point3f a, out Point3f b, out Point3f c, out Point3f d)
         {
             MeshFace f = m_mesh.m_faces[faceIndex];
@@ -827,15 +833,15 @@ namespace Rhino.Geometry.Collections
             Enumerable.Range(0, m_edges.Count).Where(i => m_faces[i].Contains(faceIndex)).ToArray();
     }
 
-    /// <summary>Topology vertices: here one per mesh vertex.</summary>
+    /// <summary>Topology vertices: each numbered by the first mesh vertex at its location (coincident vertices share one).</summary>
     public partial class MeshTopologyVertexList
     {
         private readonly Mesh m_mesh;
         internal MeshTopologyVertexList(Mesh mesh) { m_mesh = mesh; }
         public int Count => m_mesh.m_vertices.Count;
         public Point3f this[int index] => m_mesh.m_vertices[index];
-        public int[] MeshVertexIndices(int topologyVertexIndex) => new[] { topologyVertexIndex };
-        public int TopologyVertexIndex(int vertexIndex) => vertexIndex;
+        public int[] MeshVertexIndices(int topologyVertexIndex) { int[] t = m_mesh.TopologyIds(); return Enumerable.Range(0, t.Length).Where(i => t[i] == topologyVertexIndex).ToArray(); }
+        public int TopologyVertexIndex(int vertexIndex) => m_mesh.TopologyIds()[vertexIndex];
         public int[] ConnectedTopologyVertices(int topologyVertexIndex) => m_mesh.Vertices.GetConnectedVertices(topologyVertexIndex);
         public int[] ConnectedFaces(int topologyVertexIndex) => m_mesh.Vertices.GetVertexFaces(topologyVertexIndex);
     }
