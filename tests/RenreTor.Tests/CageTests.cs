@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
 using Rhino.Geometry;
 using Xunit;
 
@@ -40,6 +41,9 @@ namespace RenreTor.Tests
             BoundingBox mesh = ((Mesh)geo[2]).GetBoundingBox(true), brep = ((Brep)geo[3]).GetBoundingBox(true);
             Assert.Equal(new Point3d(2, 1, 1.5), mesh.Max);
             Assert.Equal(new[] { new Point3d(2, 1, 1.5), new Point3d(4, 2, 4) }, new[] { brep.Min, brep.Max });
+
+            ((Param_GenericObject)edit.Params.Input[2].Sources[0]).SetPersistentData(new Point3d(2, 2, 2));
+            Assert.Equal(new Point3d(4, 2, 4), (Point3d)edit.Solve().Out(0).Single());
         }
 
         [Fact]

@@ -77,7 +77,7 @@ namespace RenreTor.Trans
 
                 if (DA.GetDataList(2, inGeo))
                 {
-                    IGH_Goo socketFrom = inGeo[1];
+                    IGH_Goo socketFrom = inGeo[0];
                     var geo = TalvaRel.brasaRo.Cast.CastToGeometryBase(inGeo, true);
 
 
