@@ -1,5 +1,6 @@
-// Stand-in for RhinoCommon (Rhino 3D's SDK), not the real library: mesh offsets, hole filling, Laplacian
-// smoothing, planar ngons, degenerate-face clean-up and edge swaps, computed on the vertex/face mesh.
+// Stand-in for RhinoCommon (Rhino 3D's SDK), not the real library: topology vertices (vertices at one
+// location count as one), mesh offsets, hole filling, Laplacian smoothing, planar ngons, degenerate-face
+// clean-up and edge swaps, computed on the vertex/face mesh.
 using System;
 using System.Collections.Generic;
 using System.Linq;
