@@ -5,7 +5,6 @@ namespace TalvaRel.Resources
 {
     internal static partial class MyLanguage
     {
-        internal static string Category => "RenreTor";
         internal static string Mesh => "Mesh";
         internal static string Mesh_Description => "The mesh";
         internal static string Vector => "Vector";
@@ -72,7 +71,14 @@ namespace RenreTor.Meshes
 {
     internal static partial class T
     {
-        internal static string ComponentName() => "Mesh Tool";
+        /// <summary>The calling component's name, read from its class (LoftMesh_2 gives "Loft Mesh").</summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string ComponentName()
+        {
+            string type = new System.Diagnostics.StackFrame(1).GetMethod().DeclaringType.Name;
+            type = System.Text.RegularExpressions.Regex.Replace(type, @"_\d+$", "");
+            return System.Text.RegularExpressions.Regex.Replace(type, "(?<=[a-z])(?=[A-Z])", " ");
+        }
         internal static string CurveInput() => "Curves";
         internal static string LoftClosed() => "Closed";
         internal static string OutputMesh() => "Mesh";
@@ -115,7 +121,6 @@ namespace a
         internal static string 촫쵓() => "Both curves must be polylines with the same number of points.";
         internal static string 촫쵉() => "e6aedf75-dbdf-4c19-84cf-0f329061d8df";
 
-        internal static string 촞() => "OK";
         internal static string 촠쵮() => "The direction is zero or the curve is invalid.";
         internal static string 촠쵊() => "The curve could not be turned into a polyline.";
         internal static string 촠촖() => "The curve could not be offset.";

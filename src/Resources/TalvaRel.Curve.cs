@@ -1,4 +1,4 @@
-// Icon of the Slope Line component and the offset messages of the TalvaRel curve helpers.
+// Icon of the Slope Line component.
 using System.Drawing;
 
 namespace TalvaRel.Properties
@@ -6,14 +6,5 @@ namespace TalvaRel.Properties
     internal static partial class Resources
     {
         internal static Bitmap LineSlopeIcon => RenreTor.IconPlaceholder.Blank();
-    }
-}
-
-namespace TalvaRel.Lang
-{
-    internal static partial class Reminder
-    {
-        internal static string ok => "";
-        internal static string intersection => "The offset intersects itself; only its first piece is kept.";
     }
 }
