@@ -9,12 +9,14 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
 using RenreTor.cs;
+using RenreTor.Midi;
+using TalvaRel.norsaDex;
 
 #endregion
 
 namespace RenreTor.Rh
 {
-    public class FindGha_8 : Helper.GH.Component_AdditionButton, ICategoryIndexed
+    public class FindGha_8 : Component_AdditionButton, ICategoryIndexed
     {
         #region Load/Add
 

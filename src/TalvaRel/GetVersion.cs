@@ -1,10 +1,11 @@
 using System;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class GetVersion : GH_Component, IGH_HideObject
+    public class GetVersion : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 9;
 
@@ -13,7 +14,7 @@ namespace TalvaRel
             "ZenveDor", "Devtools") { }
         public override void CreateAttributes()
         {
-            m_attributes = new ViewSelectorAttributes(this);
+            m_attributes = new GetVersionAttributes(this);
         }
         public override void AddedToDocument(GH_Document document)
         {

@@ -7,11 +7,13 @@ using Grasshopper.Kernel.Special;
 using Rhino;
 using Rhino.Geometry;
 using RenreTor.Helper.GH;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
 using System.Windows.Forms;
 
 namespace RenreTor.Sets
 {
-    public class ClickToRandomText_12 : Component_AdditionButton, ICategoryIndex
+    public class ClickToRandomText_12 : Component_AdditionButton, ICategoryIndexed
     {
         /// <summary>
         /// GH cat 및 subCat에서 어느 순서에 있는지 결정
@@ -28,7 +30,7 @@ namespace RenreTor.Sets
 
         public override void CreateAttributes()
         {
-            m_attributes = new Component_CustomButton.AdditionButton_Attributes(this);
+            m_attributes = new Helper.GH.Internal.AdditionButtonAttributes(this);
         }
 
         //gh파일이 열리는 경우에도 호출됨. 

@@ -203,24 +203,6 @@ namespace Grasshopper.GUI.Canvas
         public void Dispose() { Image?.Dispose(); Image = null; }
     }
 
-    public partial class GH_CanvasMouseEvent
-    {
-        public GH_CanvasMouseEvent(GH_Viewport viewport, MouseEventArgs e)
-        {
-            WinFormsEventArgs = e;
-            ControlLocation = e.Location;
-            CanvasLocation = viewport.UnprojectPoint(e.Location);
-        }
-        public MouseEventArgs WinFormsEventArgs { get; }
-        public Point ControlLocation { get; }
-        public PointF CanvasLocation { get; }
-        public float CanvasX => CanvasLocation.X;
-        public float CanvasY => CanvasLocation.Y;
-        public MouseButtons Button => WinFormsEventArgs.Button;
-        public int Clicks => WinFormsEventArgs.Clicks;
-        public int Delta => WinFormsEventArgs.Delta;
-    }
-
     public partial class GH_PaletteStyle
     {
         public GH_PaletteStyle(Color fill, Color edge, Color text) { Fill = fill; Edge = edge; Text = text; }
@@ -396,6 +378,24 @@ namespace Grasshopper.GUI
 {
     using Grasshopper.GUI.Canvas;
 
+    public partial class GH_CanvasMouseEvent
+    {
+        public GH_CanvasMouseEvent(GH_Viewport viewport, MouseEventArgs e)
+        {
+            WinFormsEventArgs = e;
+            ControlLocation = e.Location;
+            CanvasLocation = viewport.UnprojectPoint(e.Location);
+        }
+        public MouseEventArgs WinFormsEventArgs { get; }
+        public Point ControlLocation { get; }
+        public PointF CanvasLocation { get; }
+        public float CanvasX => CanvasLocation.X;
+        public float CanvasY => CanvasLocation.Y;
+        public MouseButtons Button => WinFormsEventArgs.Button;
+        public int Clicks => WinFormsEventArgs.Clicks;
+        public int Delta => WinFormsEventArgs.Delta;
+    }
+
     public partial class GH_TooltipDisplayEventArgs : EventArgs
     {
         public string Title { get; set; }
@@ -403,37 +403,6 @@ namespace Grasshopper.GUI
         public string Description { get; set; }
         public Bitmap Icon { get; set; }
         public Bitmap Diagram { get; set; }
-    }
-
-    public static partial class GH_FontServer
-    {
-        public static Font Standard { get; } = new Font(FontFamily.GenericSansSerif, 8f);
-        public static Font StandardAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 8f);
-        public static Font StandardBold { get; } = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
-        public static Font Small { get; } = new Font(FontFamily.GenericSansSerif, 7f);
-        public static Font SmallAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 7f);
-        public static Font Large { get; } = new Font(FontFamily.GenericSansSerif, 12f);
-        public static Font LargeAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 12f);
-        public static Font Console { get; } = new Font(FontFamily.GenericMonospace, 8f);
-        public static Font ConsoleAdjusted { get; } = new Font(FontFamily.GenericMonospace, 8f);
-
-        public static Font NewFont(Font prototype, float emSize) => new Font(prototype.FontFamily, emSize, prototype.Style);
-        public static Font NewFont(Font prototype, FontStyle style) => new Font(prototype.FontFamily, prototype.Size, style);
-        public static Font NewFont(Font prototype, float emSize, FontStyle style) => new Font(prototype.FontFamily, emSize, style);
-        public static Font NewFont(string family, float emSize, FontStyle style) => new Font(family, emSize, style);
-
-        private static readonly Bitmap s_measure = new Bitmap(1, 1);
-
-        public static Size MeasureString(string text, Font font)
-        {
-            using (Graphics g = Graphics.FromImage(s_measure))
-            {
-                SizeF s = g.MeasureString(text ?? string.Empty, font);
-                return new Size((int)Math.Ceiling(s.Width), (int)Math.Ceiling(s.Height));
-            }
-        }
-
-        public static int StringWidth(string text, Font font) => MeasureString(text, font).Width;
     }
 
     public static partial class GH_GraphicsUtil
@@ -496,5 +465,39 @@ namespace Grasshopper.GUI
             using (Pen pen = new Pen(GH_Skin.wire_default, 2f))
                 g.DrawBezier(pen, from, new PointF((from.X + to.X) / 2, from.Y), new PointF((from.X + to.X) / 2, to.Y), to);
         }
+    }
+}
+
+namespace Grasshopper.Kernel
+{
+    public static partial class GH_FontServer
+    {
+        public static Font Standard { get; } = new Font(FontFamily.GenericSansSerif, 8f);
+        public static Font StandardAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 8f);
+        public static Font StandardBold { get; } = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
+        public static Font Small { get; } = new Font(FontFamily.GenericSansSerif, 7f);
+        public static Font SmallAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 7f);
+        public static Font Large { get; } = new Font(FontFamily.GenericSansSerif, 12f);
+        public static Font LargeAdjusted { get; } = new Font(FontFamily.GenericSansSerif, 12f);
+        public static Font Console { get; } = new Font(FontFamily.GenericMonospace, 8f);
+        public static Font ConsoleAdjusted { get; } = new Font(FontFamily.GenericMonospace, 8f);
+
+        public static Font NewFont(Font prototype, float emSize) => new Font(prototype.FontFamily, emSize, prototype.Style);
+        public static Font NewFont(Font prototype, FontStyle style) => new Font(prototype.FontFamily, prototype.Size, style);
+        public static Font NewFont(Font prototype, float emSize, FontStyle style) => new Font(prototype.FontFamily, emSize, style);
+        public static Font NewFont(string family, float emSize, FontStyle style) => new Font(family, emSize, style);
+
+        private static readonly Bitmap s_measure = new Bitmap(1, 1);
+
+        public static Size MeasureString(string text, Font font)
+        {
+            using (Graphics g = Graphics.FromImage(s_measure))
+            {
+                SizeF s = g.MeasureString(text ?? string.Empty, font);
+                return new Size((int)Math.Ceiling(s.Width), (int)Math.Ceiling(s.Height));
+            }
+        }
+
+        public static int StringWidth(string text, Font font) => MeasureString(text, font).Width;
     }
 }

@@ -4,9 +4,9 @@ namespace RenreTor.Helper.GH.Internal {
     /// </summary>
     internal class ClickIconAttributes : Grasshopper.Kernel.Attributes.GH_ComponentAttributes {
         
-        private readonly RenreTor.Helper.GH.Component_ClickIcon owner;
+        private readonly TalvaRel.norsaDex.Component_ClickIcon owner;
         
-        public ClickIconAttributes(RenreTor.Helper.GH.Component_ClickIcon c) : 
+        public ClickIconAttributes(TalvaRel.norsaDex.Component_ClickIcon c) : 
                 base(c) {
             this.owner = c;
         }

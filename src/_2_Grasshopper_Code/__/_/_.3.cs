@@ -2,7 +2,6 @@ namespace RenreTor.Helper.GH.Internal {
     using Grasshopper.GUI;
     using System.Drawing;
     using Grasshopper.GUI.Canvas;
-    using Grasshopper.GUI.Base;
     using Rhino.DocObjects;
     using System.Drawing.Drawing2D;
     

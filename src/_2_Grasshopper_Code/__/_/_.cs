@@ -4,13 +4,13 @@ namespace RenreTor.Helper.GH.Internal {
     /// </summary>
     internal class AdditionButtonAttributes : Grasshopper.Kernel.Attributes.GH_ComponentAttributes {
         
-        private readonly RenreTor.Helper.GH.Component_AdditionButton owner;
+        private readonly TalvaRel.norsaDex.Component_AdditionButton owner;
         
         private System.Drawing.RectangleF buttonBounds;
         
         internal bool isPressed;
         
-        public AdditionButtonAttributes(RenreTor.Helper.GH.Component_AdditionButton c) : 
+        public AdditionButtonAttributes(TalvaRel.norsaDex.Component_AdditionButton c) : 
                 base(c) {
             this.owner = c;
         }

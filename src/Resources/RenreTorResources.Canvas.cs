@@ -1,0 +1,10 @@
+// Icons of the canvas tools read from RenreTor.Properties.Resources.
+using System.Drawing;
+
+namespace RenreTor.Properties
+{
+    internal partial class Resources
+    {
+        internal static Bitmap ClickToPara => IconPlaceholder.Blank();
+    }
+}
