@@ -6,5 +6,6 @@ namespace RenreTor.Properties
     internal partial class Resources
     {
         internal static Bitmap ClickToPara => IconPlaceholder.Blank();
+        internal static Bitmap RenreTor_Icon_GH2048 => IconPlaceholder.Blank();
     }
 }

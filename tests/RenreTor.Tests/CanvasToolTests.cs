@@ -26,8 +26,8 @@ namespace RenreTor.Tests
             c.Solve();
             Assert.Equal(new object[] { 0 }, c.Out(0));
 
-            canvas.Click(Button(c));
-            canvas.Click(Button(c));
+            canvas.ClickAt(Button(c));
+            canvas.ClickAt(Button(c));
             Assert.Equal(new object[] { 2 }, c.Out(0));
             double number = (double)c.Out(1).Single();
             Assert.InRange(number, 0, 1);
@@ -72,7 +72,7 @@ namespace RenreTor.Tests
             int solutions = 0;
             c.OnPingDocument().SolutionEnd += (s, e) => solutions++;
             GH_Canvas canvas = c.Canvas(600, 300);
-            canvas.Click(Button(c));
+            canvas.ClickAt(Button(c));
             Assert.Equal("No object wired", c.Message);
             Assert.Equal(new object[] { "" }, c.Out(1));
             Assert.True(solutions >= 2);

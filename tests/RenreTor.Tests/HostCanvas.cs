@@ -20,7 +20,7 @@ namespace RenreTor.Tests
         }
 
         /// <summary>A left click (down then up) at a canvas point.</summary>
-        internal static void Click(this GH_Canvas canvas, PointF point)
+        internal static void ClickAt(this GH_Canvas canvas, PointF point)
         {
             canvas.SendMouseDown(point, MouseButtons.Left);
             canvas.SendMouseUp(point, MouseButtons.Left);
@@ -42,6 +42,33 @@ namespace RenreTor.Tests
                 foreach (ToolStripItem item in menu.Items)
                     if (item.Text != null && item.Text.StartsWith(text)) { item.PerformClick(); return; }
             throw new System.InvalidOperationException("No menu item " + text);
+        }
+    }
+}
+
+namespace RenreTor.Tests
+{
+    internal static partial class Host
+    {
+        /// <summary>A canvas on a new document, then the named component placed in that document.</summary>
+        internal static GH_Component PlaceOnCanvas(string name, out GH_Canvas canvas, float x = 300, float y = 300)
+        {
+            _ = Plugin;
+            GH_Document doc = new GH_Document();
+            canvas = new GH_Canvas { Document = doc, Size = new Size(800, 600) };
+            GH_Component c = (GH_Component)Grasshopper.Instances.ComponentServer.FindObjectByName(name, false, false).CreateInstance();
+            c.Attributes.Pivot = new PointF(x, y);
+            doc.AddObject(c, false);
+            c.Attributes.ExpireLayout();
+            c.Attributes.PerformLayout();
+            return c;
+        }
+
+        /// <summary>A key pressed and released on the canvas.</summary>
+        internal static void Press(this GH_Canvas canvas, Keys key)
+        {
+            canvas.SendKeyDown(key);
+            canvas.SendKeyUp(key);
         }
     }
 }

@@ -1,16 +1,16 @@
 using System;
 using Grasshopper.Kernel;
-using RenreTor.Components.Attributes;
+using RenreTor.Midi;
 
 namespace RenreTor.Fun.GH2048
 {
     /// <summary>
     /// Component for 2048 game.
     /// </summary>
-    public class GH2048 : GH_Component, IGH_BO_Component
+    public class GH2048 : GH_Component, ICategoryIndexed
     {
         /// <inheritdoc/>
-        ushort IGH_BO_Component.CategoryIndex => 3;
+        ushort ICategoryIndexed.CategoryIndex => 3;
 
         public GH2048()
          : base(ComponentInfo.Name,

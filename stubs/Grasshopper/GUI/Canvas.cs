@@ -75,7 +75,7 @@ namespace Grasshopper.GUI.Canvas
         public event EventHandler CanvasPaintEnd;
 
         /// <summary>Repaints the document into the canvas image.</summary>
-        public void Refresh()
+        public override void Refresh()
         {
             RefreshCount++;
             Bitmap bmp = new Bitmap(Math.Max(1, Size.Width), Math.Max(1, Size.Height));
@@ -180,7 +180,7 @@ namespace Grasshopper.GUI.Canvas
         public GH_ObjectResponse SendMouseDoubleClick(PointF canvasPoint, MouseButtons button) =>
             Dispatch(Pick(canvasPoint), a => a.RespondToMouseDoubleClick(this, Event(canvasPoint, button, 2)));
 
-        public void SendKeyDown(Keys key) => KeyDown?.Invoke(this, new KeyEventArgs(key));
+        public void SendKeyDown(Keys key) { KeyDown?.Invoke(this, new KeyEventArgs(key)); Navigate(key); }
 
         /// <summary>The tooltip the object under the point gives.</summary>
         public GH_TooltipDisplayEventArgs GetTooltip(PointF canvasPoint)
