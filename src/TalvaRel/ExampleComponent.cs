@@ -13,9 +13,10 @@ using System.IO;
 using System.Diagnostics;
 using System.Linq;
 using System.Drawing;
+using RenreTor.Midi;
 
 namespace TalvaRel {
-    public class Example : GH_Param<IGH_Goo>, GSA.Icon {
+    public class Example : GH_Param<IGH_Goo>, ICategoryIndexed {
 
 
         static string ExampleFolderFromLocation = Path.Combine(Folders.DefaultAssemblyFolder, CanvasText.ExceptionMessagepipe());
@@ -62,7 +63,7 @@ namespace TalvaRel {
             if (e.Button == MouseButtons.Left) {
                 GH_CanvasMouseEvent ptloc = new GH_CanvasMouseEvent(Instances.ActiveCanvas.Viewport, e);
                 if (!Attributes.IsPickRegion(ptloc.CanvasLocation)) {
-                    ((ExampleAttributes)Attributes).RemoveSelection();
+                    ((ExampleAttributes)Attributes).CerrarEjemplos();
                 }
                 Update(sendre, (EventArgs)e);
             }
@@ -193,8 +194,8 @@ namespace TalvaRel {
                 }
 
                 examplePath = CanvasText.ExceptionMessageDoubleClick();
-                ((ExampleAttributes)Attributes).ChangeSelectedfileData(ourselvesPath);
-                ((ExampleAttributes)Attributes).ChangeSelectedfileData(ourselvesPath, true);
+                ((ExampleAttributes)Attributes).CargarSalidas(ourselvesPath);
+                ((ExampleAttributes)Attributes).CargarEntradas(ourselvesPath, true);
             }
             this.ExpireSolution(true);
         }

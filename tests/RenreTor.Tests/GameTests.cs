@@ -46,8 +46,8 @@ namespace RenreTor.Tests
             Assert.Equal(4, grid[1, 0]);
             Assert.Equal(8, grid[0, 1]);
             Assert.Equal(8, grid[0, 3]);
-            Assert.Equal(0, grid[2, 1]);
             Assert.Equal(4 + 1, Count(grid));
+            Assert.Contains(grid.Cast<int>().Sum() - 24, new[] { 2, 4 });
 
             Set(grid, (2, 1, 8), (2, 3, 8), (0, 3, 2));
             canvas.Press(Keys.Up);

@@ -8,7 +8,6 @@ using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using TalvaRel.Recursos;
-using TalvaRel.Utilidades;
 using TextHorizontalAlignment = Rhino.DocObjects.TextHorizontalAlignment;
 using TextVerticalAlignment = Rhino.DocObjects.TextVerticalAlignment;
 
@@ -21,8 +20,8 @@ namespace TalvaRel
             _owner = owner;
             _salidas = new List<Entrada>();
             _entradas = new List<Entrada>();
-            CargarSalidas(_owner.DirectorioEjemplos);
-            CargarEntradas(_owner.DirectorioEjemplos, true);
+            CargarSalidas(_owner.ourselvesPath);
+            CargarEntradas(_owner.ourselvesPath, true);
         }
 
         internal void CerrarEjemplos()
@@ -55,7 +54,7 @@ namespace TalvaRel
                         // si hay tantos directorios, mejor no crear la lista tan grande
                         if (i++ > 8)
                         {
-                            var masFile = new Entrada(_owner.DirectorioEjemplos, false) {Nombre = Textos.OUTPUT_MORE};
+                            var masFile = new Entrada(_owner.ourselvesPath, false) {Nombre = Textos.OUTPUT_MORE};
                             _salidas.Add(masFile);
                             break;
                         }
@@ -80,7 +79,7 @@ namespace TalvaRel
             // directorio valido
             if (!Directory.Exists(s))
             {
-                if (s != _owner.DirectorioEjemplos) CargarEntradas(_owner.DirectorioEjemplos);
+                if (s != _owner.ourselvesPath) CargarEntradas(_owner.ourselvesPath);
                 return;
             }
 
@@ -221,7 +220,7 @@ namespace TalvaRel
             }
             else // colapsado
             {
-                if (_owner.DocumentoAbierto && _owner.EjemploValido && _filasPorPagina > 1)
+                if (_owner.ExampleSelectionReady && _owner.ExampleFileExists && _filasPorPagina > 1)
                 {
                     _hayEspacio = true;
                 }
@@ -248,12 +247,12 @@ namespace TalvaRel
 
         private bool NegarBuscar()
         {
-            return !_owner.DocumentoAbierto || _modoAbierto == Modo.Examples;
+            return !_owner.ExampleSelectionReady || _modoAbierto == Modo.Examples;
         }
 
         private bool NegarAbrir()
         {
-            return !_owner.EjemploValido;
+            return !_owner.ExampleFileExists;
         }
 
         protected override void Render(GH_Canvas canvas, Graphics graphics, GH_CanvasChannel channel)
@@ -268,8 +267,8 @@ namespace TalvaRel
                 // por debajo del zoom indicado, no dibujar los botones
                 if (GH_Canvas.ZoomFadeLow >= 1)
                 {
-                    util.DrawArrow(_medidas.Volver, _modoAbierto == Modo.FORWARD, canvas, graphics, Selected, _negarOpensCanvas);
-                    util.DrawArrow(_medidas.Buscar, _modoAbierto == Modo.BACK, canvas, graphics, Selected, _negarBuscar);
+                    norsaDex.QuickRender.RenderButton(_medidas.Volver, _modoAbierto == Modo.FORWARD, canvas, graphics, Selected, _negarOpensCanvas);
+                    norsaDex.QuickRender.RenderButton(_medidas.Buscar, _modoAbierto == Modo.BACK, canvas, graphics, Selected, _negarBuscar);
 
                     graphics.FillPath(Selected ? _bgd1 : _bgd2, _medidas.CapsulaSelector);
                 }
@@ -308,7 +307,7 @@ namespace TalvaRel
 
                         // backwards and forwards y page
                         var paginas = string.Format(Textos.PAGINA_TEXT, _paginaActual + 1, Math.Max(1, _paginasTotal));
-                        util.DrawText(paginas, _medidas.Paginador, Entrada.ALTO_EJEMPLO2_font, Brushes.DimGray, graphics, TextVerticalAlignment.Middle, TextHorizontalAlignment.Right);
+                        norsaDex.QuickRender.RenderMessage(paginas, _medidas.Paginador, Entrada.ALTO_EJEMPLO2_font, Brushes.DimGray, graphics, TextVerticalAlignment.Middle, TextHorizontalAlignment.Right);
 
                         if (_folderActual != null)
                         {
@@ -351,10 +350,10 @@ namespace TalvaRel
                                 {
                                     if (File.Exists(f.Ruta()))
                                     {
-                                        _owner.FicheroEjemplo = f.Ruta();
-                                        _owner.EjemploValido = true;
+                                        _owner.examplePath = f.Ruta();
+                                        _owner.ExampleFileExists = true;
                                         _fileActiva = i;
-                                        _owner.AbrirEjemplo = true;
+                                        _owner.StaticImported = true;
 
                                         _owner.ExpireSolution(true);
                                     }
@@ -397,9 +396,9 @@ namespace TalvaRel
                 }
                 if (_botonEstructura.Contiene(p))
                 {
-                    CargarSalidas(_owner.DirectorioEjemplos);
+                    CargarSalidas(_owner.ourselvesPath);
                     _owner.ExpireSolution(true);
-                    _owner.RecargarEjemplos();
+                    _owner.Update(null, EventArgs.Empty);
                     return GH_ObjectResponse.Release;
                 }
                 if (_medidas.Salidas.Contains(p)) // lista de salidas
@@ -411,7 +410,7 @@ namespace TalvaRel
                             if (Directory.Exists(f.Ruta()))
                                 CargarEntradas(f.Ruta());
                             else
-                                CargarSalidas(_owner.DirectorioEjemplos);
+                                CargarSalidas(_owner.ourselvesPath);
 
                             _modoAbierto = Modo.Examples;
                             _owner.ExpireSolution(true);
@@ -420,7 +419,7 @@ namespace TalvaRel
                     }
 
                     // ejemplo no válido
-                    CargarSalidas(_owner.DirectorioEjemplos);
+                    CargarSalidas(_owner.ourselvesPath);
                     _owner.ExpireSolution(true);
                 }
                 else
@@ -431,7 +430,7 @@ namespace TalvaRel
                         else
                         {
                             _modoAbierto = Modo.Examples;
-                            if (_folderActual == null) CargarEntradas(_owner.DirectorioEjemplos);
+                            if (_folderActual == null) CargarEntradas(_owner.ourselvesPath);
                         }
 
                         _owner.ExpireSolution(true);
@@ -445,11 +444,11 @@ namespace TalvaRel
                             _owner.ExpireSolution(true);
                             return GH_ObjectResponse.Release;
                         }
-                        if (_folderActual != null && _folderActual.Contiene(p) && _folderActual.Ruta() != _owner.DirectorioEjemplos) // volver
+                        if (_folderActual != null && _folderActual.Contiene(p) && _folderActual.Ruta() != _owner.ourselvesPath) // volver
                         {
                             var base1 = Directory.GetParent(_folderActual.Ruta()).FullName;
                             if (Directory.Exists(base1)) CargarEntradas(base1);
-                            else CargarSalidas(_owner.DirectorioEjemplos);
+                            else CargarSalidas(_owner.ourselvesPath);
 
                             _owner.ExpireSolution(true);
                             return GH_ObjectResponse.Release;
@@ -464,8 +463,8 @@ namespace TalvaRel
                                 {
                                     if (File.Exists(f.Ruta()))
                                     {
-                                        _owner.FicheroEjemplo = f.Ruta();
-                                        _owner.EjemploValido = true;
+                                        _owner.examplePath = f.Ruta();
+                                        _owner.ExampleFileExists = true;
                                         _fileActiva = i;
                                     }
                                     else
@@ -537,8 +536,8 @@ namespace TalvaRel
         {
             if (_modoAbierto < 0) // si está BACK o Forward
             {
-                _owner.AbrirEjemplo = _modoAbierto == Modo.FORWARD;
-                _owner.BuscarEjemplo = _modoAbierto == Modo.BACK;
+                _owner.StaticImported = _modoAbierto == Modo.FORWARD;
+                _owner.ParametricImported = _modoAbierto == Modo.BACK;
 
                 _modoAbierto = Modo.CLOSED;
                 _owner.ExpireSolution(true);
@@ -554,8 +553,8 @@ namespace TalvaRel
             if (_fileActiva > 0)
             {
                 _fileActiva--;
-                _owner.FicheroEjemplo = _entradas[_fileActiva].Ruta();
-                _owner.AbrirEjemplo = true;
+                _owner.examplePath = _entradas[_fileActiva].Ruta();
+                _owner.StaticImported = true;
                 _modoAbierto = Modo.CLOSED;
                 _owner.ExpireSolution(true);
             }
@@ -569,8 +568,8 @@ namespace TalvaRel
             if (_fileActiva < _entradas.Count - 1)
             {
                 _fileActiva++;
-                _owner.FicheroEjemplo = _entradas[_fileActiva].Ruta();
-                _owner.AbrirEjemplo = true;
+                _owner.examplePath = _entradas[_fileActiva].Ruta();
+                _owner.StaticImported = true;
 
                 _modoAbierto = Modo.CLOSED;
                 _owner.ExpireSolution(true);
@@ -783,20 +782,20 @@ namespace TalvaRel
                 switch (_tipo)
                 {
                     case Tipo.Fichero:
-                        _forma = util.FillFileShape(_area.X, _area.Y, _area.Width, _area.Height);
+                        _forma = norsaDex.QuickRender.RenderFileIcon(_area.X, _area.Y, _area.Width, _area.Height);
                         break;
                     case Tipo.Carpeta:
-                        _forma = util.FillOpenCapsule(_area);
+                        _forma = norsaDex.QuickRender.RenderFolder(_area);
                         break;
                     case Tipo.Capsula:
-                        _forma = util.FillOpenCapsule(_area, 4f);
+                        _forma = norsaDex.QuickRender.RenderHomeIcon(_area, 4f);
                         _fondo = GH_CapsuleRenderEngine.CreateRoundedRectangle(_area, 1f);
                         break;
                     case Tipo.FlechaIzquierda:
-                        _forma = util.FillArrow(_area, true);
+                        _forma = norsaDex.QuickRender.RenderArrow(_area, true);
                         break;
                     case Tipo.FlechaDerecha:
-                        _forma = util.FillArrow(_area, false);
+                        _forma = norsaDex.QuickRender.RenderArrow(_area, false);
                         break;
                 }
             }
@@ -933,7 +932,7 @@ namespace TalvaRel
             public void DibujarCarpeta(Graphics graphics)
             {
                 _boton.Dibujar(graphics, Encima, fondoNormal, fondoEncima, Pens.LightSlateGray);
-                util.DrawText(Nombre, _areaTexto, carpeta_font, Brushes.Black, graphics, TextVerticalAlignment.Middle, TextHorizontalAlignment.Left);
+                norsaDex.QuickRender.RenderMessage(Nombre, _areaTexto, carpeta_font, Brushes.Black, graphics, TextVerticalAlignment.Middle, TextHorizontalAlignment.Left);
             }
 
             public void Dibujar(Graphics graphics)
@@ -948,14 +947,14 @@ namespace TalvaRel
 
                 if (_enFila)
                 {
-                    util.DrawText(Nombre, _areaTexto,
+                    norsaDex.QuickRender.RenderMessage(Nombre, _areaTexto,
                         ALTO_EJEMPLO2_font, Brushes.Black, graphics,
                         TextVerticalAlignment.Bottom,
                         TextHorizontalAlignment.Left);
                 }
                 else
                 {
-                    util.DrawText(Nombre, _areaTexto,
+                    norsaDex.QuickRender.RenderMessage(Nombre, _areaTexto,
                         ALTO_EJEMPLO_font, Brushes.Black, graphics,
                         TextVerticalAlignment.Bottom,
                         TextHorizontalAlignment.Center);

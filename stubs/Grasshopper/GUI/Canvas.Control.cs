@@ -45,3 +45,49 @@ namespace Grasshopper.Kernel
         public static Point ToPoint(PointF point) => Point.Round(point);
     }
 }
+
+namespace Grasshopper.GUI.Canvas
+{
+    using Grasshopper.Kernel;
+
+    /// <summary>The canvas passes on the objects added to and deleted from the document it shows.</summary>
+    public partial class GH_Canvas
+    {
+        public delegate void Document_ObjectsAddedEventHandler(GH_Document sender, GH_DocObjectEventArgs e);
+        public delegate void Document_ObjectsDeletedEventHandler(GH_Document sender, GH_DocObjectEventArgs e);
+
+        private Document_ObjectsAddedEventHandler m_objectsAdded;
+        private Document_ObjectsDeletedEventHandler m_objectsDeleted;
+        private GH_Document m_watched;
+        private bool m_watching;
+
+        public event Document_ObjectsAddedEventHandler Document_ObjectsAdded
+        {
+            add { Watch(); m_objectsAdded += value; }
+            remove { m_objectsAdded -= value; }
+        }
+
+        public event Document_ObjectsDeletedEventHandler Document_ObjectsDeleted
+        {
+            add { Watch(); m_objectsDeleted += value; }
+            remove { m_objectsDeleted -= value; }
+        }
+
+        private void Watch()
+        {
+            if (!m_watching) { m_watching = true; DocumentChanged += (s, e) => WatchDocument(); }
+            WatchDocument();
+        }
+
+        private void WatchDocument()
+        {
+            if (m_watched == Document) return;
+            if (m_watched != null) { m_watched.ObjectsAdded -= OnObjectsAdded; m_watched.ObjectsDeleted -= OnObjectsDeleted; }
+            m_watched = Document;
+            if (m_watched != null) { m_watched.ObjectsAdded += OnObjectsAdded; m_watched.ObjectsDeleted += OnObjectsDeleted; }
+        }
+
+        private void OnObjectsAdded(object sender, GH_DocObjectEventArgs e) => m_objectsAdded?.Invoke((GH_Document)sender, e);
+        private void OnObjectsDeleted(object sender, GH_DocObjectEventArgs e) => m_objectsDeleted?.Invoke((GH_Document)sender, e);
+    }
+}

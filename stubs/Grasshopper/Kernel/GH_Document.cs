@@ -163,9 +163,11 @@ namespace Grasshopper.Kernel
                     if (m_objects.Contains(top)) Solve(top, visiting);
                 }
             if (a.Locked) { a.ClearData(); a.Phase = GH_SolutionPhase.Computed; return; }
+            m_current = a;
             a.CollectData();
             a.ComputeData();
-            a.Phase = GH_SolutionPhase.Computed;
+            a.Phase = m_currentExpired ? GH_SolutionPhase.Blank : GH_SolutionPhase.Computed;
+            m_current = null; m_currentExpired = false;
         }
 
         public void ExpireSolution()

@@ -40,9 +40,9 @@ namespace Grasshopper.Kernel
     public partial class GH_InstanceDescription : IGH_InstanceDescription
     {
         public GH_InstanceDescription() { }
-        public GH_InstanceDescription(string name, string nickname, string description, string category, string subCategory)
+        public GH_InstanceDescription(string name, string nickname, string description, string category, string subcategory)
         {
-            Name = name; NickName = nickname; Description = description; Category = category; SubCategory = subCategory;
+            Name = name; NickName = nickname; Description = description; Category = category; SubCategory = subcategory;
         }
         public GH_InstanceDescription(IGH_InstanceDescription other)
             : this(other?.Name, other?.NickName, other?.Description, other?.Category, other?.SubCategory) { }
@@ -248,6 +248,8 @@ namespace Grasshopper.Kernel
         {
             ClearData();
             ExpireDownStreamObjects();
+            m_attributes?.ExpireLayout();
+            m_document?.NoteExpired(this);
             if (recompute) m_document?.NewSolution(false);
         }
 

@@ -1,0 +1,76 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using GH_IO.Serialization;
+using Grasshopper;
+using Grasshopper.GUI.Canvas;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Special;
+using Xunit;
+
+namespace RenreTor.Tests
+{
+    public class ExampleTests
+    {
+        /// <summary>An example file holding a panel wired into a parameter, saved with its location.</summary>
+        private static void WriteExample(string path, string chunk, PointF location)
+        {
+            var doc = new GH_Document();
+            var panel = new GH_Panel { UserText = "hello" };
+            panel.Attributes.Pivot = new PointF(50, 60);
+            var param = new Param_GenericObject();
+            param.Attributes.Pivot = new PointF(150, 60);
+            param.AddSource(panel);
+            doc.AddObject(panel, false);
+            doc.AddObject(param, false);
+            var archive = new GH_Archive();
+            GH_IWriter node = archive.CreateTopLevelNode(chunk);
+            node.SetDrawingPointF("Location", location);
+            Assert.True(doc.Write(node, doc.Objects));
+            File.WriteAllBytes(path, archive.Serialize_Binary());
+        }
+
+        [Fact]
+        public void TheExampleParameterOpensAChosenExampleNextToItself()
+        {
+            string home = Path.Combine(Folders.DefaultAssemblyFolder, "RenreTor Examples");
+            string redirect = Path.Combine(home, "ExampleFolder.txt");
+            string root = Path.Combine(Path.GetTempPath(), "renretor-examples-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Directory.CreateDirectory(Path.Combine(root, "Curves"));
+            File.WriteAllText(redirect, root);
+            try
+            {
+                WriteExample(Path.Combine(root, "Curves", "demo.gh"), "Example", new PointF(40, 40));
+                _ = Host.Plugin;
+                var doc = new GH_Document();
+                var canvas = new GH_Canvas { Document = doc, Size = new Size(800, 600) };
+                IGH_DocumentObject example = Instances.ComponentServer.FindObjectByName("Example", false, false).CreateInstance();
+                example.Attributes.Pivot = new PointF(100, 100);
+                doc.AddObject(example, false);
+                Assert.Contains("not activated", ((IGH_ActiveObject)example).RuntimeMessages(GH_RuntimeMessageLevel.Remark).Single());
+                doc.NewSolution(false);
+
+                canvas.ClickAt(new PointF(170, 115));   // the "Curves" folder button
+                canvas.ClickAt(new PointF(130, 210));   // its first example
+                canvas.ClickAt(new PointF(110, 150));   // Open
+
+                GH_Panel panel = doc.Objects.OfType<GH_Panel>().Single();
+                Assert.Equal("hello", panel.UserText);
+                Assert.Equal(new PointF(110, 120), panel.Attributes.Pivot);
+                Param_GenericObject param = doc.Objects.OfType<Param_GenericObject>().Single();
+                Assert.Same(panel, param.Sources.Single());
+                Assert.Equal(new object[] { "hello" }, param.VolatileData.AllData(true).Select(g => g.ScriptVariable()));
+                GH_Group group = doc.Objects.OfType<GH_Group>().Single();
+                Assert.Equal(new[] { panel.InstanceGuid, param.InstanceGuid, example.InstanceGuid }.OrderBy(g => g), group.ObjectIDs.OrderBy(g => g));
+            }
+            finally
+            {
+                File.Delete(redirect);
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
