@@ -7,5 +7,7 @@ namespace RenreTor.Properties
     {
         internal static Bitmap ClickToPara => IconPlaceholder.Blank();
         internal static Bitmap RenreTor_Icon_GH2048 => IconPlaceholder.Blank();
+        internal static Bitmap RenreTor => IconPlaceholder.Blank();
+        internal static Bitmap Example => IconPlaceholder.Blank();
     }
 }

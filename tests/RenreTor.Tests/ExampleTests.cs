@@ -15,7 +15,7 @@ namespace RenreTor.Tests
     public class ExampleTests
     {
         /// <summary>An example file holding a panel wired into a parameter, saved with its location.</summary>
-        private static void WriteExample(string path, string chunk, PointF location)
+        internal static void WriteExample(string path, string chunk, PointF location)
         {
             var doc = new GH_Document();
             var panel = new GH_Panel { UserText = "hello" };
@@ -65,6 +65,60 @@ namespace RenreTor.Tests
                 Assert.Equal(new object[] { "hello" }, param.VolatileData.AllData(true).Select(g => g.ScriptVariable()));
                 GH_Group group = doc.Objects.OfType<GH_Group>().Single();
                 Assert.Equal(new[] { panel.InstanceGuid, param.InstanceGuid, example.InstanceGuid }.OrderBy(g => g), group.ObjectIDs.OrderBy(g => g));
+            }
+            finally
+            {
+                File.Delete(redirect);
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
+
+namespace RenreTor.Tests
+{
+    public class ExampleFilesTests
+    {
+        [Fact]
+        public void TheExampleBrowserOpensTheChosenFileUnderItself()
+        {
+            string home = Path.Combine(Folders.DefaultAssemblyFolder, "RenreTor Example Files");
+            string redirect = Path.Combine(home, "ExampleRoot.txt");
+            string root = Path.Combine(Path.GetTempPath(), "renretor-files-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Directory.CreateDirectory(Path.Combine(root, "Curves"));
+            File.WriteAllText(redirect, root);
+            try
+            {
+                ExampleTests.WriteExample(Path.Combine(root, "Curves", "demo.gh"), "Example", new PointF(0, 0));
+                _ = Host.Plugin;
+                var doc = new GH_Document();
+                var canvas = new GH_Canvas { Document = doc, Size = new Size(800, 600) };
+                IGH_DocumentObject example = Instances.ComponentServer.FindObjectByName("Example Files", false, false).CreateInstance();
+                example.Attributes.Pivot = new PointF(100, 100);
+                doc.AddObject(example, false);
+                doc.NewSolution(false);
+
+                canvas.ClickAt(new PointF(110, 150));   // Open, with no example chosen: nothing happens
+                Assert.Single(doc.Objects);
+
+                canvas.ClickAt(new PointF(170, 115));   // the "Curves" folder
+                canvas.ClickAt(new PointF(125, 210));   // its example
+                Assert.Same(canvas, Instances.ActiveCanvas);
+                canvas.ClickAt(new PointF(110, 150));   // Open
+
+                GH_Panel panel = doc.Objects.OfType<GH_Panel>().Single();
+                Param_GenericObject param = doc.Objects.OfType<Param_GenericObject>().Single();
+                Assert.Equal("hello", panel.UserText);
+                Assert.Same(panel, param.Sources.Single());
+                RectangleF loaded = RectangleF.Union(panel.Attributes.Bounds, param.Attributes.Bounds);
+                RectangleF own = example.Attributes.Bounds;
+                Assert.Equal(own.Bottom + 30, loaded.Top, 0);
+                Assert.Equal(own.Left + own.Width / 2, loaded.Left + loaded.Width / 2, 0);
+                GH_Group group = doc.Objects.OfType<GH_Group>().Single();
+                Assert.Equal("Example: demo", group.NickName);
+                Assert.Equal(3, group.ObjectIDs.Count);
+                Assert.Contains(example.InstanceGuid, group.ObjectIDs);
             }
             finally
             {

@@ -13,7 +13,9 @@ using GH_IO.Serialization;
 using Rhino;
 using RenreTor;
 using RenreTor.Helper;
-using RenreTor.Resources;
+using RenreTor.Midi;
+using Browser;
+using 촤;
 
 namespace RenreTor.Example
 {
@@ -66,8 +68,8 @@ namespace RenreTor.Example
         {
             if (e.Button == MouseButtons.Left)
             {
-                GH_Attributes_Example attributes = Attributes as GH_Attributes_Example;
-                attributes.PerformLayoutInLeftClick(e);
+                FileBrowserAttributes attributes = Attributes as FileBrowserAttributes;
+                attributes.CollapseIfOutside(e);
                 CheckReadWriteState();
             }
         }
@@ -93,7 +95,7 @@ namespace RenreTor.Example
                 changed = true;
             }
             CanWrite = result_write_can;
-            var result_read_can = Selector.CanOpen();
+            var result_read_can = Selector.HasSelectedFile();
             if (CanRead != result_read_can)
             {
                 changed = true;
@@ -108,14 +110,14 @@ namespace RenreTor.Example
 
         public override void CreateAttributes()
         {
-            m_attributes = new GH_Attributes_Example(this);
+            m_attributes = new FileBrowserAttributes(this);
         }
 
         internal void Attrebutes_LayoutChanged(object sender, EventArgs e)
         {
-            GH_Attributes_Example attibutes = Attributes as GH_Attributes_Example;
+            FileBrowserAttributes attibutes = Attributes as FileBrowserAttributes;
 
-            attibutes.Selector.Dispose();
+            attibutes.browser.ChooseRootPath();
             // Update the canvas
             ExpireSolution(true);
         }
@@ -172,7 +174,7 @@ namespace RenreTor.Example
                     document.Objects.Remove(localGroup);
                 }
 
-                SolveCoreData(File.ReadAllBytes(Selector.GetExamplePath())); // 選択したスクリプトが存在する場合
+                SolveCoreData(File.ReadAllBytes(Selector.SelectedFile())); // 選択したスクリプトが存在する場合
                 document.Enabled = true;
                 ExpireSolution(true); // Update the canvas
             }
@@ -238,7 +240,7 @@ namespace RenreTor.Example
             // Group Action
             var group = new GH_Group();
             group.CreateAttributes();
-            group.NickName = (ComponentOptions.JP ? LanguageManager.Localize("Comp_Group_Nickname") : LanguageManager.Localize("Comp_Group_Nickname2")) + Path.GetFileNameWithoutExtension(Selector.GetExamplePath());
+            group.NickName = (ComponentOptions.JP ? LanguageManager.Localize("Comp_Group_Nickname") : LanguageManager.Localize("Comp_Group_Nickname2")) + Path.GetFileNameWithoutExtension(Selector.SelectedFile());
             group.ObjectIDs.AddRange(loadedObjs.Select(doc => doc.InstanceGuid));
             group.ObjectIDs.Add(InstanceGuid);
             group.Attributes.ExpireLayout();
@@ -255,7 +257,7 @@ namespace RenreTor.Example
             #endregion
         }
 
-        private ExampleSelector Selector => ((GH_Attributes_Example)Attributes).Selector;
+        private HierarchyAndPath Selector => ((FileBrowserAttributes)Attributes).browser;
 
         /// <summary>
         /// ソルブ(外部ファイルにデータ保存する処理の部分)
@@ -278,7 +280,7 @@ namespace RenreTor.Example
             }
             GH_Archive gh_Archive = new GH_Archive();
 
-            var folder = Selector.CanOpen() ? new DirectoryInfo(Selector.GetFolderPath()).FullName : Selector.GetMyExampleDir();
+            var folder = Selector.HasSelectedFile() ? new DirectoryInfo(Selector.CurrentPath()).FullName : Selector.RootPath();
             string tag = "Example";
             GH_IWriter writer = gh_Archive.CreateTopLevelNode(tag);
             writer.SetDrawingPointF(tag, Attributes.Bounds.Location);
@@ -296,7 +298,7 @@ namespace RenreTor.Example
                     Title = LanguageManager.Localize("Local_ExampleSave"),
                     Filter = LanguageManager.Localize("Local_ExampleSaveFilter"),
                     InitialDirectory = folder,
-                    FileName = Path.GetFileNameWithoutExtension(Selector.GetExamplePath()),
+                    FileName = Path.GetFileNameWithoutExtension(Selector.SelectedFile()),
                     RestoreDirectory = true,
                     OverwritePrompt = true,
                 };

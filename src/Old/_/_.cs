@@ -6,10 +6,12 @@ using RenreTor.Example;
 using Grasshopper;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
-using Grasshopper.GUI.Canvas.Interaction;
 using Grasshopper.Kernel;
 using Rhino.DocObjects;
-using Rhino.PersistentSettings;
+using static Rhino.PersistentSettings;
+using RenreTor.GH_Dependency;
+using RenreTor.Helper.GH.Internal;
+using 촤;
 using static System.IO.File;
 using static System.IO.Path;
 using static System.Math;
@@ -21,7 +23,7 @@ namespace Browser
     {
         private readonly BrowserLayout layout = new BrowserLayout();
         private BrowserState state = BrowserState.Collapsed;
-        internal FileBrowser browser;
+        internal HierarchyAndPath browser;
         private readonly Example owner;
         private int pageIndex;
         private int pageSize;
@@ -33,18 +35,18 @@ namespace Browser
         private bool showStepButtons;
         private bool savePressed;
         private bool openPressed;
-        private readonly FilePreview preview = new FilePreview();
-        private readonly IconButton refreshButton = new IconButton(RectangleF.Empty, IconButton.Kind.Refresh);
-        private readonly IconButton previousPageButton = new IconButton(RectangleF.Empty, IconButton.Kind.Previous);
-        private readonly IconButton nextPageButton = new IconButton(RectangleF.Empty, IconButton.Kind.Next);
-        private readonly IconButton previousFileButton = new IconButton(RectangleF.Empty, IconButton.Kind.Previous);
-        private readonly IconButton nextFileButton = new IconButton(RectangleF.Empty, IconButton.Kind.Next);
-        private HelpPanel helpPanel = new HelpPanel();
-        private readonly CanvasLabel helpLabel = new CanvasLabel(Strings.Text.HelpLabel());
+        private readonly MenuCanvas preview = new MenuCanvas();
+        private readonly CanvasButton refreshButton = new CanvasButton(RectangleF.Empty, CanvasButton.ButtonShape.Rounded);
+        private readonly CanvasButton previousPageButton = new CanvasButton(RectangleF.Empty, CanvasButton.ButtonShape.ArrowLeft);
+        private readonly CanvasButton nextPageButton = new CanvasButton(RectangleF.Empty, CanvasButton.ButtonShape.ArrowRight);
+        private readonly CanvasButton previousFileButton = new CanvasButton(RectangleF.Empty, CanvasButton.ButtonShape.ArrowLeft);
+        private readonly CanvasButton nextFileButton = new CanvasButton(RectangleF.Empty, CanvasButton.ButtonShape.ArrowRight);
+        private MenuRibbon helpPanel = new MenuRibbon();
+        private readonly SubMenu helpLabel = new SubMenu(Strings.Text.HelpLabel());
 
-        private readonly CanvasLabel languageLabel = new CanvasLabel(Strings.Text.LanguageLabel())
+        private readonly SubMenu languageLabel = new SubMenu(Strings.Text.LanguageLabel())
         {
-            Spacing = 3.0f
+            FontSize = 3.0f
         };
 
         private int pageCount = 1;
@@ -61,7 +63,7 @@ namespace Browser
         public FileBrowserAttributes(Example owner) : base(owner)
         {
             this.owner = owner;
-            browser = new FileBrowser();
+            browser = new HierarchyAndPath();
             ApplyLanguage();
         }
 
@@ -88,26 +90,26 @@ namespace Browser
         {
             if (ReadLanguageSetting())
             {
-                HelpPanel.PrimaryLanguage = true;
+                MenuRibbon.UsePrimaryText = true;
                 openLabel = Strings.Text.OpenLabel();
                 saveLabel = Strings.Text.SaveLabel();
             }
             else
             {
-                HelpPanel.PrimaryLanguage = false;
+                MenuRibbon.UsePrimaryText = false;
                 openLabel = Strings.Text.OpenLabelAlt();
                 saveLabel = Strings.Text.SaveLabelAlt();
             }
 
-            browser.ClearCache();
-            helpPanel = new HelpPanel();
+            browser.LoadRootFolders();
+            helpPanel = new MenuRibbon();
         }
 
         protected override void Layout()
         {
             openDisabled = IsOpenDisabled();
             saveDisabled = IsSaveDisabled();
-            Bounds = layout.Arrange(Pivot, browser.RecentCount());
+            Bounds = layout.UpdateLayout(Pivot, browser.RootFolderCount());
             if (browser.IsEmpty())
             {
                 state = BrowserState.Collapsed;
@@ -115,23 +117,23 @@ namespace Browser
             else
             {
                 var num = 0;
-                foreach (var item in browser.RecentItems())
+                foreach (var item in browser.RootFolders())
                 {
-                    item.Arrange(layout.RecentArea, num, layout.RecentWidth, layout.RecentHeight, layout.RecentIndent, layout.Gap);
-                    item.UpdateBounds();
+                    item.SetTileBounds(layout.ButtonBarBounds, num, layout.ButtonWidth, layout.ButtonHeight, layout.ItemSpacing, layout.Padding);
+                    item.CreateButton();
                     num++;
                 }
             }
 
-            pathText = browser.DisplayPath();
-            refreshButton.SetBounds(layout.RefreshArea);
-            refreshButton.Show();
+            pathText = browser.SelectedName();
+            refreshButton.SetBounds(layout.IconBounds);
+            refreshButton.CreatePath();
             showStepButtons = false;
-            var size = GH_FontServer.MeasureString(GetBadgeText() + Strings.Text.BadgePadding(), FileEntry.SmallFont);
-            layout.BadgeArea = new RectangleF(Bounds.Right - size.Width - 5f, Bounds.Top - size.Height, size.Width, size.Height);
-            layout.BadgePath = GH_CapsuleRenderEngine.CreateRoundedRectangle(layout.BadgeArea, 2f, 2f, 0f, 0f);
-            helpLabel.MoveTo(Pivot);
-            languageLabel.MoveTo(new PointF(Pivot.X + 2f, helpLabel.Bounds.Bottom + 6f));
+            var size = GH_FontServer.MeasureString(GetBadgeText() + Strings.Text.BadgePadding(), BrowserItem.TileFont);
+            layout.ExtraBounds = new RectangleF(Bounds.Right - size.Width - 5f, Bounds.Top - size.Height, size.Width, size.Height);
+            layout.ExtraPath = GH_CapsuleRenderEngine.CreateRoundedRectangle(layout.ExtraBounds, 2f, 2f, 0f, 0f);
+            helpLabel.Layout(Pivot);
+            languageLabel.Layout(new PointF(Pivot.X + 2f, helpLabel.Bounds.Bottom + 6f));
             int start;
             int end;
             int index;
@@ -139,65 +141,65 @@ namespace Browser
             int column;
             if (state == BrowserState.Expanded)
             {
-                if (!browser.IsPending())
-                    preview.Clear();
-                if (browser.ParentButton() != null)
+                if (!!browser.HasSelection())
+                    preview.ClearPreview();
+                if (browser.CurrentFolder() != null)
                 {
-                    browser.ParentButton().Arrange(layout.ParentArea, 0, layout.ParentArea.Height + layout.Gap, layout.ParentArea.Height, layout.Gap, 1, 0);
-                    browser.ParentButton().UpdateBounds();
+                    browser.CurrentFolder().SetListBounds(layout.LeftTabBounds, 0, layout.LeftTabBounds.Height + layout.Padding, layout.LeftTabBounds.Height, layout.Padding, 1, 0);
+                    browser.CurrentFolder().CreateButton();
                 }
 
-                pageSize = layout.Rows * layout.Columns;
-                pageCount = (int) Ceiling(browser.EntryCount() / (float) pageSize);
+                pageSize = layout.RowCount * layout.ColumnCount;
+                pageCount = (int) Ceiling(browser.ItemCount() / (float) pageSize);
                 if (pageIndex >= pageCount)
                     pageIndex = pageCount - 1;
                 if (pageIndex < 0)
                     pageIndex = 0;
                 start = pageIndex * pageSize;
                 end = start + pageSize;
-                browser.GetPage(start, end, out var visible, out var hidden);
+                browser.SplitItems(start, end, out var visible, out var hidden);
                 index = 0;
                 foreach (var entry in visible)
                 {
-                    row = (int) Floor(index / (float) layout.Columns);
-                    column = index % layout.Columns;
-                    entry.Arrange(layout.GridArea, column, layout.CellSize, layout.CellSize - layout.Gap, layout.Gap, layout.Rows, row);
-                    entry.UpdateBounds();
+                    row = (int) Floor(index / (float) layout.ColumnCount);
+                    column = index % layout.ColumnCount;
+                    entry.SetListBounds(layout.GridBounds, column, layout.CellHeight, layout.CellHeight - layout.Padding, layout.Padding, layout.RowCount, row);
+                    entry.CreateButton();
                     index++;
                 }
 
                 foreach (var entry in hidden)
-                    entry.Hide();
+                    entry.ClearBounds();
                 if (pageIndex > 0)
                 {
-                    previousPageButton.SetBounds(layout.PreviousPageArea);
-                    previousPageButton.Show();
+                    previousPageButton.SetBounds(layout.LeftScrollBounds);
+                    previousPageButton.CreatePath();
                 }
                 else
                 {
-                    previousPageButton.Hide();
+                    previousPageButton.Clear();
                 }
 
                 if (pageIndex < pageCount - 1)
                 {
-                    nextPageButton.SetBounds(layout.NextPageArea);
-                    nextPageButton.Show();
+                    nextPageButton.SetBounds(layout.RightScrollBounds);
+                    nextPageButton.CreatePath();
                 }
                 else
                 {
-                    nextPageButton.Hide();
+                    nextPageButton.Clear();
                 }
             }
             else
             {
-                preview.Clear();
+                preview.ClearPreview();
                 if (owner.CanWrite && owner.CanRead && pageSize > 1)
                     showStepButtons = true;
             }
 
             if (showStepButtons)
             {
-                var previousFile = browser.PreviousFile();
+                var previousFile = browser.Previous();
                 int hasPrevious;
                 if (previousFile == null)
                 {
@@ -211,15 +213,15 @@ namespace Browser
 
                 if (hasPrevious != 0)
                 {
-                    previousFileButton.SetBounds(layout.PreviousFileArea);
-                    previousFileButton.Show();
+                    previousFileButton.SetBounds(layout.PreviousArrowBounds);
+                    previousFileButton.CreatePath();
                 }
                 else
                 {
-                    previousFileButton.Hide();
+                    previousFileButton.Clear();
                 }
 
-                var nextFile = browser.NextFile();
+                var nextFile = browser.Next();
                 int hasNext;
                 if (nextFile == null)
                 {
@@ -233,18 +235,18 @@ namespace Browser
 
                 if (hasNext != 0)
                 {
-                    nextFileButton.SetBounds(layout.NextFileArea);
-                    nextFileButton.Show();
+                    nextFileButton.SetBounds(layout.NextArrowBounds);
+                    nextFileButton.CreatePath();
                 }
                 else
                 {
-                    nextFileButton.Hide();
+                    nextFileButton.Clear();
                 }
             }
 
             if (helpPanel.Visible)
             {
-                helpPanel.Arrange(layout);
+                helpPanel.Layout(layout);
             }
         }
 
@@ -260,56 +262,56 @@ namespace Browser
             if (GH_Canvas.ZoomFadeLow >= 5)
             {
                 Brush brush = new SolidBrush(gh_PaletteStyle.Edge);
-                graphics.FillPath(brush, layout.BadgePath);
-                graphics.DrawString(GetBadgeText(), FileEntry.SmallFont, Brushes.White, layout.BadgeArea.X + 0.5f, layout.BadgeArea.Y);
+                graphics.FillPath(brush, layout.ExtraPath);
+                graphics.DrawString(GetBadgeText(), BrowserItem.TileFont, Brushes.White, layout.ExtraBounds.X + 0.5f, layout.ExtraBounds.Y);
             }
 
             gh_Capsule.Render(graphics, gh_PaletteStyle);
             gh_Capsule.Dispose();
             if (GH_Canvas.ZoomFadeLow >= 1)
             {
-                CanvasDraw.DrawButton(layout.OpenArea, openPressed, canvas, graphics, Selected, openDisabled);
-                CanvasDraw.DrawButton(layout.SaveArea, savePressed, canvas, graphics, Selected, saveDisabled);
-                graphics.FillPath(Selected ? selectedFill : panelFill, layout.HeaderPath);
+                DrawingHelper.DrawButton(layout.LeftButtonBounds, openPressed, canvas, graphics, Selected, openDisabled);
+                DrawingHelper.DrawButton(layout.RightButtonBounds, savePressed, canvas, graphics, Selected, saveDisabled);
+                graphics.FillPath(Selected ? selectedFill : panelFill, layout.TitlePath);
             }
 
             if (GH_Canvas.ZoomFadeLow >= 5)
             {
-                graphics.DrawString(openLabel, GH_FontServer.LargeAdjusted, openDisabled ? Brushes.LightGray : Brushes.White, layout.OpenArea.X + 2f,
-                    layout.OpenArea.Y + 1f);
-                graphics.DrawString(saveLabel, GH_FontServer.LargeAdjusted, saveDisabled ? Brushes.LightGray : Brushes.White, layout.SaveArea.X + 2f,
-                    layout.SaveArea.Y + 1f);
-                refreshButton.Render(graphics, refreshButton.Hovered, Brushes.White, Brushes.WhiteSmoke, highlightPen);
-                graphics.DrawString(helpLabel.Text, helpLabel.GetFont(), helpLabel.Brush, helpLabel.Bounds);
-                graphics.DrawString(languageLabel.Text, languageLabel.GetFont(), languageLabel.Brush, languageLabel.Bounds);
+                graphics.DrawString(openLabel, GH_FontServer.LargeAdjusted, openDisabled ? Brushes.LightGray : Brushes.White, layout.LeftButtonBounds.X + 2f,
+                    layout.LeftButtonBounds.Y + 1f);
+                graphics.DrawString(saveLabel, GH_FontServer.LargeAdjusted, saveDisabled ? Brushes.LightGray : Brushes.White, layout.RightButtonBounds.X + 2f,
+                    layout.RightButtonBounds.Y + 1f);
+                refreshButton.Draw(graphics, refreshButton.Selected, Brushes.White, Brushes.WhiteSmoke, highlightPen);
+                graphics.DrawString(helpLabel.Text, helpLabel.CreateFont(), helpLabel.TextBrush, helpLabel.Bounds);
+                graphics.DrawString(languageLabel.Text, languageLabel.CreateFont(), languageLabel.TextBrush, languageLabel.Bounds);
                 Brush brush2 = Brushes.Black;
-                if (browser.IsPending())
+                if (!browser.HasSelection())
                     brush2 = Brushes.Silver;
-                graphics.DrawString(pathText, GH_FontServer.StandardAdjusted, brush2, layout.PathArea.X + 4f, layout.PathArea.Y + 3f);
-                foreach (var entry in browser.RecentItems())
-                    entry.Render(graphics);
+                graphics.DrawString(pathText, GH_FontServer.StandardAdjusted, brush2, layout.TitleBounds.X + 4f, layout.TitleBounds.Y + 3f);
+                foreach (var entry in browser.RootFolders())
+                    entry.Draw(graphics);
                 if (showStepButtons)
                 {
-                    previousFileButton.Render(graphics, previousFileButton.Hovered, Brushes.Gray, Brushes.DodgerBlue);
-                    nextFileButton.Render(graphics, nextFileButton.Hovered, Brushes.Gray, Brushes.DodgerBlue);
+                    previousFileButton.Draw(graphics, previousFileButton.Selected, Brushes.Gray, Brushes.DodgerBlue);
+                    nextFileButton.Draw(graphics, nextFileButton.Selected, Brushes.Gray, Brushes.DodgerBlue);
                 }
 
                 if (state == BrowserState.Expanded)
                 {
-                    graphics.FillPath(panelFill, layout.BrowserPath);
-                    graphics.DrawPath(outlinePen, layout.BrowserPath);
-                    CanvasDraw.DrawText(string.Format(Strings.Text.PageFormat(), pageIndex + 1, Max(1, pageCount)), layout.PageLabelArea, FileEntry.PageFont,
+                    graphics.FillPath(panelFill, layout.PanelPath);
+                    graphics.DrawPath(outlinePen, layout.PanelPath);
+                    DrawingHelper.DrawText(string.Format(Strings.Text.PageFormat(), pageIndex + 1, Max(1, pageCount)), layout.RightTabBounds, BrowserItem.ListFont,
                         Brushes.DimGray, graphics, TextVerticalAlignment.Middle, TextHorizontalAlignment.Right);
-                    if (browser.ParentButton() != null)
-                        browser.ParentButton().RenderButton(graphics);
-                    foreach (var entry in browser.PageEntries())
-                        entry.Render(graphics);
-                    nextPageButton.Render(graphics, nextPageButton.Hovered, Brushes.DimGray, Brushes.DodgerBlue);
-                    previousPageButton.Render(graphics, previousPageButton.Hovered, Brushes.DimGray, Brushes.DodgerBlue);
-                    if (preview.IsVisible())
+                    if (browser.CurrentFolder() != null)
+                        browser.CurrentFolder().DrawPreview(graphics);
+                    foreach (var entry in browser.Items())
+                        entry.Draw(graphics);
+                    nextPageButton.Draw(graphics, nextPageButton.Selected, Brushes.DimGray, Brushes.DodgerBlue);
+                    previousPageButton.Draw(graphics, previousPageButton.Selected, Brushes.DimGray, Brushes.DodgerBlue);
+                    if (preview.HasPreview())
                     {
-                        graphics.DrawImage(preview.Image(), layout.PreviewArea);
-                        graphics.DrawRectangle(outlinePen, layout.PreviewArea.X, layout.PreviewArea.Y, layout.PreviewArea.Width, layout.PreviewArea.Height);
+                        graphics.DrawImage(preview.Preview(), layout.PinBounds);
+                        graphics.DrawRectangle(outlinePen, layout.PinBounds.X, layout.PinBounds.Y, layout.PinBounds.Width, layout.PinBounds.Height);
                     }
                 }
             }
@@ -319,14 +321,14 @@ namespace Browser
             }
 
             if (helpPanel.Visible)
-                helpPanel.Render(graphics);
+                helpPanel.Draw(graphics);
         }
 
         public override GH_ObjectResponse RespondToMouseDoubleClick(GH_Canvas sender, GH_CanvasMouseEvent e)
         {
             var canvasLocation = e.CanvasLocation;
             if (e.Button == Left && state == BrowserState.Expanded)
-                foreach (var entry in browser.PageEntries())
+                foreach (var entry in browser.Items())
                 {
                     if (!entry.Contains(canvasLocation))
                         continue;
@@ -334,13 +336,13 @@ namespace Browser
                     {
                         if (Exists(entry.GetPath()))
                         {
-                            browser.SetCurrentFile(entry);
+                            browser.SelectFile(entry);
                             owner.CheckReadWriteState();
                             owner.Open();
                         }
                         else
                         {
-                            browser.Reload();
+                            browser.LoadItems();
                         }
                     }
 
@@ -368,14 +370,14 @@ namespace Browser
             helpPanel.Visible = false;
             if (languageLabel.Bounds.Contains(canvasLocation))
             {
-                WriteLanguageSetting(!HelpPanel.PrimaryLanguage);
+                WriteLanguageSetting(!MenuRibbon.UsePrimaryText);
                 ApplyLanguage();
                 ExpireLayout();
                 sender.Refresh();
                 return GH_ObjectResponse.Handled;
             }
 
-            if (preview.IsVisible() && layout.PreviewArea.Contains(canvasLocation))
+            if (preview.HasPreview() && layout.PinBounds.Contains(canvasLocation))
             {
                 state = BrowserState.Collapsed;
                 ExpireLayout();
@@ -383,21 +385,21 @@ namespace Browser
                 return GH_ObjectResponse.Handled;
             }
 
-            if (!saveDisabled && layout.SaveArea.Contains(canvasLocation))
+            if (!saveDisabled && layout.RightButtonBounds.Contains(canvasLocation))
             {
                 savePressed = true;
                 sender.Refresh();
                 return GH_ObjectResponse.Capture;
             }
 
-            if (!openDisabled && layout.OpenArea.Contains(canvasLocation))
+            if (!openDisabled && layout.LeftButtonBounds.Contains(canvasLocation))
             {
                 openPressed = true;
                 sender.Refresh();
                 return GH_ObjectResponse.Capture;
             }
 
-            if (layout.BadgeArea.Contains(canvasLocation))
+            if (layout.ExtraBounds.Contains(canvasLocation))
             {
                 badgeIndex++;
                 ExpireLayout();
@@ -407,29 +409,29 @@ namespace Browser
 
             if (refreshButton.Contains(canvasLocation))
             {
-                browser.ClearCache();
+                browser.LoadRootFolders();
                 ExpireLayout();
                 sender.Refresh();
-                browser.Rescan();
+                browser.LoadItems();
                 return GH_ObjectResponse.Handled;
             }
 
-            if (layout.RecentArea.Contains(canvasLocation))
+            if (layout.ButtonBarBounds.Contains(canvasLocation))
             {
-                foreach (var entry in browser.RecentItems())
+                foreach (var entry in browser.RootFolders())
                 {
                     if (!entry.Contains(canvasLocation))
                         continue;
                     if (entry.Exists())
                     {
-                        browser.Navigate(entry);
-                        browser.Reload();
+                        browser.OpenFolder(entry);
+                        browser.LoadItems();
                         state = BrowserState.Expanded;
                     }
                     else
                     {
-                        browser.ClearCache();
-                        browser.OpenDirectory(browser.RootDirectory());
+                        browser.LoadRootFolders();
+                        browser.OpenFolder(browser.RootPath());
                     }
 
                     ExpireLayout();
@@ -437,7 +439,7 @@ namespace Browser
                     return GH_ObjectResponse.Handled;
                 }
 
-                browser.ClearCache();
+                browser.LoadRootFolders();
                 if (state == BrowserState.Expanded)
                 {
                     state = BrowserState.Collapsed;
@@ -451,7 +453,7 @@ namespace Browser
             }
             else
             {
-                if (layout.PathArea.Contains(canvasLocation))
+                if (layout.TitleBounds.Contains(canvasLocation))
                 {
                     if (state == BrowserState.Expanded)
                         state = BrowserState.Collapsed;
@@ -471,30 +473,30 @@ namespace Browser
                         return GH_ObjectResponse.Handled;
                     }
 
-                    if (browser.ParentButton() != null && browser.ParentButton().Contains(canvasLocation) && browser.CurrentDirectory() != browser.RootDirectory())
+                    if (browser.CurrentFolder() != null && browser.CurrentFolder().Contains(canvasLocation) && browser.CurrentPath() != browser.RootPath())
                     {
-                        var fullName = Directory.GetParent(browser.CurrentDirectory()).FullName;
-                        browser.OpenDirectory(fullName);
-                        browser.Reload();
+                        var fullName = Directory.GetParent(browser.CurrentPath()).FullName;
+                        browser.OpenFolder(fullName);
+                        browser.LoadItems();
                         ExpireLayout();
                         sender.Refresh();
                         return GH_ObjectResponse.Handled;
                     }
 
-                    foreach (var entry in browser.PageEntries())
+                    foreach (var entry in browser.Items())
                     {
                         if (!entry.Contains(canvasLocation))
                             continue;
                         if (entry.IsFile())
                         {
-                            browser.SetCurrentFile(entry);
-                            preview.Load(browser);
+                            browser.SelectFile(entry);
+                            preview.Update(browser);
                             owner.CheckReadWriteState();
                         }
                         else
                         {
-                            browser.Navigate(entry);
-                            browser.Reload();
+                            browser.OpenFolder(entry);
+                            browser.LoadItems();
                         }
 
                         ExpireLayout();
@@ -502,7 +504,7 @@ namespace Browser
                         return GH_ObjectResponse.Handled;
                     }
 
-                    if (layout.PreviousPageArea.Contains(canvasLocation))
+                    if (layout.LeftScrollBounds.Contains(canvasLocation))
                     {
                         pageIndex--;
                         ExpireLayout();
@@ -510,7 +512,7 @@ namespace Browser
                         return GH_ObjectResponse.Handled;
                     }
 
-                    if (layout.NextPageArea.Contains(canvasLocation))
+                    if (layout.RightScrollBounds.Contains(canvasLocation))
                     {
                         pageIndex++;
                         ExpireLayout();
@@ -522,13 +524,13 @@ namespace Browser
 
             if (!showStepButtons)
                 return base.RespondToMouseDown(sender, e);
-            if (layout.PreviousFileArea.Contains(canvasLocation))
+            if (layout.PreviousArrowBounds.Contains(canvasLocation))
             {
                 StepToPreviousFile();
                 return GH_ObjectResponse.Handled;
             }
 
-            if (!layout.NextFileArea.Contains(canvasLocation))
+            if (!layout.NextArrowBounds.Contains(canvasLocation))
                 return base.RespondToMouseDown(sender, e);
             StepToNextFile();
             return GH_ObjectResponse.Handled;
@@ -538,9 +540,9 @@ namespace Browser
         {
             var location = e.CanvasLocation;
             var hovered = refreshButton.Contains(location);
-            if (hovered != refreshButton.Hovered)
+            if (hovered != refreshButton.Selected)
             {
-                refreshButton.Hovered = hovered;
+                refreshButton.Selected = hovered;
                 sender.Refresh();
                 return GH_ObjectResponse.Capture;
             }
@@ -562,7 +564,7 @@ namespace Browser
             if (savePressed)
             {
                 owner.Save();
-                browser.Reload();
+                browser.LoadItems();
                 savePressed = false;
                 state = BrowserState.Collapsed;
                 sender.Refresh();
@@ -574,90 +576,90 @@ namespace Browser
 
         private void StepToPreviousFile()
         {
-            if (!browser.HasPreviousFile())
+            if (!browser.HasPrevious())
                 return;
-            browser.SetCurrentFile(browser.PreviousFile());
+            browser.SelectFile(browser.Previous());
             owner.Open();
             state = BrowserState.Collapsed;
         }
 
         private void StepToNextFile()
         {
-            if (!browser.HasNextFile())
+            if (!browser.HasNext())
                 return;
-            browser.SetCurrentFile(browser.NextFile());
+            browser.SelectFile(browser.Next());
             owner.Open();
             state = BrowserState.Collapsed;
         }
 
         public override bool IsPickRegion(PointF point)
         {
-            if (preview.IsVisible() && layout.PreviewArea.Contains(point))
+            if (preview.HasPreview() && layout.PinBounds.Contains(point))
                 return true;
             if (state == BrowserState.Expanded)
-                return Bounds.Contains(point) || layout.BrowserArea.Contains(point) || layout.BadgeArea.Contains(point);
-            return showStepButtons ? Bounds.Contains(point) || layout.NextFileArea.Contains(point) || layout.PreviousFileArea.Contains(point) || layout.BadgeArea.Contains(point) : Bounds.Contains(point) || layout.BadgeArea.Contains(point);
+                return Bounds.Contains(point) || layout.PanelBounds.Contains(point) || layout.ExtraBounds.Contains(point);
+            return showStepButtons ? Bounds.Contains(point) || layout.NextArrowBounds.Contains(point) || layout.PreviousArrowBounds.Contains(point) || layout.ExtraBounds.Contains(point) : Bounds.Contains(point) || layout.ExtraBounds.Contains(point);
         }
 
         public override void SetupTooltip(PointF point, GH_TooltipDisplayEventArgs e)
         {
-            if (layout.RefreshArea.Contains(point))
+            if (layout.IconBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.RefreshTitle() : Strings.Text.RefreshTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.RefreshText() : Strings.Text.RefreshTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.RefreshTitle() : Strings.Text.RefreshTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.RefreshText() : Strings.Text.RefreshTextAlt();
             }
-            else if (layout.RecentArea.Contains(point))
+            else if (layout.ButtonBarBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.RecentTitle() : Strings.Text.RecentTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.RecentText() : Strings.Text.RecentTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.RecentTitle() : Strings.Text.RecentTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.RecentText() : Strings.Text.RecentTextAlt();
             }
-            else if (layout.OpenArea.Contains(point))
+            else if (layout.LeftButtonBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.OpenTitle() : Strings.Text.OpenTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.OpenText() : Strings.Text.OpenTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.OpenTitle() : Strings.Text.OpenTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.OpenText() : Strings.Text.OpenTextAlt();
             }
-            else if (layout.SaveArea.Contains(point))
+            else if (layout.RightButtonBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.SaveTitle() : Strings.Text.SaveTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.SaveText() : Strings.Text.SaveTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.SaveTitle() : Strings.Text.SaveTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.SaveText() : Strings.Text.SaveTextAlt();
             }
-            else if (layout.PathArea.Contains(point))
+            else if (layout.TitleBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.PathTitle() : Strings.Text.PathTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.PathText() : Strings.Text.PathTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.PathTitle() : Strings.Text.PathTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.PathText() : Strings.Text.PathTextAlt();
             }
             else if (state == BrowserState.Expanded)
             {
-                if (layout.ParentArea.Contains(point))
+                if (layout.LeftTabBounds.Contains(point))
                 {
-                    e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.ParentTitle() : Strings.Text.ParentTitleAlt();
-                    e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.ParentText() : Strings.Text.ParentTextAlt();
+                    e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.ParentTitle() : Strings.Text.ParentTitleAlt();
+                    e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.ParentText() : Strings.Text.ParentTextAlt();
                 }
-                else if (layout.PreviousPageArea.Contains(point))
+                else if (layout.LeftScrollBounds.Contains(point))
                 {
-                    e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.PreviousPageTitle() : Strings.Text.PreviousPageAlt();
-                    e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.PreviousPageText() : Strings.Text.PreviousPageAlt();
+                    e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.PreviousPageTitle() : Strings.Text.PreviousPageAlt();
+                    e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.PreviousPageText() : Strings.Text.PreviousPageAlt();
                 }
-                else if (layout.NextPageArea.Contains(point))
+                else if (layout.RightScrollBounds.Contains(point))
                 {
-                    e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.NextPageTitle() : Strings.Text.NextPageAlt();
-                    e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.NextPageText() : Strings.Text.NextPageAlt();
+                    e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.NextPageTitle() : Strings.Text.NextPageAlt();
+                    e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.NextPageText() : Strings.Text.NextPageAlt();
                 }
                 else
                 {
-                    e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.BrowserTitle() : Strings.Text.BrowserTitleAlt();
-                    e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.BrowserText() : Strings.Text.BrowserTextAlt();
+                    e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.BrowserTitle() : Strings.Text.BrowserTitleAlt();
+                    e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.BrowserText() : Strings.Text.BrowserTextAlt();
                 }
             }
-            else if (layout.NextFileArea.Contains(point))
+            else if (layout.NextArrowBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.NextFileTitle() : Strings.Text.NextFileTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.NextFileText() : Strings.Text.NextFileTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.NextFileTitle() : Strings.Text.NextFileTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.NextFileText() : Strings.Text.NextFileTextAlt();
             }
-            else if (layout.PreviousFileArea.Contains(point))
+            else if (layout.PreviousArrowBounds.Contains(point))
             {
-                e.Title = HelpPanel.PrimaryLanguage ? Strings.Text.PreviousFileTitle() : Strings.Text.PreviousFileTitleAlt();
-                e.Text = HelpPanel.PrimaryLanguage ? Strings.Text.PreviousFileText() : Strings.Text.PreviousFileTextAlt();
+                e.Title = MenuRibbon.UsePrimaryText ? Strings.Text.PreviousFileTitle() : Strings.Text.PreviousFileTitleAlt();
+                e.Text = MenuRibbon.UsePrimaryText ? Strings.Text.PreviousFileText() : Strings.Text.PreviousFileTextAlt();
             }
             else
             {
@@ -671,12 +673,12 @@ namespace Browser
                 badgeIndex = 0;
             if (VersionInfo.UpdateAvailable && badgeIndex == 0)
             {
-                if (HelpPanel.PrimaryLanguage)
+                if (MenuRibbon.UsePrimaryText)
                     return noticeBadge;
                 return noticeBadgeAlt;
             }
 
-            if (HelpPanel.PrimaryLanguage)
+            if (MenuRibbon.UsePrimaryText)
                 return badgeTexts[badgeIndex];
             return badgeTextsAlt[badgeIndex];
         }

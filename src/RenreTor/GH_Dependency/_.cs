@@ -5,12 +5,12 @@ using System.IO;
 using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.GUI.Canvas;
-using Grasshopper.GUI.Canvas.Interaction;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Rhino;
+using RenreTor.Helper.GH.Internal;
 
 namespace RenreTor.GH_Dependency
 {
@@ -255,7 +255,7 @@ namespace RenreTor.GH_Dependency
     public void DrawPreview( Graphics graphics )
     {
       button.Draw( graphics, IsHovered, FillBrush, HoverBrush, Pens.LightSlateGray );
-      DrawHelper.DrawText( Name, textBounds, PreviewFont, Brushes.Black, graphics, Rhino.DocObjects.TextVerticalAlignment.Middle, Rhino.DocObjects.TextHorizontalAlignment.Left );
+      DrawingHelper.DrawText( Name, textBounds, PreviewFont, Brushes.Black, graphics, Rhino.DocObjects.TextVerticalAlignment.Middle, Rhino.DocObjects.TextHorizontalAlignment.Left );
     }
 
     public void Draw( Graphics graphics )
@@ -274,11 +274,11 @@ namespace RenreTor.GH_Dependency
 
       if( isListMode )
       {
-        DrawHelper.DrawText( Name, textBounds, ListFont, Brushes.Black, graphics, Rhino.DocObjects.TextVerticalAlignment.Bottom, Rhino.DocObjects.TextHorizontalAlignment.Left );
+        DrawingHelper.DrawText( Name, textBounds, ListFont, Brushes.Black, graphics, Rhino.DocObjects.TextVerticalAlignment.Bottom, Rhino.DocObjects.TextHorizontalAlignment.Left );
       }
       else
       {
-        DrawHelper.DrawText( Name, textBounds, TileFont, Brushes.Black, graphics, Rhino.DocObjects.TextVerticalAlignment.Bottom, Rhino.DocObjects.TextHorizontalAlignment.Center );
+        DrawingHelper.DrawText( Name, textBounds, TileFont, Brushes.Black, graphics, Rhino.DocObjects.TextVerticalAlignment.Bottom, Rhino.DocObjects.TextHorizontalAlignment.Center );
       }
     }
   }
@@ -347,24 +347,24 @@ namespace RenreTor.GH_Dependency
       switch( shape )
       {
         case CanvasButton.ButtonShape.File:
-          path = DrawHelper.CreateFilePath( bounds.X, bounds.Y, bounds.Width, bounds.Height );
+          path = DrawingHelper.CreateDocumentPath( bounds.X, bounds.Y, bounds.Width, bounds.Height );
           return;
 
         case CanvasButton.ButtonShape.Folder:
-          path = DrawHelper.CreateFolderPath( bounds );
+          path = DrawingHelper.CreateFolderPath( bounds );
           return;
 
         case CanvasButton.ButtonShape.Rounded:
-          path = DrawHelper.CreateRoundedPath( bounds, 4f );
+          path = DrawingHelper.CreateHomePath( bounds, 4f );
           backgroundPath = GH_CapsuleRenderEngine.CreateRoundedRectangle( bounds, 1f );
           return;
 
         case CanvasButton.ButtonShape.ArrowLeft:
-          path = DrawHelper.CreateArrowPath( bounds, true );
+          path = DrawingHelper.CreateArrowPath( bounds, true );
           return;
 
         case CanvasButton.ButtonShape.ArrowRight:
-          path = DrawHelper.CreateArrowPath( bounds, false );
+          path = DrawingHelper.CreateArrowPath( bounds, false );
           return;
       }
     }

@@ -6,14 +6,15 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using System.Diagnostics;
+using RenreTor.GH_Dependency;
 
 namespace 촤
 {
     internal class HierarchyAndPath
     {
-        private readonly List<촥> rootFolders;
-        private readonly List<촥> items;
-        private 촥 currentFolder;
+        private readonly List<BrowserItem> rootFolders;
+        private readonly List<BrowserItem> items;
+        private BrowserItem currentFolder;
         private string rootPath;
         private string currentPath;
         public const string TemplateExtension = ".gheg";
@@ -21,22 +22,22 @@ namespace 촤
         private static readonly string RootPathFile = Path.Combine(DefaultRootPath, a.ar.춌춋());
         private string selectedFile = a.ar.촞();
         private int selectedIndex = -1;
-        public System.Collections.Generic.IEnumerable<촥> RootFolders()
+        public System.Collections.Generic.IEnumerable<BrowserItem> RootFolders()
         {
             return rootFolders.AsEnumerable();
         }
 
-        public System.Collections.Generic.IEnumerable<촥> Items()
+        public System.Collections.Generic.IEnumerable<BrowserItem> Items()
         {
             return items.AsEnumerable();
         }
 
-        public 촥 CurrentFolder()
+        public BrowserItem CurrentFolder()
         {
             return currentFolder;
         }
 
-        private void SetCurrentFolder(촥 folder)
+        private void SetCurrentFolder(BrowserItem folder)
         {
             currentFolder = folder;
         }
@@ -87,8 +88,8 @@ namespace 촤
 
         public HierarchyAndPath()
         {
-            items = new List<촥>();
-            rootFolders = new List<촥>();
+            items = new List<BrowserItem>();
+            rootFolders = new List<BrowserItem>();
             this.SetRootPath(ReadRootPath());
             if (!Directory.Exists(this.RootPath()))
             {
@@ -116,16 +117,16 @@ namespace 촤
                     DirectoryInfo[] array = directories;
                     foreach (DirectoryInfo directoryInfo2 in array)
                     {
-                        rootFolders.Add(new 촥(directoryInfo2.FullName, false, num));
+                        rootFolders.Add(new BrowserItem(directoryInfo2.FullName, false, num));
                         int num2 = num;
                         num++;
                         if (num2 <= 8)
                         {
                             continue;
                         }
-                        촥 more = new 촥(this.RootPath(), false, -1)
+                        BrowserItem more = new BrowserItem(this.RootPath(), false, -1)
                         {
-                            rp = (MenuRibbon.UsePrimaryText ? a.ar.춌쵹() : a.ar.춌촰())
+                            Name = (MenuRibbon.UsePrimaryText ? a.ar.춌쵹() : a.ar.춌촰())
                         };
                         rootFolders.Add(more);
                         break;
@@ -139,9 +140,9 @@ namespace 촤
             this.SetSelectedIndex(-1);
             if (items.Count > 0)
             {
-                foreach (촥 item in items)
+                foreach (BrowserItem item in items)
                 {
-                    item.쵕();
+                    item.ClearButton();
                 }
             }
             items.Clear();
@@ -159,14 +160,14 @@ namespace 촤
             DirectoryInfo[] directories = directoryInfo.GetDirectories();
             foreach (DirectoryInfo directoryInfo2 in directories)
             {
-                items.Add(new 촥(directoryInfo2.FullName, false, num++));
+                items.Add(new BrowserItem(directoryInfo2.FullName, false, num++));
             }
             FileInfo[] files = directoryInfo.GetFiles();
             foreach (FileInfo fileInfo in files)
             {
                 if (fileInfo.Extension == a.ar.춌촸() || fileInfo.Extension == a.ar.춌춉())
                 {
-                    items.Add(new 촥(fileInfo.FullName, true, num++));
+                    items.Add(new BrowserItem(fileInfo.FullName, true, num++));
                 }
             }
         }
@@ -175,16 +176,16 @@ namespace 촤
         {
             if (this.CurrentFolder() != null)
             {
-                this.CurrentFolder().쵕();
+                this.CurrentFolder().ClearButton();
             }
-            this.SetCurrentFolder(new 촥(this.CurrentPath(), false, -1));
+            this.SetCurrentFolder(new BrowserItem(this.CurrentPath(), false, -1));
         }
 
-        public void OpenFolder(촥 folder)
+        public void OpenFolder(BrowserItem folder)
         {
-            if (folder != null && folder.쵻() && folder.촤())
+            if (folder != null && folder.IsFolder() && folder.Exists())
             {
-                this.SetCurrentPath(folder.춌());
+                this.SetCurrentPath(folder.GetPath());
                 this.SetSelectedIndex(-1);
                 this.SetSelectedFile(a.ar.촞());
             }
@@ -200,12 +201,12 @@ namespace 촤
             }
         }
 
-        public void SelectFile(촥 file)
+        public void SelectFile(BrowserItem file)
         {
-            if (file != null && file.쵱() && file.촤())
+            if (file != null && file.IsFile() && file.Exists())
             {
-                this.SetSelectedFile(file.춌());
-                this.SetSelectedIndex(file.ro);
+                this.SetSelectedFile(file.GetPath());
+                this.SetSelectedIndex(file.Index);
             }
         }
 
@@ -238,7 +239,7 @@ namespace 촤
             return (this.SelectedIndex() >= 0 && this.SelectedIndex() < items.Count - 1);
         }
 
-        public 촥 Previous()
+        public BrowserItem Previous()
         {
             if (this.HasPrevious())
             {
@@ -247,7 +248,7 @@ namespace 촤
             return null;
         }
 
-        public 촥 Next()
+        public BrowserItem Next()
         {
             if (this.HasNext())
             {
@@ -256,10 +257,10 @@ namespace 촤
             return null;
         }
 
-        public void SplitItems(int start, int end, out List<촥> inside, out List<촥> outside)
+        public void SplitItems(int start, int end, out List<BrowserItem> inside, out List<BrowserItem> outside)
         {
-            inside = new List<촥>();
-            outside = new List<촥>();
+            inside = new List<BrowserItem>();
+            outside = new List<BrowserItem>();
             for (int i = 0; i < this.ItemCount(); i++)
             {
                 if (i < start)
@@ -288,7 +289,7 @@ namespace 촤
                 }
                 return a.ar.춌쵵();
             }
-            return items[this.SelectedIndex()].촠();
+            return items[this.SelectedIndex()].GetName();
         }
 
         public void OpenRootFolder()

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Grasshopper.Kernel;
+using RenreTor.GH_Dependency;
 
 namespace 촤
 {
@@ -135,15 +136,15 @@ namespace 촤
             tips = new Tip[5] { firstTip, secondTip, this.thirdTip, this.fourthTip, this.fifthTip };
         }
 
-        public void Layout(쵅 rect)
+        public void Layout(BrowserLayout rect)
         {
             if (Visible)
             {
-                firstTip.Layout(rect.qv, upWard: true);
-                secondTip.Layout(rect.qz, upWard: false);
-                this.thirdTip.Layout(rect.qy, upWard: false);
-                this.fourthTip.Layout(rect.qx, upWard: false);
-                this.fifthTip.Layout(rect.qw, upWard: true);
+                firstTip.Layout(rect.IconBounds, upWard: true);
+                secondTip.Layout(rect.LeftButtonBounds, upWard: false);
+                this.thirdTip.Layout(rect.TitleBounds, upWard: false);
+                this.fourthTip.Layout(rect.RightButtonBounds, upWard: false);
+                this.fifthTip.Layout(rect.ButtonBarBounds, upWard: true);
             }
         }
 

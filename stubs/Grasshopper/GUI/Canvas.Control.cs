@@ -9,7 +9,27 @@ namespace Grasshopper.GUI.Canvas
     {
         public new event KeyEventHandler KeyUp;
 
+        /// <summary>The canvas that was active before this one; it is active again once this one is disposed.</summary>
+        private readonly GH_Canvas m_previousActive = Instances.ActiveCanvas;
+
+        private void ReturnActive()
+        {
+            if (Instances.ActiveCanvas == this) Instances.ActiveCanvas = m_previousActive;
+        }
+
         public void SendKeyUp(Keys key) => KeyUp?.Invoke(this, new KeyEventArgs(key));
+
+        /// <summary>The document as the viewport shows it, drawn into a Bitmap of the viewport's size.</summary>
+        public Bitmap GenerateHiResImageTile(GH_Viewport viewport, Color background)
+        {
+            Bitmap bmp = new Bitmap(System.Math.Max(1, viewport.Width), System.Math.Max(1, viewport.Height));
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(background);
+                Render(g);
+            }
+            return bmp;
+        }
 
         /// <summary>The arrow keys pan the view by NavigationPanPixels.</summary>
         private void Navigate(Keys key)

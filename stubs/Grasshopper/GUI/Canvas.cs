@@ -20,8 +20,8 @@ namespace Grasshopper.GUI.Canvas
         public float Zoom { get; set; } = 1f;
         public PointF Tx { get; set; } = PointF.Empty;
         public Size Size { get; set; } = new Size(800, 600);
-        public int Width => Size.Width;
-        public int Height => Size.Height;
+        public int Width { get => Size.Width; set => Size = new Size(value, Size.Height); }
+        public int Height { get => Size.Height; set => Size = new Size(Size.Width, value); }
         public PointF MidPoint => new PointF(Size.Width / 2f / Zoom - Tx.X, Size.Height / 2f / Zoom - Tx.Y);
         public RectangleF VisibleRegion => new RectangleF(-Tx.X, -Tx.Y, Size.Width / Zoom, Size.Height / Zoom);
         public bool IsVisible(RectangleF region) => VisibleRegion.IntersectsWith(region);
@@ -200,7 +200,7 @@ namespace Grasshopper.GUI.Canvas
             return menu;
         }
 
-        public void Dispose() { Image?.Dispose(); Image = null; }
+        public void Dispose() { Image?.Dispose(); Image = null; ReturnActive(); }
     }
 
     public partial class GH_PaletteStyle

@@ -107,18 +107,18 @@ namespace Grasshopper.Kernel
             DocumentID = Guid.NewGuid();
         }
 
-        public void TranslateObjects(Size offset, bool selectedOnly)
+        public void TranslateObjects(Size offset, bool select)
         {
             foreach (var o in m_objects)
             {
-                if (selectedOnly && !o.Attributes.Selected) continue;
+                if (select && !o.Attributes.Selected) continue;
                 PointF p = o.Attributes.Pivot;
                 o.Attributes.Pivot = new PointF(p.X + offset.Width, p.Y + offset.Height);
                 o.Attributes.ExpireLayout();
             }
         }
 
-        public RectangleF BoundingBox(bool includeTags)
+        public RectangleF BoundingBox(bool cursor)
         {
             RectangleF r = RectangleF.Empty;
             foreach (var o in m_objects)
