@@ -67,15 +67,32 @@ namespace RenreTor.Tests
         }
 
         [Fact]
-        public void TheResetButtonStartsANewGame()
+        public void TheGameEndsWhenNoMoveIsLeftAndResetStartsANewOne()
         {
             var c = Host.PlaceOnCanvas("2048", out GH_Canvas canvas);
             int[,] grid = Grid(c);
-            Set(grid, (0, 0, 2), (1, 1, 4), (2, 2, 8), (3, 3, 16));
+            System.Array.Clear(grid, 0, grid.Length);
+            for (int x = 0; x < 4; x++)
+                for (int y = 0; y < 3; y++)
+                    grid[x, y] = (x + y) % 2 == 0 ? 64 : 128;
+            grid[0, 3] = 8; grid[1, 3] = 16; grid[2, 3] = 32;
+            canvas.Press(Keys.Right);                 // the last row slides right, the new tile fills the board
+            Assert.Equal(new[] { 8, 16, 32 }, new[] { grid[1, 3], grid[2, 3], grid[3, 3] });
+            Assert.Equal(16, Count(grid));
+
+            canvas.Press(Keys.Left);                  // no move is left: the game is over
+            grid[3, 3] = 0;
+            canvas.Press(Keys.Right);
+            Assert.Equal(0, grid[3, 3]);
+            Assert.Equal(16, grid[2, 3]);
+
             RectangleF b = c.Attributes.Bounds;
             canvas.ClickAt(new PointF(b.X + 20, b.Y + 15));
             Assert.Equal(1, Count(grid));
             Assert.Contains(grid.Cast<int>().Max(), new[] { 2, 4 });
+            int[] before = grid.Cast<int>().ToArray();
+            canvas.Press(before.Take(4).Any(v => v != 0) ? Keys.Right : Keys.Left);
+            Assert.NotEqual(before, grid.Cast<int>().ToArray());
         }
     }
 }
