@@ -75,7 +75,7 @@ namespace RenreTor.Tests
             canvas.ClickAt(Button(c));
             Assert.Equal("No object wired", c.Message);
             Assert.Equal(new object[] { "" }, c.Out(1));
-            Assert.True(solutions >= 2);
+            Assert.Equal(3, solutions);
         }
     }
 }
