@@ -61,7 +61,7 @@ namespace TalvaRel
                 graphics.FillPath(pathBrush, boundsPath);
                 graphics.DrawPath(pathEdge, boundsPath);
 
-                RenderIcon(graphics, Resources.VersionLogo);
+                RenderIcon(graphics, Properties.Resources.VersionLogo);
 
                 graphics.DrawString("Contact Me", title, Brushes.DimGray, infoBounds.X + 5f, infoBounds.Y + 4f, StringFormat.GenericDefault);
                 graphics.DrawString("Email:     support@plugin-dev.example", content, fontBrush, infoBounds.X + 7f, infoBounds.Y + 20f, StringFormat.GenericDefault);

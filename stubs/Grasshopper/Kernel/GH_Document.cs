@@ -12,7 +12,6 @@ namespace Grasshopper.Kernel
         private readonly List<IGH_DocumentObject> m_objects = new List<IGH_DocumentObject>();
         private readonly List<GH_ScheduleDelegate> m_scheduled = new List<GH_ScheduleDelegate>();
         internal readonly List<string> m_undoNames = new List<string>();
-        private bool m_solutionPending;
 
         public delegate void GH_ScheduleDelegate(GH_Document doc);
         public delegate void ObjectsAddedEventHandler(object sender, GH_DocObjectEventArgs e);
@@ -107,18 +106,18 @@ namespace Grasshopper.Kernel
             DocumentID = Guid.NewGuid();
         }
 
-        public void TranslateObjects(Size offset, bool selectedOnly)
+        public void TranslateObjects(Size offset, bool select)
         {
             foreach (var o in m_objects)
             {
-                if (selectedOnly && !o.Attributes.Selected) continue;
+                if (select && !o.Attributes.Selected) continue;
                 PointF p = o.Attributes.Pivot;
                 o.Attributes.Pivot = new PointF(p.X + offset.Width, p.Y + offset.Height);
                 o.Attributes.ExpireLayout();
             }
         }
 
-        public RectangleF BoundingBox(bool includeTags)
+        public RectangleF BoundingBox(bool cursor)
         {
             RectangleF r = RectangleF.Empty;
             foreach (var o in m_objects)
@@ -139,17 +138,17 @@ namespace Grasshopper.Kernel
         public void NewSolution(bool expireAllObjects, GH_SolutionMode mode)
         {
             if (!Enabled) return;
-            if (SolutionState == GH_ProcessStep.Process) { m_solutionPending = true; return; }
+            if (SolutionState == GH_ProcessStep.Process) return;
             SolutionState = GH_ProcessStep.PreProcess;
             if (expireAllObjects) foreach (IGH_ActiveObject a in ActiveObjects()) a.ClearData();
             SolutionState = GH_ProcessStep.Process;
             SolutionStart?.Invoke(this, new GH_SolutionEventArgs(this));
             HashSet<IGH_ActiveObject> visiting = new HashSet<IGH_ActiveObject>();
-            foreach (IGH_ActiveObject a in ActiveObjects().ToList()) Solve(a, visiting);
+            for (int i = 0; i < m_objects.Count; i++)
+                if (m_objects[i] is IGH_ActiveObject a) Solve(a, visiting);
             SolutionState = GH_ProcessStep.PostProcess;
             SolutionEnd?.Invoke(this, new GH_SolutionEventArgs(this));
             if (Instances.ActiveCanvas?.Document == this) Rhino.RhinoDoc.ActiveDoc.Views.Redraw();
-            if (m_solutionPending) { m_solutionPending = false; NewSolution(false); }
         }
 
         private void Solve(IGH_ActiveObject a, HashSet<IGH_ActiveObject> visiting)
@@ -163,9 +162,11 @@ namespace Grasshopper.Kernel
                     if (m_objects.Contains(top)) Solve(top, visiting);
                 }
             if (a.Locked) { a.ClearData(); a.Phase = GH_SolutionPhase.Computed; return; }
+            m_current = a;
             a.CollectData();
             a.ComputeData();
-            a.Phase = GH_SolutionPhase.Computed;
+            a.Phase = m_currentExpired ? GH_SolutionPhase.Blank : GH_SolutionPhase.Computed;
+            m_current = null; m_currentExpired = false;
         }
 
         public void ExpireSolution()
