@@ -7,7 +7,7 @@ namespace RenreTor.Properties
 {
     [System.CodeDom.Compiler.GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [System.Diagnostics.DebuggerNonUserCode]
-    internal class Resources
+    internal partial class Resources
     {
         private static ResourceManager resourceMan;
         private static CultureInfo resourceCulture;

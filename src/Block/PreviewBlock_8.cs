@@ -1,4 +1,6 @@
 using RenreTor.Helper.GH;
+using RenreTor.Midi;
+using 촤;
 
 using Grasshopper;
 using Grasshopper.GUI;
@@ -12,7 +14,6 @@ using GH_IO.Serialization;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
-using Rhino.Render;
 using Rhino.UI;
 
 using System;
@@ -24,7 +25,7 @@ using System.Windows.Forms;
 
 namespace RenreTor.Block
 {
-    public class PreviewBlock_8 : GH_Component, V
+    public class PreviewBlock_8 : GH_Component, ICategoryIndexed
     {
         // V 인터페이스를 구현하여 컴포넌트의 카테고리 인덱스를 지정합니다.
         public ushort CategoryIndex => 8;
@@ -194,7 +195,7 @@ namespace RenreTor.Block
             {
                 List<GeometryBase> curveList = new List<GeometryBase>();
                 List<GeometryBase> brepList = new List<GeometryBase>();
-                TraceBlock.Trace(cache, Transform.Identity, ref curveList, ref brepList, false);
+                BlockOperations.ExplodeBlock(cache, Transform.Identity, ref curveList, ref brepList, false);
                 if (curveList.Count == 0) return;
 
                 if (기즈모)
@@ -226,7 +227,7 @@ namespace RenreTor.Block
                 {
                     List<GeometryBase> curveList = new List<GeometryBase>();
                     List<GeometryBase> brepList = new List<GeometryBase>();
-                    TraceBlock.Trace(RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(instance.ParentIdefId), Transform.Identity, ref curveList, ref brepList, false);
+                    BlockOperations.ExplodeBlock(RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(instance.ParentIdefId), Transform.Identity, ref curveList, ref brepList, false);
                     if (curveList.Count == 0) return;
 
                     BoundingBox bGeo = BoundingBox.Empty;
@@ -254,7 +255,7 @@ namespace RenreTor.Block
                 List<GeometryBase> instanceCurves = new List<GeometryBase>();
                 List<GeometryBase> instanceBreps = new List<GeometryBase>();
                 Transform transform = instance.Xform;
-                TraceBlock.Trace(entity, transform, ref instanceCurves, ref instanceBreps, false);
+                BlockOperations.ExplodeBlock(entity, transform, ref instanceCurves, ref instanceBreps, false);
                 foreach (GeometryBase curve in instanceCurves)
                     화면표시.Union(curve.GetBoundingBox(false));
                 DA.SetDataList(0, instanceCurves);

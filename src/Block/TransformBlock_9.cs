@@ -1,4 +1,5 @@
 using RenreTor.Helper.GH;
+using RenreTor.Midi;
 
 using Grasshopper;
 using Grasshopper.GUI.Canvas;
@@ -20,7 +21,7 @@ using Rhino.Geometry;
 
 namespace RenreTor.Block
 {
-    public class TransformBlock_9 : GH_Component, V
+    public class TransformBlock_9 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 9;
         readonly List<BoundingBox> boxes = new List<BoundingBox>();

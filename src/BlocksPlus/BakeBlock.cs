@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using RenreTor.norsaDex;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using TalvaRel.fenreNo;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Rhino.DocObjects;
 using Rhino;
-using Common;
 using System.Linq;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
@@ -16,7 +17,7 @@ namespace RenreTor
   /// <summary>
   /// Bake a block
   /// </summary>
-  public class BakeBlock : Component_AdditionButton, Common.ICategoryIndexed
+  public class BakeBlock : Component_AdditionButton, ICategoryIndexed
   {
     public ushort CategoryIndex => 0;
     private Dictionary<string, string> UserStrings = new Dictionary<string, string>();
@@ -77,7 +78,7 @@ namespace RenreTor
       string message2;
       int layerIndex = 0;
       //return error if update layer error
-      if (LayerTools.Resolve(inputLayers, out message2, out layerIndex))
+      if (DealLayers.GetLayerIndex(inputLayers, out message2, out layerIndex))
       {
         base.Message = message2;
         Index = layerIndex;

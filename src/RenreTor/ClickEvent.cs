@@ -7,9 +7,9 @@ namespace RenreTor
     /// </summary>
     public class ClickEvent : MouseCallback
     {
-        private SelectAndTag parent;
+        private Rh.SelectAndTag_4 parent;
 
-        public ClickEvent(SelectAndTag parent)
+        public ClickEvent(Rh.SelectAndTag_4 parent)
         {
             this.parent = parent;
         }
@@ -18,7 +18,7 @@ namespace RenreTor
         {
             if (e.MouseButton == MouseButton.Left)
             {
-                parent.MouseClick(e.ViewportPoint);
+                parent.UpdateMousePointer(e.ViewportPoint);
             }
         }
     }

@@ -10,11 +10,15 @@ using Rhino.Geometry;
 using Rhino.DocObjects;
 using Rhino;
 using RenreTor.Helper.GH;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using TalvaRel.fenreNo;
+using TalvaRel.brasaRo;
 using System.Windows.Forms;
 
 namespace RenreTor.Rh
 {
-    public class BakeToLayer_3 : Component_AdditionButton, ICategoryIndex
+    public class BakeToLayer_3 : Component_AdditionButton, ICategoryIndexed
     {
         public ushort CategoryIndex => 3;
 
@@ -41,7 +45,7 @@ namespace RenreTor.Rh
             string LayerFullPath = SR.TextPlaceholder;
             DA.GetData(2, ref LayerFullPath);
             int LayerIndex = -1;
-            if (RhinoHelper.DirectorySolver(LayerFullPath, out string message, out int outindex))
+            if (DealLayers.GetLayerIndex(LayerFullPath, out string message, out int outindex))
             {
                 Message = message;
                 LayerIndex = outindex;
@@ -64,7 +68,7 @@ namespace RenreTor.Rh
             if (GeometryParam.Count == 0)
                 return;
 
-            List<GeometryBase> geometryInput = Assistant.GetGeometryBase(GeometryParam, true).Where(g => g != null).ToList();
+            List<GeometryBase> geometryInput = Cast.CastToGeometryBase(GeometryParam, true).Where(g => g != null).ToList();
             if(geometryInput.Count == 0)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, SR.NoGeometryFound);

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Rhino.Geometry.Collections;
 using Rhino.FileIO;
-using Grasshopper.Documentation;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel;
 using Rhino;
@@ -15,12 +14,13 @@ using System.Threading;
 using Rhino.Display;
 using Rhino.UI;
 using Grasshopper.GUI;
+using RenreTor.Midi;
 
 using 촤;
 
 namespace RenreTor.Rh
 {
-    public class ScatterFromLib_12 : GH_Component, GH_RhinoScriptInterface
+    public class ScatterFromLib_12 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 012;
         private List<string> _messages;
@@ -469,7 +469,7 @@ namespace RenreTor.Rh
         public override Guid ComponentGuid => new Guid(Language.쵕촖());
     }
 
-    public class ScreenSlider_13 : GH_Component, GH_RhinoScriptInterface
+    public class ScreenSlider_13 : GH_Component, ICategoryIndexed
     {
         private double _increment = 1;
         private Rhino.Geometry.Interval _dom = Interval.Unset;
@@ -689,7 +689,7 @@ namespace RenreTor.Rh
         public override Guid ComponentGuid => new Guid(Language.쵕쵬());
     }
 
-    public class SelectAndTag_4 : GH_Component, GH_RhinoScriptInterface
+    public class SelectAndTag_4 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 004;
 

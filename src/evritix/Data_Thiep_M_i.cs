@@ -9,10 +9,11 @@ using Grasshopper.Kernel.Types;
 using System.Drawing;
 using System.Windows.Forms;
 using TalvaRel.norsaDex;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class Internalise : GH_Param<IGH_Goo>, ThuyetMinh
+    public class Internalise : GH_Param<IGH_Goo>, ICategoryIndexed
     {
         public ushort CategoryIndex => 10;
         private readonly List<IGH_Param> myInternalItems = new List<IGH_Param>();

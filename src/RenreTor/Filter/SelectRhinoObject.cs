@@ -4,18 +4,21 @@ using System.Drawing;
 using System.Linq;
 using RenreTor.GH_Dependency;
 using RenreTor.Helper.GH;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using static RenreTor.GH_Dependency.Local;
 using RenreTor.Properties;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
 namespace RenreTor.Filter
 {
-  public class SelectRhinoObject_6 : Component_AdditionButton, ICategorizedComponent
+  public class SelectRhinoObject_6 : Component_AdditionButton, ICategoryIndexed
   {
     public ushort CategoryIndex => 6;
 
     public SelectRhinoObject_6()
-      : base(Local.ComponentName_SelectRhinoObject, Local.ComponentName_SelectRhinoObject, Local.ComponentName_SelectRhinoObject, Local.ComponentSubCategory_Filter, Local.ComponentDescription_SelectRhinoObject)
+      : base(Local.ComponentName_SelectRhinoObject, Local.ComponentName_SelectRhinoObject, Local.ComponentDescription_SelectRhinoObject, Local.ComponentCategory, Local.ComponentSubCategory_Filter)
     {
     }
 

@@ -4,10 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using RenreTor.Midi;
 
 namespace RenreTor
 {
-    public class BakeDefinition : GH_Component, ICategorized
+    public class BakeDefinition : GH_Component, ICategoryIndexed
     {
         public override Guid ComponentGuid => new Guid(Strings.BakeDefinitionGuid());
 

@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
 using Rhino;
-using Rhino.Commands;
 using Rhino.Geometry;
 using Rhino.DocObjects;
-using Rhino.Input;
-using Rhino.Input.Custom;
 using Rhino.DocObjects.Tables;
 
 namespace TalvaRel.fenreNo

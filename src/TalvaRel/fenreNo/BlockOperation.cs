@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rhino;
 using Rhino.Geometry;
-using Rhino.Commands;
 using Rhino.DocObjects;
 using Rhino.FileIO;
 

@@ -18,7 +18,7 @@ namespace RenreTor.Rh
         {
             if (e.MouseButton == MouseButton.Left)
             {
-                _parent.PaintAndSelect(e.ViewportPoint);
+                _parent.UpdateMousePointer(e.ViewportPoint);
             }
         }
     }

@@ -1,4 +1,7 @@
 using RenreTor.Common;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using static RenreTor.Common.Components;
 using RenreTor.Helper.GH;
 using Grasshopper.Kernel;
 using Rhino;
@@ -7,7 +10,7 @@ using System.Drawing;
 
 namespace RenreTor.Block
 {
-    public class BlockDefinitionFromName_2 : Component_ClickIcon, ISubcategory
+    public class BlockDefinitionFromName_2 : Component_ClickIcon, ICategoryIndexed
     {
         public ushort CategoryIndex => 2;
         public BlockDefinitionFromName_2() : base(Components.BlockDefinitionFromName, Hints.Block.BlockDefinitionFromName, SubCategoryIndex.Block(5), CategoryBO, SubCategoryBO) { }

@@ -1,4 +1,6 @@
 using RenreTor.Common;
+using RenreTor.Midi;
+using static RenreTor.Common.Components;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino;
@@ -10,7 +12,7 @@ using System.Drawing;
 
 namespace RenreTor.Block
 {
-    public class DeconstructBlock_3 : GH_Component, ISubcategory
+    public class DeconstructBlock_3 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 3;
         public DeconstructBlock_3() : base(Components.DeconstructBlock, Hints.Block.DeconstructBlock, SubCategoryIndex.Block(1), CategoryBO, SubCategoryBO) { }

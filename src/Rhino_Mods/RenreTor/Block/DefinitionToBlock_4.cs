@@ -1,4 +1,6 @@
 using RenreTor.Common;
+using RenreTor.Midi;
+using static RenreTor.Common.Components;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.DocObjects;
@@ -8,7 +10,7 @@ using System.Drawing;
 
 namespace RenreTor.Block
 {
-    public class DefinitionToBlock_4 : GH_Component, ISubcategory
+    public class DefinitionToBlock_4 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 4;
         public DefinitionToBlock_4() : base(Components.DefinitionToBlock, Hints.Block.DefinitionToBlock, SubCategoryIndex.Block(6), CategoryBO, SubCategoryBO) { }

@@ -1,12 +1,16 @@
 using RenreTor.Common;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using static RenreTor.Common.Components;
 using RenreTor.Helper.GH;
 using Grasshopper.Kernel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using 촤;
 namespace RenreTor.Block
 {
-    public class ExistBlockDefinition_5 : Component_AdditionButton, ISubcategory
+    public class ExistBlockDefinition_5 : Component_AdditionButton, ICategoryIndexed
     {
         public ushort CategoryIndex => 5;
         public ExistBlockDefinition_5() : base(Components.ExistBlockDefinition, "InstanceDefinition", SubCategoryIndex.Block(3), CategoryBO, SubCategoryBO)
@@ -27,7 +31,7 @@ namespace RenreTor.Block
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            var blockList = BlockUtility.ExistBlockDefinitions(out List<string> fullPath);
+            var blockList = BlockOperations.GetBlockDefinitions(out List<string> fullPath);
             DA.SetDataList(0, blockList);
             DA.SetDataList(1, fullPath);
         }

@@ -1,14 +1,17 @@
 using RenreTor.Common;
+using RenreTor.Midi;
+using static RenreTor.Common.Components;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using 촤;
 
 namespace RenreTor.Block
 {
-    public class ExplodeBlock_6 : GH_Component, ISubcategory
+    public class ExplodeBlock_6 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 6;
         public ExplodeBlock_6() : base(Components.ExplodeBlock, Components.ExplodeBlock, Components.ExplodeBlock, CategoryBO, SubCategoryBO) { }
@@ -39,7 +42,7 @@ namespace RenreTor.Block
                 Message = Hints.OK + "BlockDefination_Recursive";
                 var geoList = new List<GeometryBase>();
                 var attList = new List<GeometryBase>();
-                BlockUtility.BlockDefination_Recursive(insDefinition, Transform.Identity, ref geoList, ref attList, baked);
+                BlockOperations.ExplodeBlock(insDefinition, Transform.Identity, ref geoList, ref attList, baked);
                 DA.SetDataList(0, geoList);
                 DA.SetDataList(1, attList);
                 return;
@@ -50,7 +53,7 @@ namespace RenreTor.Block
                 var insDef_LoopUp = Rhino.RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(ir.ParentIdefId);
                 var geoList = new List<GeometryBase>();
                 var attList = new List<GeometryBase>();
-                BlockUtility.BlockDefination_Recursive(insDef_LoopUp, ir.Xform, ref geoList, ref attList, baked);
+                BlockOperations.ExplodeBlock(insDef_LoopUp, ir.Xform, ref geoList, ref attList, baked);
                 DA.SetDataList(0, geoList);
                 DA.SetDataList(1, attList);
             }

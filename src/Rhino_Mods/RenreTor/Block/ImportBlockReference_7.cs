@@ -1,4 +1,7 @@
 using RenreTor.Common;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using static RenreTor.Common.Components;
 using RenreTor.Helper.GH;
 using Grasshopper.Kernel;
 using Rhino;
@@ -9,7 +12,7 @@ using System.Linq;
 
 namespace RenreTor.Block
 {
-    public class ImportBlockReference_7 : Component_AdditionButton, ISubcategory
+    public class ImportBlockReference_7 : Component_AdditionButton, ICategoryIndexed
     {
         public ushort CategoryIndex => 7;
 
