@@ -170,5 +170,24 @@ namespace RenreTor.Tests
             Assert.Equal(2, internal_.Value.GetLength(), 9);
             Assert.Equal("1 parameters internalised", p.VolatileData.AllData(true).Single().ToString());
         }
+
+        [Fact]
+        public void ScreenSliderGivesTheStepOfTheBarClickedInTheView()
+        {
+            Host.NewRhinoDoc();
+            var view = RhinoDoc.ActiveDoc.Views.ActiveView;
+            var c = Host.Place("Screen Slider").Wire(0, new Interval(0, 10)).Wire(1, 1.0).Solve();
+            Assert.Equal(5.0, c.Out(0).Single());
+            view.Redraw();
+            var bars = view.DisplayPipeline.Drawn.Where(d => d.Kind == "Rectangle2d").Select(d => d.Geometry).ToList();
+            Assert.Contains(new Rectangle(0, 580, 800, 20), bars);
+            Assert.Contains(new Rectangle(395, 581, 10, 18), bars);
+
+            // a click a quarter along the bar (the bar is 790 pixels wide, less the 10 pixel button)
+            view.SendMouseDown(new System.Drawing.Point(203, 590), MouseButton.Left);
+            view.SendMouseUp(new System.Drawing.Point(203, 590), MouseButton.Left);
+            view.Redraw();
+            Assert.Equal(2.0, c.Out(0).Single());
+        }
     }
 }
