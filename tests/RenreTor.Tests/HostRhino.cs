@@ -13,8 +13,12 @@ namespace RenreTor.Tests
 {
     internal static partial class Host
     {
-        /// <summary>A new, empty Rhino document made the active one.</summary>
-        internal static RhinoDoc NewRhinoDoc() => RhinoDoc.ActiveDoc = new RhinoDoc();
+        /// <summary>A new, empty Rhino document made the active one, with no Grasshopper canvas previewing in it.</summary>
+        internal static RhinoDoc NewRhinoDoc()
+        {
+            Instances.ActiveCanvas = null;
+            return RhinoDoc.ActiveDoc = new RhinoDoc();
+        }
 
         /// <summary>A new document holding the named parameter.</summary>
         internal static IGH_Param PlaceParam(string name)

@@ -148,7 +148,7 @@ namespace RenreTor.Tests
             Assert.Equal(new Point3d(100, 0, 0), c.Out(0).Single());
             Assert.Equal(1, c.Out(1).Single());
             view.Redraw();
-            Assert.Single(view.DisplayPipeline.Drawn, d => d.Kind == "Circle");
+            Assert.Equal(30, ((Circle)view.DisplayPipeline.Drawn.Single(d => d.Kind == "Circle").Geometry).Radius);
         }
 
         [Fact]
