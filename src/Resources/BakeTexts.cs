@@ -29,18 +29,11 @@ namespace RenreTor.Localization
         internal static string NoBlocksMessage() => "No block instances in the input.";
         internal static string MissingDefinitionMessage() => "A block instance names a definition the document does not hold.";
         internal static string KeyValueMismatchMessage() => "Keys and values must be as many.";
-    }
-}
 
-namespace RenreTor
-{
-    internal static partial class Strings
-    {
         internal static string BakeDefinitionName() => "Bake Definition";
         internal static string BakeDefinitionNickname() => "BakeDef";
         internal static string BakeDefinitionDescription() => "Defines a block in the Rhino document from geometry, or replaces the geometry of a definition of that name.";
         internal static string BakeDefinitionGuid() => "592204aa-24f8-40a0-8d6d-512d36997ed4";
-        internal static string Category() => "RenreTor";
         internal static string SubCategory() => "Block";
         internal static string GeometryParam() => "Geometry";
         internal static string BakeToggleName() => "Bake";
@@ -58,11 +51,11 @@ namespace RenreTor
         internal static string BakeNoBasePoint() => "Base point: bottom centre\n";
         internal static string BakeDone() => "Baked: ";
         internal static string BakeNoGeometry() => "No geometry to bake";
-
-        internal static string rhinoCommandIssue_1 => "There is no active Rhino document.";
-        internal static string selectRhinoObjectIssue_1 => "The input holds no geometry referenced from Rhino.";
     }
+}
 
+namespace RenreTor
+{
     internal static partial class IconTool
     {
         internal static Bitmap BakeDefinition() => IconPlaceholder.Blank();
@@ -95,12 +88,13 @@ namespace RenreTor.Rh
         internal const string FindAndReplaceUnequal = "Find and Replace must hold as many texts.";
     }
 
-    internal static partial class Resources
+}
+
+namespace RenreTor.Rh.Resources
+{
+    internal static partial class Resource
     {
-        internal static partial class Resource
-        {
-            internal static Bitmap BakeToLayer => IconPlaceholder.Blank();
-        }
+        internal static Bitmap BakeToLayer => IconPlaceholder.Blank();
     }
 }
 

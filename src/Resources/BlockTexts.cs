@@ -7,7 +7,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using Rhino;
 
-namespace RenreTor.Common
+namespace RenreTor.Block
 {
     internal static partial class Components
     {
@@ -90,11 +90,6 @@ namespace RenreTor.Common
         internal static Bitmap ImportBlockInstance => IconPlaceholder.Blank();
     }
 
-    internal static partial class Icons
-    {
-        internal static Bitmap BakeBlock() => IconPlaceholder.Blank();
-    }
-
     /// <summary>The hook that told the plug-in's update service which components are placed; there is none to tell.</summary>
     internal static partial class ComponentOrder
     {
@@ -106,18 +101,6 @@ namespace RenreTor.Common
         /// <summary>True when more than one RenreTor assembly is loaded (two installed copies of the plug-in).</summary>
         internal static bool MultipleInClass =>
             AppDomain.CurrentDomain.GetAssemblies().Count(a => a.GetName().Name == typeof(DuplicateState).Assembly.GetName().Name) > 1;
-    }
-
-    /// <summary>The startup hook of the bake components and the notice it may raise.</summary>
-    internal static partial class Loader
-    {
-        internal static void Initialize() => Status.ShowNotice = false;
-    }
-
-    internal static partial class Status
-    {
-        /// <summary>Set when a newer release is known; no release feed is reachable, so never.</summary>
-        internal static bool ShowNotice { get; set; }
     }
 
     /// <summary>Turns an input into a panel listing the block definitions of the Rhino document.</summary>
@@ -139,6 +122,26 @@ namespace RenreTor.Common
     }
 }
 
+namespace RenreTor.BlocksPlus
+{
+    internal static partial class Icons
+    {
+        internal static Bitmap BakeBlock() => IconPlaceholder.Blank();
+    }
+
+    /// <summary>The startup hook of the block bake component and the notice it may raise.</summary>
+    internal static partial class Loader
+    {
+        internal static void Initialize() => Status.ShowNotice = false;
+    }
+
+    internal static partial class Status
+    {
+        /// <summary>Set when a newer release is known; no release feed is reachable, so never.</summary>
+        internal static bool ShowNotice { get; set; }
+    }
+}
+
 namespace RenreTor.GH_Dependency
 {
     internal static partial class Local
@@ -149,5 +152,11 @@ namespace RenreTor.GH_Dependency
         internal const string ComponentSubCategory_Filter = "Filter";
         internal const string InputName_Input = "Geometry";
         internal const string InputName_Select = "Select";
+    }
+
+    internal static partial class Strings
+    {
+        internal static string rhinoCommandIssue_1 => "There is no active Rhino document.";
+        internal static string selectRhinoObjectIssue_1 => "The input holds no geometry referenced from Rhino.";
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using RenreTor.Midi;
+using RenreTor.Localization;
 
 namespace RenreTor
 {

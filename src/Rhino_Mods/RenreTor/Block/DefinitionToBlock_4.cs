@@ -1,6 +1,5 @@
-using RenreTor.Common;
 using RenreTor.Midi;
-using static RenreTor.Common.Components;
+using static RenreTor.Block.Components;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.DocObjects;

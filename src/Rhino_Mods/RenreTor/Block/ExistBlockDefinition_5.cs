@@ -1,7 +1,6 @@
-using RenreTor.Common;
 using TalvaRel.norsaDex;
 using RenreTor.Midi;
-using static RenreTor.Common.Components;
+using static RenreTor.Block.Components;
 using RenreTor.Helper.GH;
 using Grasshopper.Kernel;
 using System;
