@@ -1,4 +1,5 @@
-// Keys of the icons in the RenreTor.Properties.Resources table (Icon001 … Icon154).
+// Resource names of RenreTor's embedded icons (RenreTor.Properties.Resources.Icon001…) and the offset
+// messages of the RenreTor curve helpers.
 namespace RenreTor.Properties
 {
     internal static partial class ResourceNames
@@ -157,5 +158,11 @@ namespace RenreTor.Properties
         internal static string Name152() => "Icon152";
         internal static string Name153() => "Icon153";
         internal static string Name154() => "Icon154";
+    }
+
+    internal partial class Resources
+    {
+        internal static string 대표가_만든_것 => "";
+        internal static string 겹침_감지 => "The offset intersects itself; only its first piece is kept.";
     }
 }
