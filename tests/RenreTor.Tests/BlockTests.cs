@@ -133,11 +133,15 @@ namespace RenreTor.Tests
             Assert.Equal(new[] { new Point3d(10, 0, 0), new Point3d(10, 0, 5) }, Ends(c.Out(0).Single()));
 
             ToolStripDropDown menu = new Grasshopper.GUI.Canvas.GH_Canvas { Document = c.OnPingDocument() }.GetObjectMenu(c);
-            menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Preview").PerformClick();
-            Assert.Equal("Gizmo", c.Message);
-            Assert.Equal(new Point3d(10, 0, 0), ((Plane)c.Out(1).Single()).Origin);
-            var drawn = RhinoDoc.ActiveDoc.Views.ActiveView.DisplayPipeline.Drawn;
-            Assert.Equal(new object[] { "x1", "x1", "x1" }, drawn.Where(d => d.Kind == "Text3d").Select(d => d.Geometry));
+            try
+            {
+                menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Preview").PerformClick();
+                Assert.Equal("Gizmo", c.Message);
+                Assert.Equal(new Point3d(10, 0, 0), ((Plane)c.Out(1).Single()).Origin);
+                var drawn = RhinoDoc.ActiveDoc.Views.ActiveView.DisplayPipeline.Drawn;
+                Assert.Equal(new object[] { "x1", "x1", "x1" }, drawn.Where(d => d.Kind == "Text3d").Select(d => d.Geometry));
+            }
+            finally { Grasshopper.Instances.ActiveCanvas = null; }
         }
     }
 }

@@ -29,12 +29,16 @@ namespace RenreTor.Tests
             return p;
         }
 
-        /// <summary>Shows the object's document in a canvas and clicks (down, then up) at the point.</summary>
+        /// <summary>Shows the object's document in a canvas, clicks (down, then up) at the point, closes the canvas.</summary>
         internal static void Click(IGH_DocumentObject obj, PointF point)
         {
             GH_Canvas canvas = new GH_Canvas { Document = obj.OnPingDocument() };
-            canvas.SendMouseDown(point, MouseButtons.Left);
-            canvas.SendMouseUp(point, MouseButtons.Left);
+            try
+            {
+                canvas.SendMouseDown(point, MouseButtons.Left);
+                canvas.SendMouseUp(point, MouseButtons.Left);
+            }
+            finally { Instances.ActiveCanvas = null; }
         }
 
         /// <summary>The middle of a rectangle the attributes keep in a private field (a button).</summary>

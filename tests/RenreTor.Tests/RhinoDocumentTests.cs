@@ -137,18 +137,22 @@ namespace RenreTor.Tests
             Host.NewRhinoDoc();
             var view = RhinoDoc.ActiveDoc.Views.ActiveView;
             var c = Host.Place("Select And Tag").Wire(0, Point3d.Origin, new Point3d(100, 0, 0), new Point3d(0, 100, 0)).Wire(1, "A", "B").Wire(2, "255,0,0").Solve();
-            view.Redraw();
-            var dots = view.DisplayPipeline.Drawn.Where(d => d.Kind == "Dot").ToList();
-            Assert.Equal(new object[] { "A", "B", "B" }, dots.Select(d => d.Geometry));
-            Assert.All(dots, d => Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), d.Color.ToArgb()));
-            Assert.Empty(c.Out(0));
+            try
+            {
+                view.Redraw();
+                var dots = view.DisplayPipeline.Drawn.Where(d => d.Kind == "Dot").ToList();
+                Assert.Equal(new object[] { "A", "B", "B" }, dots.Select(d => d.Geometry));
+                Assert.All(dots, d => Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), d.Color.ToArgb()));
+                Assert.Empty(c.Out(0));
 
-            view.ActiveViewport.SetCameraLocations(new Point3d(100, 0, 0), new Point3d(100, 0, 50));
-            view.SendMouseDown(new System.Drawing.Point(400, 300), MouseButton.Left);
-            Assert.Equal(new Point3d(100, 0, 0), c.Out(0).Single());
-            Assert.Equal(1, c.Out(1).Single());
-            view.Redraw();
-            Assert.Equal(30, ((Circle)view.DisplayPipeline.Drawn.Single(d => d.Kind == "Circle").Geometry).Radius);
+                view.ActiveViewport.SetCameraLocations(new Point3d(100, 0, 0), new Point3d(100, 0, 50));
+                view.SendMouseDown(new System.Drawing.Point(400, 300), MouseButton.Left);
+                Assert.Equal(new Point3d(100, 0, 0), c.Out(0).Single());
+                Assert.Equal(1, c.Out(1).Single());
+                view.Redraw();
+                Assert.Equal(30, ((Circle)view.DisplayPipeline.Drawn.Single(d => d.Kind == "Circle").Geometry).Radius);
+            }
+            finally { c.OnPingDocument().RemoveObject(c, false); }
         }
 
         [Fact]
@@ -177,17 +181,21 @@ namespace RenreTor.Tests
             Host.NewRhinoDoc();
             var view = RhinoDoc.ActiveDoc.Views.ActiveView;
             var c = Host.Place("Screen Slider").Wire(0, new Interval(0, 10)).Wire(1, 1.0).Solve();
-            Assert.Equal(5.0, c.Out(0).Single());
-            view.Redraw();
-            var bars = view.DisplayPipeline.Drawn.Where(d => d.Kind == "Rectangle2d").Select(d => d.Geometry).ToList();
-            Assert.Contains(new Rectangle(0, 580, 800, 20), bars);
-            Assert.Contains(new Rectangle(395, 581, 10, 18), bars);
+            try
+            {
+                Assert.Equal(5.0, c.Out(0).Single());
+                view.Redraw();
+                var bars = view.DisplayPipeline.Drawn.Where(d => d.Kind == "Rectangle2d").Select(d => d.Geometry).ToList();
+                Assert.Contains(new Rectangle(0, 580, 800, 20), bars);
+                Assert.Contains(new Rectangle(395, 581, 10, 18), bars);
 
-            // a click a quarter along the bar (the bar is 790 pixels wide, less the 10 pixel button)
-            view.SendMouseDown(new System.Drawing.Point(203, 590), MouseButton.Left);
-            view.SendMouseUp(new System.Drawing.Point(203, 590), MouseButton.Left);
-            view.Redraw();
-            Assert.Equal(2.0, c.Out(0).Single());
+                // a click a quarter along the bar (the bar is 790 pixels wide, less the 10 pixel button)
+                view.SendMouseDown(new System.Drawing.Point(203, 590), MouseButton.Left);
+                view.SendMouseUp(new System.Drawing.Point(203, 590), MouseButton.Left);
+                view.Redraw();
+                Assert.Equal(2.0, c.Out(0).Single());
+            }
+            finally { c.OnPingDocument().RemoveObject(c, false); }
         }
     }
 }
