@@ -1,4 +1,6 @@
-using RenreTor.Common;
+using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using static RenreTor.Block.Components;
 using RenreTor.Helper.GH;
 using Grasshopper.Kernel;
 using Rhino;
@@ -9,7 +11,7 @@ using System.Linq;
 
 namespace RenreTor.Block
 {
-    public class ImportBlockReference_7 : Component_AdditionButton, ISubcategory
+    public class ImportBlockReference_7 : Component_AdditionButton, ICategoryIndexed
     {
         public ushort CategoryIndex => 7;
 
