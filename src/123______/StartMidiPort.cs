@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using NativeMethods = RenreTor.Midi.MidiNative;
 
 namespace TalvaRel.Midi
 {

@@ -5,14 +5,16 @@ using System.Drawing;
 using Grasshopper;
 using System.Timers;
 using TalvaRel.norsaDex;
+using RenreTor.Midi;
+using TalvaRel.Midi;
 
 namespace TalvaRel
 {
-    public class GHConnectMidiComponent : GH_Component, ThuyetMinh
+    public class GHConnectMidiComponent : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 11;
         private DateTime solverTimer = DateTime.MinValue;
-        private MIDIin instance = null;
+        private StartMidiPort instance = null;
 
         public GHConnectMidiComponent() : base(TenThongDiep.VersionsnummerBemerkung2, TenThongDiep.VersionsnummerBemerkung2Nick, TenThongDiep.Versionsnummer3, ChuyenDoiTo.MuAim, ChuyenDoiTo.PhanMucMacDinh) { }
 
@@ -30,7 +32,7 @@ namespace TalvaRel
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            if (MIDIin.DeviceCount() > 0)
+            if (StartMidiPort.InputCount > 0)
             {
                 if (instance == null)
                     Message = TenThongDiep.MidiInputStarting;
@@ -47,10 +49,10 @@ namespace TalvaRel
                     // create new instance
                     if (instance == null)
                     {
-                        instance = new MIDIin();
-                        bool b = instance.OpenDevice(0);
+                        instance = new StartMidiPort();
+                        bool b = instance.Open(0);
                         if (b)
-                            b = instance.ConnectDevice();
+                            b = instance.Start();
 
                         if (b)
                         {
@@ -62,7 +64,7 @@ namespace TalvaRel
                         {
                             Message = TenThongDiep.MidiInputFailed;
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, TenThongDiep.MidiInputFailed);
-                            instance.CloseDevice();
+                            instance.Close();
                             instance = null;
                         }
                     }
@@ -70,9 +72,9 @@ namespace TalvaRel
                     else
                     {
                         ScheduleUpdate(refreshRate);
-                        instance.CheckIncomingMidiData();
-                        DA.SetDataList(0, instance.ccValues);
-                        DA.SetData(1, instance.ccUpdated);
+                        instance.UpdateMidiDataNow();
+                        DA.SetDataList(0, instance.keyStrengthWithDecay);
+                        DA.SetData(1, instance.pedalState);
                     }
                 }
                 // component is deactivated
@@ -81,8 +83,8 @@ namespace TalvaRel
                     if (this.instance != null)
                     {
                         Message = TenThongDiep.MidiInputInactive;
-                        instance.ResetController();
-                        instance.CloseDevice();
+                        instance.Stop();
+                        instance.Close();
                         instance = null;
                     }
                 }
@@ -103,8 +105,8 @@ namespace TalvaRel
             base.RemovedFromDocument(document);
             if(instance != null)
             {
-                instance.ResetController();
-                instance.CloseDevice();
+                instance.Stop();
+                instance.Close();
             }
         }
 
