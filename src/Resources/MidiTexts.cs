@@ -27,12 +27,6 @@ namespace TalvaRel
         internal static string MidiInputUnavailable => "No MIDI input device found";
     }
 
-    internal static partial class ChuyenDoiTo
-    {
-        internal static string MuAim => "RenreTor";
-        internal static string PhanMucMacDinh => "Utility";
-    }
-
     internal static partial class ICVecow
     {
         internal static Bitmap IconMidi() => RenreTor.IconPlaceholder.Blank();
