@@ -4,7 +4,7 @@ using Grasshopper.Kernel;
 
 namespace RenreTor
 {
-    public class RenreTorInfo : GH_AssemblyInfo
+    public partial class RenreTorInfo : GH_AssemblyInfo
     {
         public override string Name => a.ar.촤();
 

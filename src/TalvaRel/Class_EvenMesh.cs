@@ -66,7 +66,7 @@ namespace TalvaRel
         }
 }
 
-public class Tools_EvenMesh
+public partial class Tools_EvenMesh
     {
         /// <summary>
         /// 查找最近的顶点。

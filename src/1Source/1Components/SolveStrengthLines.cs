@@ -12,10 +12,11 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Threading.Tasks;
+using RenreTor.Midi;
 
 namespace RenreTor
 {
-    public class SolveStrengthLines : GH_Component, ICategoryIndex
+    public class SolveStrengthLines : GH_Component, ICategoryIndexed
     {
         // Variables
         bool updateOnModelSpace = true;
@@ -25,7 +26,7 @@ namespace RenreTor
         /// Initializes a new instance of the SolveStrengthLines class.
         /// </summary>
         public SolveStrengthLines()
-          : base("SolveStrengthLines", "SolveSL", RenreTorInfo.PluginDescription, RenreTorInfo.Category, RenreTorInfo.SubcategoryPost)
+          : base("SolveStrengthLines", "SolveSL", a.ar.촠(), a.ar.촤(), RenreTorInfo.SubcategoryPost)
         {
             
         }

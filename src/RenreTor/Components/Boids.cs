@@ -1,4 +1,6 @@
-using RenreTor.norsaDex;
+using RenreTor.Helper.GH;
+using RenreTor.Midi;
+using TalvaRel.Fun;
 using Grasshopper.Kernel;
 using Rhino.Display;
 using Rhino.Geometry;
@@ -11,7 +13,7 @@ using Color = System.Drawing.Color;
 
 namespace RenreTor.Fun
 {
-    public class Boids : GH_Component, IBOComponent
+    public class Boids : GH_Component, ICategoryIndexed
     {
         // multiThreads manager
         private const int numThreads = 16;
@@ -20,7 +22,7 @@ namespace RenreTor.Fun
         private double maxTrailsDist;
         private int[] jobStart;
         private int[] jobEnd;
-        private BoidsAgents boidsAgents;
+        private Crowd boidsAgents;
         //interface
         public ushort CategoryIndex => 0;
 
@@ -90,7 +92,7 @@ namespace RenreTor.Fun
             {
                 if (reset)
                 {
-                    boidsAgents = new BoidsAgents(bBox, num);
+                    boidsAgents = new Crowd(bBox, num);
                     multiThread.Stop();
                 }
                 else
@@ -101,19 +103,19 @@ namespace RenreTor.Fun
                     {
                         try
                         {
-                            multiThread.sourceLock.AcquireReaderLock(Timeout.Infinite);
-                            BoidsAgents.trails = trails;
-                            BoidsAgents.middleWeight = middleWeight;
-                            BoidsAgents.gravityWeight = gravityWeight;
-                            BoidsAgents.speed = speed;
-                            BoidsAgents.speedSquare = speed * speed;
-                            BoidsAgents.inertialWeight = 1 - sight;
-                            BoidsAgents.separation = separation;
-                            BoidsAgents.sail = sail;
+                            multiThread.GetLock().AcquireReaderLock(Timeout.Infinite);
+                            Crowd.TraceCount = trails;
+                            Crowd.TraceEpsilon = middleWeight;
+                            Crowd.StepFactor = gravityWeight;
+                            Crowd.NearDistance = speed;
+                            Crowd.SquareNearDistance = speed * speed;
+                            Crowd.KeepPreDirectionParameter = 1 - sight;
+                            Crowd.RandomDirectionParameter = separation;
+                            Crowd.CenterDirectionParameter = sail;
                         }
                         finally
                         {
-                            multiThread.sourceLock.ReleaseReaderLock();
+                            multiThread.GetLock().ReleaseReaderLock();
                         }
                     }
                     Thread.Sleep(20);
@@ -122,23 +124,23 @@ namespace RenreTor.Fun
             }
             else
             {
-                BoidsAgents.speed = speed;
-                BoidsAgents.speedSquare = speed * speed;
-                BoidsAgents.inertialWeight = 1 - sight;
-                BoidsAgents.separation = separation;
-                BoidsAgents.sail = sail;
-                BoidsAgents.gravityWeight = gravityWeight;
-                BoidsAgents.trails = trails;
-                BoidsAgents.middleWeight = middleWeight;
+                Crowd.NearDistance = speed;
+                Crowd.SquareNearDistance = speed * speed;
+                Crowd.KeepPreDirectionParameter = 1 - sight;
+                Crowd.RandomDirectionParameter = separation;
+                Crowd.CenterDirectionParameter = sail;
+                Crowd.StepFactor = gravityWeight;
+                Crowd.TraceCount = trails;
+                Crowd.TraceEpsilon = middleWeight;
                 if (reset || boidsAgents == null)
                 {
-                    boidsAgents = new BoidsAgents(bBox, num);
-                    boidsAgents.Tick();
+                    boidsAgents = new Crowd(bBox, num);
+                    boidsAgents.PreMove();
                 }
                 multiThread.Stop();
             }
         }
-        public override BoundingBox ClippingBox => boidsAgents != null ? boidsAgents.clipBox : BoundingBox.Empty;
+        public override BoundingBox ClippingBox => boidsAgents != null ? boidsAgents.box : BoundingBox.Empty;
 
         public override void DrawViewportWires(IGH_PreviewArgs args)
         {
@@ -148,12 +150,12 @@ namespace RenreTor.Fun
                 {
                     try
                     {
-                        multiThread.sourceLock.AcquireReaderLock(Timeout.Infinite);
+                        multiThread.GetLock().AcquireReaderLock(Timeout.Infinite);
                         Draw(args);
                     }
                     finally
                     {
-                        multiThread.sourceLock.ReleaseReaderLock();
+                        multiThread.GetLock().ReleaseReaderLock();
                     }
                 }
                 else Draw(args);
@@ -167,17 +169,17 @@ namespace RenreTor.Fun
         void Draw(IGH_PreviewArgs args)
         {
             var camPos = args.Viewport.CameraLocation;
-            foreach (BoidsAgent b in boidsAgents.source)
+            foreach (Bird b in boidsAgents.birds)
             {
                 double factors = Math.Max(0.3, 1 - b.location.DistanceToSquared(camPos) / maxTrailsDist);
-                args.Display.DrawArrowHead(b.location + b.forward, b.forward, FadeColor(b.color, factors), 0, 3);
-                int trails = BoidsAgents.trails;
+                args.Display.DrawArrowHead(b.location + b.direction, b.direction, FadeColor(b.color, factors), 0, 3);
+                int trails = Crowd.TraceCount;
                 //绘制历史路径的方式是绘制一个又一个点，这样可以限定每个部分的显示颜色
-                if (b.trailsPois != null)
+                if (b.traces != null)
                 {
                     for (int i = 1; i < trails; i++)
                     {
-                        args.Display.DrawLine(b.trailsPois[i - 1], b.trailsPois[i], FadeColor(b.trailsColor[i], factors), 2);
+                        args.Display.DrawLine(b.traces[i - 1], b.traces[i], FadeColor(b.tracesColor[i], factors), 2);
                     }
                 }
             }
@@ -197,7 +199,7 @@ namespace RenreTor.Fun
         {
             jobStart = new int[numThreads];
             jobEnd = new int[numThreads];
-            int interval = boidsAgents.count / numThreads;
+            int interval = boidsAgents.Count / numThreads;
             for (int f = 0; f < numThreads - 1; f++)
             {
                jobStart[f] = interval * f;
@@ -205,18 +207,18 @@ namespace RenreTor.Fun
             }
             int lastF = numThreads - 1;
             jobStart[lastF] = interval * lastF;
-            jobEnd[lastF] = boidsAgents.count;
-            boidsAgents.Tick();
+            jobEnd[lastF] = boidsAgents.Count;
+            boidsAgents.PreMove();
         }
 
         private void MultiThread_WorkerJobEvent(int tid)
         {
-            boidsAgents.Tick(jobStart[tid], jobEnd[tid]);
+            boidsAgents.UpdateStep(jobStart[tid], jobEnd[tid]);
         }
         private void MultiThread_ManagerJobEvent()
         {
-            boidsAgents.Reset();
-            boidsAgents.Tick();
+            boidsAgents.MoveStep();
+            boidsAgents.PreMove();
         }
 
     }

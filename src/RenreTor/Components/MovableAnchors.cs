@@ -8,14 +8,16 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using static RenreTor.Minimal.Tools_EvenMesh;
+using RenreTor.Midi;
+using TalvaRel;
+using static TalvaRel.Tools_EvenMesh;
 
 namespace RenreTor.Minimal
 {
     /// <summary>
     /// 可动态的锚点
     /// </summary>
-    public class MovableAnchors : GH_Component, IBOComponent
+    public class MovableAnchors : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 2;
 

@@ -30,7 +30,7 @@ namespace TalvaRel.Fun
             box = box0.BoundingBox;
             crowdCenter = box.Center;
             birds = RandomBirdCrowd(count);
-            Count = count;
+            Count = birds.Length;
         }
 
         public void PreMove()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using RenreTor.Midi;
 using TalvaRel.Minimal;
 using static TalvaRel.norsaDex.Tools;
 using System.Windows.Forms;
@@ -12,7 +13,7 @@ using Rhino.Display;
 
 namespace TalvaRel.Minimal
 {
-    public class MinimalAnchor : GH_Component, ICategoryIndex
+    public class MinimalAnchor : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 0;
         /// <summary>

@@ -4,12 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using RenreTor.Midi;
 using TalvaRel.Minimal;
 using static TalvaRel.norsaDex.Tools;
 
 namespace TalvaRel.Minimal
 {
-    public class MinimalSurfaceEngine : GH_Component, ICategoryIndex
+    public class MinimalSurfaceEngine : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 1;
         /// <summary>
