@@ -154,7 +154,7 @@ namespace RenreTor
 
     internal static partial class RenreTorLangauge
     {
-        internal static string Message() => "Align";
+        internal static string Message() => "RenreTor";
         internal static string MeshInput() => "Meshes whose close vertices are joined";
         internal static string PolylineInput() => "Polylines whose close vertices are joined";
         internal static string SolveMeshVerticesAutoRadiusMessage() => "Meshes, radius {0:0.###} (auto)";

@@ -35,7 +35,6 @@ namespace RenreTor
 
     internal static partial class RenreTorLangauge
     {
-        internal static string Message() => "Waiting for input";
         internal static string SolveStrengthLinesRectangleDescription => "Rectangle over which the field is sampled";
         internal static string SolveStrengthLinesResolutionDescription => "Number of samples along the longer side of the rectangle";
         internal static string SolveHyperLinesDescription => "Strengths at which lines of equal strength are drawn";

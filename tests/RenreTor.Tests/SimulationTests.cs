@@ -227,7 +227,7 @@ namespace RenreTor.Tests
 
             // a resolution under 2 or an empty field solves nothing
             c.Set(1, 1).Solve();
-            Assert.Equal("Waiting for input", c.Message);
+            Assert.Equal("RenreTor", c.Message);
             Assert.Empty(c.Out(0));
             c.Set(1, 20).Set(2, new GH_Field()).Solve();
             Assert.Empty(c.Out(0));
