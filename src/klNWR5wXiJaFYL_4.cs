@@ -31,7 +31,7 @@ namespace TalvaRel.brileLor
         //---------------------------parameters--------------------
         public void SetParameterByCount(int count)
         {
-            divideParameters = Parameters.NormalizedParameterFromDivideCount(count);
+            divideParameters = 촤.Division.ByCount(count);
         }
 
         private double MinLength(){
@@ -53,18 +53,18 @@ namespace TalvaRel.brileLor
         public void SetParameterByDistances(List<double> distances)
         {
             var minLen = MinLength();
-            divideParameters = Parameters.NormalizedParametersFromDistances(distances, minLen);
+            divideParameters = 촤.Division.ByPattern(distances, minLen);
         }
 
         public void SetParameterByDistance(double distance)
         {
             var minLen = MinLength();
-            divideParameters = Parameters.NormalizedParametersFromDistance(distance, minLen);
+            divideParameters = 촤.Division.ByLength(distance, minLen);
         }
 
         public void SetParametersByCounts(List<double> parameters)
         {
-            divideParameters = Parameters.NormalizedParametersFromCounts(parameters);
+            divideParameters = 촤.Division.ByWeights(parameters);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using RenreTor.Midi;
 using System;
 using System.Drawing;
 using WRDevHelpers.HelpText;
@@ -9,7 +10,7 @@ namespace TalvaRel
 {
     //Component to get 2 points from a closed rectangle. One representing is width and the other its length.
 
-    public class PointAtRec : GH_Component, IWRDevComponent
+    public class PointAtRec : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 4;
         public PointAtRec()
@@ -40,11 +41,11 @@ namespace TalvaRel
             DA.GetData(1, ref ptA);
             DA.GetData(2, ref ptB);
 
-            Polyline pLine = rectCrv.ToPolyline();
+            Polyline pLine = brasaRo.Cast.TryCastCurveToPolyRec(rectCrv);
             if (pLine != null)
             {
-                if (ptA.IsValid) ptA = InsideAlgo.GetPointAt(pLine, ptA.X, ptA.Y);
-                if (ptB.IsValid) ptB = InsideAlgo.GetPointAt(pLine, ptB);
+                if (ptA.IsValid) ptA = brileLor.Rec.PointAtQuadrilateral(pLine, ptA.X, ptA.Y);
+                if (ptB.IsValid) ptB = brileLor.Rec.ParameterAtQuadrilateral(pLine, ptB);
             }
             
             DA.SetData(0, ptA);

@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using RenreTor.Midi;
 using System;
 using System.Drawing;
 using WRDevHelpers;
@@ -11,7 +12,7 @@ namespace TalvaRel
 {
     //Component to split a rectangle in 2.
 
-    public class RecRemoveRight : GH_Component, IWRDevComponent
+    public class RecRemoveRight : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 10;
         public RecRemoveRight() : base(CONST_GH.B_RECOFTYPE, CONST_GH.N_RECTYPE, CONST_GH.B_RECOFTYPE,
@@ -34,12 +35,12 @@ namespace TalvaRel
             Curve rectCrv = null;
             DA.GetData(0, ref rectCrv);
 
-            Polyline pline = rectCrv.ToPolyline();
+            Polyline pline = brasaRo.Cast.TryCastCurveToPolyRec(rectCrv);
             if (pline == null) return;
 
             bool orienteToDefaultAxis = true;
             DA.GetData(1, ref orienteToDefaultAxis);
-            if (orienteToDefaultAxis)  InsideAlgo.MakeRectangleVertical(ref pline);     
+            if (orienteToDefaultAxis)  brileLor.Rec.MakeVertical(ref pline);     
             
             var mod_Rect = new Polyline(4);
             mod_Rect.Add(pline[2]);

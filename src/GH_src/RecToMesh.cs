@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 using Rhino.Geometry;
+using RenreTor.Midi;
 
 using Grasshopper.Kernel;
-using Rhino.UI;
 using WRDevHelpers.HelpText;
 using WRDevHelpers;
 // r: Grasshopper
@@ -14,7 +14,7 @@ namespace TalvaRel
 {
     //Component to turn a closed rectangle into a mesh.
 
-    public class RecToMesh : GH_Component, IWRDevComponent
+    public class RecToMesh : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 14;
         public RecToMesh() : base(CONST_GH.B_RECTO3DMESH, CONST_GH.N_RECTO3DMESH,
@@ -42,7 +42,7 @@ namespace TalvaRel
         {
             Curve rectCrv = null;
             DA.GetData(0, ref rectCrv);
-            Polyline pline = rectCrv.ToPolyline();
+            Polyline pline = brasaRo.Cast.TryCastCurveToPolyRec(rectCrv);
             if (pline == null) return;
 
             var mesh = MeshToolBox.TwoTriMeshFromPolyLine(pline);

@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using RenreTor.Midi;
 using System;
 using System.Drawing;
 using WRDevHelpers;
@@ -9,7 +10,7 @@ namespace TalvaRel
 {
     //Component to rotate a closed rectangle to orient horizontally.
 
-    public class RecToVertical : GH_Component, IWRDevComponent
+    public class RecToVertical : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 1;
         public RecToVertical() : base(CONST_GH.B_RECTOVER, CONST_GH.N_RECROTVERTICAL,
@@ -42,11 +43,11 @@ namespace TalvaRel
             DA.GetData(1, ref nVec);
             DA.GetData(0, ref rectCrv);
 
-            Polyline pline = rectCrv.ToPolyline();
+            Polyline pline = brasaRo.Cast.TryCastCurveToPolyRec(rectCrv);
             if (pline == null) return;
             if (nVec.IsZero) nVec = Vector3d.ZAxis;
            
-            InsideAlgo.MakeRectangleVertical(ref pline, nVec);
+            brileLor.Rec.MakeVertical(ref pline, nVec);
             DA.SetData(0, pline);
         }
 

@@ -9,11 +9,12 @@ using Rhino;
 using Rhino.Geometry;
 using Rhino.DocObjects;
 using Rhino.DocObjects.Tables;
+using RenreTor.Midi;
 
 
 namespace TalvaRel
 {
-    public class PointToRec : GH_Component, ICategoryIndex
+    public class PointToRec : GH_Component, ICategoryIndexed
     {
         //設計分類
         public ushort CategoryIndex => 5;

@@ -5,10 +5,11 @@ using Rhino.DocObjects;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using RenreTor.Midi;
 
 namespace TalvaRel
 {
-    public class TwoLinesToRec : GH_Component, IGH_HideObject
+    public class TwoLinesToRec : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 19;
 

@@ -7,15 +7,15 @@ using Grasshopper.GUI;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Runtime;
+using RenreTor.Midi;
 
 namespace RenreTor.Recs
 {
-    public class DeconstructRectangle_0 : GH_Component, IGH_HasCategoryIndex
+    public class DeconstructRectangle_0 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 0;
 

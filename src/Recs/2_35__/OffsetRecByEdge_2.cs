@@ -4,14 +4,14 @@ using System.Linq;
 using Grasshopper.GUI;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
+using RenreTor.Midi;
 
 namespace RenreTor.Recs
 {
-    public class OffsetRecByEdge_2 : GH_Component, IGH_HasCategoryIndex
+    public class OffsetRecByEdge_2 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 2;
 
@@ -68,7 +68,7 @@ namespace RenreTor.Recs
             Curve crv = null;
             DA.GetData(0, ref crv);
 
-            var rec = crv.TryGetRec();
+            var rec = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(crv);
             if (rec == null)
             {
                 return;
@@ -114,7 +114,7 @@ namespace RenreTor.Recs
                 type += 1000;
             }
 
-            var result = rec.SoftOffset(t, r, d, l);
+            var result = TalvaRel.brileLor.Offset.OffsetQuadPoint(rec, t, r, d, l);
             DA.SetData(0, result);
 
             switch (type)

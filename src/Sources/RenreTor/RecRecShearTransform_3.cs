@@ -55,11 +55,11 @@ namespace RenreTor.Trans
         {
             Curve curveFromInput = null;
             DA.GetData(0, ref curveFromInput);
-            Polyline polyFrom = curveFromInput.CurveToModel();
+            Polyline polyFrom = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(curveFromInput);
 
             Curve curveToInput = null;
             DA.GetData(1, ref curveToInput);
-            Polyline polyTo = curveToInput.CurveToModel();
+            Polyline polyTo = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(curveToInput);
 
             Vector3d tiltDirectionVector = Vector3d.Unset;
             DA.GetData(2, ref tiltDirectionVector);

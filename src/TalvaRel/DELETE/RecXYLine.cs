@@ -3,9 +3,11 @@ using System;
 using System.Drawing;
 using Rhino.Collections;
 using Rhino.Geometry;
+using RenreTor.Midi;
+using CurveCrafterHopPlugin;
 
 namespace TalvaRel {
-    public class RecXYLine : GH_Component, ComponentCategory {
+    public class RecXYLine : GH_Component, ICategoryIndexed {
         public ushort CategoryIndex => 16;
         public RecXYLine() : base(Language.RecXYLine, Language.RecXYLine, Language.RecXYLine, Language.Category_General, Language.Subcategory_Line) {
         }
@@ -25,7 +27,7 @@ namespace TalvaRel {
             DA.GetData(0, ref curve);
             bool isXLine = false;
             DA.GetData(1, ref isXLine);
-            Polyline polyline = curve.OneRectangle();
+            Polyline polyline = brasaRo.Cast.TryCastCurveToPolyRec(curve);
             if (polyline == null) return;
             if (isXLine) {
                 var xLine = new Line(0.5 * (polyline[0] + polyline[3]), 0.5 * (polyline[1] + polyline[2]));

@@ -308,7 +308,7 @@ namespace Rhino.Geometry
         public Interval X { get; set; }
         public Interval Y { get; set; }
         public Interval Z { get; set; }
-        public bool IsValid => Plane.IsValid && X.IsValid && Y.IsValid && Z.IsValid && X.Length != 0 && Y.Length != 0 && Z.Length != 0;
+        public bool IsValid => Plane.IsValid && X.IsValid && Y.IsValid && Z.IsValid;
         public Point3d Center => Plane.PointAt(X.Mid, Y.Mid, Z.Mid);
         public double Volume => Math.Abs(X.Length * Y.Length * Z.Length);
         public double Area => 2 * Math.Abs(X.Length * Y.Length) + 2 * Math.Abs(Y.Length * Z.Length) + 2 * Math.Abs(Z.Length * X.Length);

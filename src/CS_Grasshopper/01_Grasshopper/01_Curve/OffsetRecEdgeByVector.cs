@@ -1,10 +1,12 @@
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using RenreTor.Midi;
+using RenreTor.Localization;
 
 namespace RenreTor
 {
-    public class OffsetRecEdgeByVector : GH_Component, IComponentCategory
+    public class OffsetRecEdgeByVector : GH_Component, ICategoryIndexed
     {
 
         #region 설정
@@ -50,7 +52,7 @@ namespace RenreTor
             DA.GetData(0, ref curve);
 
 
-            Polyline p = CurveConverter.ToPolyline(curve);
+            Polyline p = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(curve);
             if (p == null)
                 return;
 
@@ -98,7 +100,7 @@ namespace RenreTor
 
             #region 출력
 
-            Polyline offseted = RectangleOffset.Offset(p, directionVector, offset_x, offset_y_neg, offset_x_neg, offset_y);
+            Polyline offseted = TalvaRel.brileLor.Offset.OffsetQuadPointByDirection(p, directionVector, offset_y_neg, offset_x_neg, offset_y, offset_x);
 
 
 

@@ -162,7 +162,7 @@ namespace TalvaRel.brileLor
             if (value1 != 0)
             {
                 double t = offset12 / value1;
-                rec[2] -= vec2 * t;
+                rec[2] += vec2 * t;
             }
 
             double value3 = Math.Abs(vec3 * direction);

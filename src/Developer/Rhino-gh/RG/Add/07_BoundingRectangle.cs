@@ -6,9 +6,6 @@ using Rhino.Geometry;
 using Grasshopper; 
 using System.Windows.Forms; 
 using Rhino; 
-using Rhino.Commands; 
-using Rhino.Input; 
-using Rhino.Input.Custom; 
 using Rhino.Geometry.Intersect; 
 using Rhino.Display; 
 using Grasshopper.Kernel.Special; 
@@ -52,7 +49,7 @@ namespace TalvaRel
 				{
 					if (!pl.IsValid) return;
 
-					var geos = CommonTools.GetGeometries(Geos, false);
+					var geos = brasaRo.Cast.CastToGeometryBase(Geos, false);
 					if (geos.Count == 0) return;
 					if (GetValue(RG.Globals.res_MergeBoundingbox, true))
 					{

@@ -4,11 +4,12 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
+using RenreTor.Midi;
 
 
 namespace RenreTor.Recs
 {
-    public class RecDiamondSubdivide_6 : GH_Component, ILoad
+    public class RecDiamondSubdivide_6 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 6;
 
@@ -71,7 +72,7 @@ namespace RenreTor.Recs
             }
             else if (GH_Convert.ToCurve_Secondary(ogo, ref crv))
             {
-                Polyline poly = crv.ToPolyline();
+                Polyline poly = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(crv);
                 if (poly == null || u < 2 || v < 2)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ComponentLang._0X3F8F);
@@ -81,7 +82,7 @@ namespace RenreTor.Recs
                 {
                     for (int i = 0; i <= u; ++i)
                     {
-                        Point3d pt = MRecTransform.ApplyUV(poly, (double)i / (double)u, (double)j / (double)v);
+                        Point3d pt = TalvaRel.brileLor.Rec.PointAtQuadrilateral(poly, (double)i / (double)u, (double)j / (double)v);
                         mesh.Vertices.Add(pt);
                         point3D.Add(pt);
                         if ((i % 2 == 0 && j % 2 == 1) || (i % 2 == 1 && j % 2 == 0))

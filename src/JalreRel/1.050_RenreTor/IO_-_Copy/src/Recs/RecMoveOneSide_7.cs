@@ -1,11 +1,12 @@
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using RenreTor.Midi;
 using System;
 using System.Drawing;
 
 namespace RenreTor.Recs
 {
-    public class RecMoveOneSide_7 : GH_Component, ILoad
+    public class RecMoveOneSide_7 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 7;
 
@@ -37,7 +38,7 @@ namespace RenreTor.Recs
         {
             Curve crv = null;
             DA.GetData(0, ref crv);
-            Polyline poly = crv.ToPolyline();
+            Polyline poly = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(crv);
             if (poly == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ComponentLang._0X3F8F);

@@ -4,12 +4,13 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 using System;
+using RenreTor.Midi;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace RenreTor.Recs
 {
-    public class RecRemoveTop_11 : GH_Component, ICategoryComponent
+    public class RecRemoveTop_11 : GH_Component, ICategoryIndexed
     {
 		public override System.Guid ComponentGuid
         {
@@ -40,7 +41,7 @@ namespace RenreTor.Recs
             Curve crv = null;
             DA.GetData(0, ref crv);
 
-            Polyline pline = ConvertCurve.ToPolyline(crv);
+            Polyline pline = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(crv);
             if (pline == null)
             {
                 return;
@@ -51,7 +52,7 @@ namespace RenreTor.Recs
             DA.GetData(1, ref opt);
             if (opt)
             {
-                RecHandler.Align(ref pline);
+                TalvaRel.brileLor.Rec.MakeVertical(ref pline);
             }
 
             Polyline recBase = new Polyline(4)

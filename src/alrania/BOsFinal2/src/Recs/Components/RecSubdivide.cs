@@ -6,12 +6,13 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 using System;
+using RenreTor.Midi;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace RenreTor.Recs
 {
-    public class RecSubdivide_12 : GH_Component, ICategoryComponent
+    public class RecSubdivide_12 : GH_Component, ICategoryIndexed
     {
 		public override System.Guid ComponentGuid
         {
@@ -67,13 +68,13 @@ namespace RenreTor.Recs
                 j = 1;
             }
             
-            Polyline pline = ConvertCurve.ToPolyline(crv);
+            Polyline pline = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(crv);
             if (pline == null)
             {
                 return;
             }
 
-            DataTree<Polyline> polylines = RecHandler.Subdivide(pline, i, j);
+            DataTree<Polyline> polylines = TalvaRel.brileLor.Rec.Subdivide(pline, i, j);
 
             DA.SetDataTree(0, polylines);
         }

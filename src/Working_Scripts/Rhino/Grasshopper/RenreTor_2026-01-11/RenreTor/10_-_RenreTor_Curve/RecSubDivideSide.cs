@@ -2,6 +2,7 @@ using RenreTor.Properties;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
+using RenreTor.Midi;
 using System.Collections.Generic;
 
 ////DESCRIPTION
@@ -11,7 +12,7 @@ using System.Collections.Generic;
 
 namespace RenreTor
 {
-    public class RecSubDivideSide : GH_Component, AbbrevationUtils.I_DevAbbreviator
+    public class RecSubDivideSide : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 13;
 
@@ -42,7 +43,7 @@ namespace RenreTor
             // Get Data
             Curve input_CRV = null;
             DA.GetData(Defs.RecSubDivideSide.input_CRV, ref input_CRV);
-            Polyline polyLine = SubdivideUtils.GetOrderedRectangle(input_CRV);
+            Polyline polyLine = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(input_CRV);
             if (polyLine == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, Defs.RecSubDivideSide.Warning_invlaidRectangle);

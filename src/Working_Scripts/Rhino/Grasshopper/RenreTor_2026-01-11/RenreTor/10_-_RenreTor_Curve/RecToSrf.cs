@@ -2,10 +2,11 @@ using RenreTor.Properties;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
+using RenreTor.Midi;
 
 namespace RenreTor
 {
-    public class RecToSrf : GH_Component, AbbrevationUtils.I_DevAbbreviator
+    public class RecToSrf : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 15;
 
@@ -32,12 +33,12 @@ namespace RenreTor
             // Get Data
             Curve input_CRV = null;
             DA.GetData(Defs.RecToSrf.input_CRV, ref input_CRV);
-            Polyline polyLine = SubdivideUtils.GetOrderedRectangle(input_CRV);
+            Polyline polyLine = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(input_CRV);
             if (polyLine == null)
             {
                 return;
             }
-            NurbsSurface Srf = SurfaceUtils.ConvertPolylineToSurface(polyLine);
+            NurbsSurface Srf = TalvaRel.torbeRa.Create.FromRec(polyLine);
             DA.SetData(0, Srf);
         }
         protected override System.Drawing.Bitmap Icon => Resources.RecToSrf;

@@ -2,10 +2,11 @@ using RenreTor.Properties;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
+using RenreTor.Midi;
 
 namespace RenreTor
 {
-    public class SplitRecWithCurve : GH_Component, AbbrevationUtils.I_DevAbbreviator
+    public class SplitRecWithCurve : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 17;
 
@@ -34,7 +35,7 @@ namespace RenreTor
         {
             Curve input_CRV = null;
             DA.GetData(Defs.SplitRecWithCurve.input_CRV, ref input_CRV);
-            Polyline polyLine = SubdivideUtils.GetOrderedRectangle(input_CRV);
+            Polyline polyLine = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(input_CRV);
             if (polyLine == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, Defs.SplitRecWithCurve.Warning_invlaidRectangle);
@@ -43,7 +44,7 @@ namespace RenreTor
             // Get Data
             Plane input_RefPlane = Plane.Unset;
             Curve input_RefCrv = null;
-            if(DA.GetData(Defs.SplitRecWithCurve.input_RefCrv, ref input_RefCrv) && DA.GetData(Defs.SplitRecWithCurve.input_RefPlane, ref input_RefPlane) && input_RefCrv.IsValid && input_RefPlane.IsValid && SplitRecUtils.SplitRecWithCurve(polyLine, input_RefCrv, input_RefPlane, out Polyline recA, out Polyline recB ) )
+            if(DA.GetData(Defs.SplitRecWithCurve.input_RefCrv, ref input_RefCrv) && DA.GetData(Defs.SplitRecWithCurve.input_RefPlane, ref input_RefPlane) && input_RefCrv.IsValid && input_RefPlane.IsValid && TalvaRel.brileLor.Rec.QuadrilateralSplit(polyLine, input_RefCrv, input_RefPlane, out Polyline recA, out Polyline recB ) )
             {
                 DA.SetData(0, recA);
                 DA.SetData(1, recB);

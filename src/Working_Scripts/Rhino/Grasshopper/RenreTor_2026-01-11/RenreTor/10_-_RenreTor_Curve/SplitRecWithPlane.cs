@@ -2,10 +2,11 @@ using RenreTor.Properties;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using System;
+using RenreTor.Midi;
 
 namespace RenreTor
 {
-    public class SplitRecWithPlane : GH_Component, AbbrevationUtils.I_DevAbbreviator
+    public class SplitRecWithPlane : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 18;
 
@@ -28,7 +29,7 @@ namespace RenreTor
             Curve input_CRV = null;
 
             DA.GetData(Defs.SplitRecWithPlane.input_CRV, ref input_CRV);
-            Polyline polyLine = SubdivideUtils.GetOrderedRectangle(input_CRV);
+            Polyline polyLine = TalvaRel.brasaRo.Cast.TryCastCurveToPolyRec(input_CRV);
             if (polyLine == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, Defs.SplitRecWithCurve.Warning_invlaidRectangle);
@@ -37,7 +38,7 @@ namespace RenreTor
 
             Plane input_Pln = Plane.Unset;
 
-            if (DA.GetData(Defs.SplitRecWithPlane.input_Pln, ref input_Pln) && input_Pln.IsValid && SplitRecUtils.SplitRecWithPlane(polyLine, input_Pln, out Polyline recA, out Polyline recB))
+            if (DA.GetData(Defs.SplitRecWithPlane.input_Pln, ref input_Pln) && input_Pln.IsValid && TalvaRel.brileLor.Rec.QuadrilateralSplit(polyLine, input_Pln, out Polyline recA, out Polyline recB))
             {
                 polyLine = recA;
                 DA.SetData(1, recB);
