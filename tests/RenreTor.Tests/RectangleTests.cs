@@ -30,7 +30,6 @@ namespace RenreTor.Tests
             for (int i = 0; i < want.Length; i++) Near(want[i], got[i]);
         }
         private static void Closed(object curve, params Point3d[] want) => Near(curve, want.Concat(new[] { want[0] }).ToArray());
-        private static IList<string> Notes(GH_Component c) => c.Messages(GH_RuntimeMessageLevel.Error).Concat(c.Messages(GH_RuntimeMessageLevel.Warning)).ToList();
 
         [Fact]
         public void BoundingRectangleMergesOrBoundsEachFromTheMenu()
