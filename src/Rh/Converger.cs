@@ -1,6 +1,8 @@
 #region Using Statements
 
 using RenreTor.cs;
+using RenreTor.Midi;
+using TalvaRel.norsaDex;
 using Grasshopper;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
@@ -256,20 +258,20 @@ namespace RenreTor.Rh
             doc.ObjectsAdded += TakeObjectId;
             newObjectIDs = new List< Guid >() { };
 
-            if( utils.ExtractTextPanelFromInput( doc, Params.Input[ 0 ], Resource.IOMeasuredPanel, topFromPivot, -outputYOffset * 2, compWidth, middleDistance, out float measuredInX, out float measuredInY, out GH_Panel measuredInPanel ) )
+            if( Components.AddPanel( doc, Params.Input[ 0 ], Resource.IOMeasuredPanel, topFromPivot, -outputYOffset * 2, compWidth, middleDistance, out float measuredInX, out float measuredInY, out GH_Panel measuredInPanel ) )
             {
-                utils.CanvasNameDesc( doc, Resource.IOMeasuredOutY, measuredInX + leftFromPivot, measuredInY );
+                Components.AddScribble( doc, Resource.IOMeasuredOutY, measuredInX + leftFromPivot, measuredInY );
             }
-            if( utils.ExtractTextPanelFromInput( doc, Params.Input[ 1 ], Resource.IODesiredPanel, topFromPivot, -outputYOffset, compWidth, middleDistance, out float desiredInX, out float desiredInY, out GH_Panel desiredInPanel ) )
+            if( Components.AddPanel( doc, Params.Input[ 1 ], Resource.IODesiredPanel, topFromPivot, -outputYOffset, compWidth, middleDistance, out float desiredInX, out float desiredInY, out GH_Panel desiredInPanel ) )
             {
-                utils.CanvasNameDesc( doc, Resource.IODesiredOutY, desiredInX + leftFromPivot, desiredInY );
+                Components.AddScribble( doc, Resource.IODesiredOutY, desiredInX + leftFromPivot, desiredInY );
 
                 AddNumberParamToPanelBehind( doc, desiredInPanel, compWidth, outputYOffset * 7, out float adderX, out float adderY );
-                utils.CanvasAdditionButton( doc, Resource.AdditionAdd + "MeasuredInputs", adderX - compWidth * 2.4f, adderY );
+                Components.AddScribble( doc, Resource.AdditionAdd + "MeasuredInputs", adderX - compWidth * 2.4f, adderY );
 
-                if( utils.ExtractNumberFromTextPanel( doc, Params.Input[ 0 ], 0, adderY - Params.Input[ 0 ].Attributes.Pivot.Y, out float listX, out float listY, out Param_Number listNumberParam ) )
+                if( Components.AddNumberParam( doc, Params.Input[ 0 ], 0, adderY - Params.Input[ 0 ].Attributes.Pivot.Y, out float listX, out float listY, out Param_Number listNumberParam ) )
                 {
-                    utils.CanvasList( doc, Resource.CanvasVariableName, listX + compWidth * 1.6f, listY );
+                    Components.AddScribble( doc, Resource.CanvasVariableName, listX + compWidth * 1.6f, listY );
 
                     GH_Panel numberPanel = new GH_Panel();
                     numberPanel.CreateAttributes();
@@ -284,16 +286,16 @@ namespace RenreTor.Rh
             }
             float outputOutX = 0;
 
-            if( utils.ExtractTextPanelFromInput( doc, Params.Input[ 2 ], Resource.IOOutputPanel, topFromPivot, 0, compWidth, middleDistance, out float outputInX, out float outputInY, out GH_Panel outputInPanel ) )
+            if( Components.AddPanel( doc, Params.Input[ 2 ], Resource.IOOutputPanel, topFromPivot, 0, compWidth, middleDistance, out float outputInX, out float outputInY, out GH_Panel outputInPanel ) )
             {
                 outputOutX = outputInX + leftFromPivot;
-                utils.CanvasNameDesc( doc, Resource.IOOutputOutY, outputOutX, outputInY );
+                Components.AddScribble( doc, Resource.IOOutputOutY, outputOutX, outputInY );
             }
-            if( utils.ExtractBoolFromInput( doc, Params.Input[ 4 ], topFromPivot, outputYOffset, out float enableInX, out float enableInY, Resource.IOEnablePanel ) )
+            if( Components.AddBooleanToggle( doc, Params.Input[ 4 ], topFromPivot, outputYOffset, out float enableInX, out float enableInY, Resource.IOEnablePanel ) )
             {
-                utils.CanvasNameDesc( doc, Resource.IOEnableOutY, outputOutX, enableInY );
+                Components.AddScribble( doc, Resource.IOEnableOutY, outputOutX, enableInY );
             }
-            utils.SetOutTextSource( doc, Params.Output[ 0 ], Resource.IOStatusPanel, compWidth * 0.5f, 0, compWidth * 2.0f, middleDistance * 2.0f );
+            Components.AddPanel( doc, Params.Output[ 0 ], Resource.IOStatusPanel, compWidth * 0.5f, 0, compWidth * 2.0f, middleDistance * 2.0f );
 
             doc.ObjectsAdded -= TakeObjectId;
 

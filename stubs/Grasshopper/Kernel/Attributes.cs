@@ -155,6 +155,7 @@ namespace Grasshopper.Kernel.Attributes
             {
                 float h = componentBox.Height / n;
                 owner.Params.Input[i].Attributes.Bounds = new RectangleF(componentBox.Left - w, componentBox.Top + i * h, w, h);
+                owner.Params.Input[i].Attributes.Pivot = new PointF(componentBox.Left - w / 2, componentBox.Top + (i + 0.5f) * h);
             }
         }
 
@@ -166,6 +167,7 @@ namespace Grasshopper.Kernel.Attributes
             {
                 float h = componentBox.Height / n;
                 owner.Params.Output[i].Attributes.Bounds = new RectangleF(componentBox.Right, componentBox.Top + i * h, w, h);
+                owner.Params.Output[i].Attributes.Pivot = new PointF(componentBox.Right + w / 2, componentBox.Top + (i + 0.5f) * h);
             }
         }
 

@@ -8,6 +8,7 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using System.Drawing;
 using System.Linq;
+using RenreTor.Trans;
 
 namespace TalvaRel.norsaDex
 {
@@ -294,7 +295,7 @@ namespace TalvaRel.norsaDex
                 float x = param.Attributes.Pivot.X + xOffset;
                 float y = param.Attributes.Pivot.Y + yOffset;
 
-                Cage_Component cage = new Cage_Component();
+                Cage_Component_0 cage = new Cage_Component_0();
                 cage.CreateAttributes();
                 cage.Attributes.Pivot = new PointF(x, y);
                 cage.Attributes.ExpireLayout();
