@@ -258,20 +258,20 @@ namespace RenreTor.Rh
             doc.ObjectsAdded += TakeObjectId;
             newObjectIDs = new List< Guid >() { };
 
-            if( Components.AddPanel( doc, Params.Input[ 0 ], Resource.IOMeasuredPanel, topFromPivot, -outputYOffset * 2, compWidth, middleDistance, out float measuredInX, out float measuredInY, out GH_Panel measuredInPanel ) )
+            if( TalvaRel.norsaDex.Components.AddPanel( doc, Params.Input[ 0 ], Resource.IOMeasuredPanel, topFromPivot, -outputYOffset * 2, compWidth, middleDistance, out float measuredInX, out float measuredInY, out GH_Panel measuredInPanel ) )
             {
-                Components.AddScribble( doc, Resource.IOMeasuredOutY, measuredInX + leftFromPivot, measuredInY );
+                TalvaRel.norsaDex.Components.AddScribble( doc, Resource.IOMeasuredOutY, measuredInX + leftFromPivot, measuredInY );
             }
-            if( Components.AddPanel( doc, Params.Input[ 1 ], Resource.IODesiredPanel, topFromPivot, -outputYOffset, compWidth, middleDistance, out float desiredInX, out float desiredInY, out GH_Panel desiredInPanel ) )
+            if( TalvaRel.norsaDex.Components.AddPanel( doc, Params.Input[ 1 ], Resource.IODesiredPanel, topFromPivot, -outputYOffset, compWidth, middleDistance, out float desiredInX, out float desiredInY, out GH_Panel desiredInPanel ) )
             {
-                Components.AddScribble( doc, Resource.IODesiredOutY, desiredInX + leftFromPivot, desiredInY );
+                TalvaRel.norsaDex.Components.AddScribble( doc, Resource.IODesiredOutY, desiredInX + leftFromPivot, desiredInY );
 
                 AddNumberParamToPanelBehind( doc, desiredInPanel, compWidth, outputYOffset * 7, out float adderX, out float adderY );
-                Components.AddScribble( doc, Resource.AdditionAdd + "MeasuredInputs", adderX - compWidth * 2.4f, adderY );
+                TalvaRel.norsaDex.Components.AddScribble( doc, Resource.AdditionAdd + "MeasuredInputs", adderX - compWidth * 2.4f, adderY );
 
-                if( Components.AddNumberParam( doc, Params.Input[ 0 ], 0, adderY - Params.Input[ 0 ].Attributes.Pivot.Y, out float listX, out float listY, out Param_Number listNumberParam ) )
+                if( TalvaRel.norsaDex.Components.AddNumberParam( doc, Params.Input[ 0 ], 0, adderY - Params.Input[ 0 ].Attributes.Pivot.Y, out float listX, out float listY, out Param_Number listNumberParam ) )
                 {
-                    Components.AddScribble( doc, Resource.CanvasVariableName, listX + compWidth * 1.6f, listY );
+                    TalvaRel.norsaDex.Components.AddScribble( doc, Resource.CanvasVariableName, listX + compWidth * 1.6f, listY );
 
                     GH_Panel numberPanel = new GH_Panel();
                     numberPanel.CreateAttributes();
@@ -286,16 +286,16 @@ namespace RenreTor.Rh
             }
             float outputOutX = 0;
 
-            if( Components.AddPanel( doc, Params.Input[ 2 ], Resource.IOOutputPanel, topFromPivot, 0, compWidth, middleDistance, out float outputInX, out float outputInY, out GH_Panel outputInPanel ) )
+            if( TalvaRel.norsaDex.Components.AddPanel( doc, Params.Input[ 2 ], Resource.IOOutputPanel, topFromPivot, 0, compWidth, middleDistance, out float outputInX, out float outputInY, out GH_Panel outputInPanel ) )
             {
                 outputOutX = outputInX + leftFromPivot;
-                Components.AddScribble( doc, Resource.IOOutputOutY, outputOutX, outputInY );
+                TalvaRel.norsaDex.Components.AddScribble( doc, Resource.IOOutputOutY, outputOutX, outputInY );
             }
-            if( Components.AddBooleanToggle( doc, Params.Input[ 4 ], topFromPivot, outputYOffset, out float enableInX, out float enableInY, Resource.IOEnablePanel ) )
+            if( TalvaRel.norsaDex.Components.AddBooleanToggle( doc, Params.Input[ 4 ], topFromPivot, outputYOffset, out float enableInX, out float enableInY, Resource.IOEnablePanel ) )
             {
-                Components.AddScribble( doc, Resource.IOEnableOutY, outputOutX, enableInY );
+                TalvaRel.norsaDex.Components.AddScribble( doc, Resource.IOEnableOutY, outputOutX, enableInY );
             }
-            Components.AddPanel( doc, Params.Output[ 0 ], Resource.IOStatusPanel, compWidth * 0.5f, 0, compWidth * 2.0f, middleDistance * 2.0f );
+            TalvaRel.norsaDex.Components.AddPanel( doc, Params.Output[ 0 ], Resource.IOStatusPanel, compWidth * 0.5f, 0, compWidth * 2.0f, middleDistance * 2.0f );
 
             doc.ObjectsAdded -= TakeObjectId;
 
