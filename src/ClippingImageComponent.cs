@@ -9,9 +9,9 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.Kernel.Types;
 using Grasshopper.GUI;
+using RenreTor.Midi;
 
 using Rhino;
 using Rhino.DocObjects;
@@ -23,7 +23,7 @@ using Font = System.Drawing.Font;
 
 namespace RenreTor.Rh
 {
-    public class ClippingImage_5 : GH_Param<IGH_Goo>, IGH_FileDropTarget, IGH_PreviewCategory
+    public class ClippingImage_5 : GH_Param<IGH_Goo>, IGH_FileDropTarget, ICategoryIndexed
     {
         internal ViewportInfo m_viewport;
         internal Bitmap m_image;

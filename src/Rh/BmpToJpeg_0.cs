@@ -1,6 +1,7 @@
 using System;
 
 using Grasshopper.Kernel;
+using RenreTor.Midi;
 
 using System.IO;
 using System.Drawing;
@@ -8,7 +9,7 @@ using System.Drawing.Imaging;
 
 namespace RenreTor.Rh
 {
-    public class BmpToJpeg_0 : GH_Component, ICategoryIndex
+    public class BmpToJpeg_0 : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 0;
 

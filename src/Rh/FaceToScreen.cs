@@ -7,10 +7,10 @@ using Grasshopper.Getters;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Parameters;
 
 using RenreTor.cs;
+using RenreTor.Midi;
 
 using System;
 using System.Collections.Generic;
@@ -77,8 +77,8 @@ namespace RenreTor.Rh
                     return;
                 }
 
-                RhinoObjectShaderEffect.ResetData();
-                RhinoObjectShaderEffect.observer.throttle = (long)throttle;
+                촤.쵧.촤();
+                촤.쵧.lg.lf = (long)throttle;
 
                 int count = 0;
 
@@ -86,7 +86,7 @@ namespace RenreTor.Rh
                 {
                     if( g.IsReferencedGeometry )
                     {
-                        RhinoObjectShaderEffect.observer.AddRefObjID( g.ReferenceID );
+                        촤.쵧.lg.촤( g.ReferenceID );
 
                         count++;
                     }
@@ -96,9 +96,9 @@ namespace RenreTor.Rh
             }
             else
             {
-                if( RhinoObjectShaderEffect.observer != null )
+                if( 촤.쵧.lg != null )
                 {
-                    RhinoObjectShaderEffect.observer.ClearData();
+                    촤.쵧.lg.촠();
                 }
 
                 Message = Resource.MessageIsOff;

@@ -1,9 +1,10 @@
 using Grasshopper.Kernel;
+using RenreTor.Midi;
 using Rhino.Geometry;
 using System;
 
 namespace RenreTor.Pln {
-    public class GetCPlaneXY_0 : GH_Component, AssemblyInfo.IComponentIndex {
+    public class GetCPlaneXY_0 : GH_Component, ICategoryIndexed {
         public ushort CategoryIndex { get { return 0; } }
         public GetCPlaneXY_0 () : base(components.GetOrthoCplane, components.GetOrthoCplane, components.GetOrthoCplane, components.Category, components.CplaneSubCat) { }
 

@@ -1,10 +1,11 @@
 using Grasshopper.Kernel;
+using RenreTor.Midi;
 using Rhino.Geometry;
 using System;
 
 namespace RenreTor.Pln
 {
-    public class GetCPlaneXZ_1 : GH_Component , AssemblyInfo.IComponentIndex
+    public class GetCPlaneXZ_1 : GH_Component , ICategoryIndexed
     {
         public ushort CategoryIndex { get { return 1; } }
         public GetCPlaneXZ_1() : base(components.GetArbCplane, components.GetArbCplane, components.GetArbCplane, components.Category, components.CplaneSubCat) { }

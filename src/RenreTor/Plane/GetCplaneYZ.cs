@@ -1,10 +1,11 @@
 using Grasshopper.Kernel;
+using RenreTor.Midi;
 using Rhino.Geometry;
 using System;
 
 namespace RenreTor.Pln
 {
-    public class GetCPlaneYZ_2 : GH_Component , AssemblyInfo.IComponentIndex
+    public class GetCPlaneYZ_2 : GH_Component , ICategoryIndexed
     {
         public ushort CategoryIndex { get { return 2; } }
         public GetCPlaneYZ_2() : base(components.GetCplaneYZ, components.GetCplaneYZ, components.GetCplaneYZ, components.Category, components.CplaneSubCat) { }

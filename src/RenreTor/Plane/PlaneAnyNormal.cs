@@ -1,11 +1,13 @@
 using Grasshopper.Kernel;
+using RenreTor.Midi;
+using TalvaRel.wrPlane;
 using Rhino.Geometry;
 using System;
 using System.Windows.Forms;
 
 namespace RenreTor.Pln
 {
-    public class PlaneNY_3 : GH_Component , AssemblyInfo.IComponentIndex
+    public class PlaneNY_3 : GH_Component , ICategoryIndexed
     {
         public ushort CategoryIndex { get { return 3; } }
         public PlaneNY_3() : base(components.PlaneByNYName, components.PlaneByNYNick, components.PlaneByNYDesc, components.Category, components.CplaneSubCat) { }
@@ -75,17 +77,17 @@ namespace RenreTor.Pln
             Vector3d normal = Vector3d.ZAxis;
             Vector3d hypotheticalNormal = Vector3d.YAxis;
             _ = DA.GetData(0, ref origin);
-            _ = DA.GetData(1, ref normal);
-            _ = DA.GetData(2, ref hypotheticalNormal);
+            _ = DA.GetData(2, ref normal);
+            _ = DA.GetData(1, ref hypotheticalNormal);
 
             if(showX)
             {
-                DA.SetData(0, Boo.PlaneByNormalX(origin, normal, hypotheticalNormal));
+                DA.SetData(0, CreatePlane.FromZY(origin, normal, hypotheticalNormal));
                 this.Message = components.PlaneByNYXSol;
             }
             else
             {
-                DA.SetData(0, Boo.PlaneByNormalY(origin, normal, hypotheticalNormal));
+                DA.SetData(0, CreatePlane.FromYZ(origin, normal, hypotheticalNormal));
                 this.Message = components.PlaneByNYYSol;
             }
         }

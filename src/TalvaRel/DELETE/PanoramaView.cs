@@ -11,9 +11,11 @@ using Rhino.Collections;
 using Rhino.DocObjects;
 using System.Linq;
 using TalvaRel.norsaDex;
+using CurveCrafterHopPlugin;
+using RenreTor.Midi;
 
 namespace TalvaRel {
-    public class PanoramaView : Component_AdditionButton, ComponentCategory {
+    public class PanoramaView : Component_AdditionButton, ICategoryIndexed {
         private List<Color> DisplayColors = new List<Color>();
         private List<GeometryBase> DisplayGeometrys = new List<GeometryBase>();
         private Circle SrcCircle;
@@ -175,7 +177,7 @@ namespace TalvaRel {
                         continue;
                 }
                 for (int i = 0; i < brep.Faces.Count; i++) {
-                    Brep face = brep.Faces.ExtractFace(i);
+                    Brep face = brep.Faces[i].DuplicateFace(false);
                     var isSrcFace = IsPointOnBrep(face, srcPoint);
                     if (isSrcFace) AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, Language.TheFaceCannotBeConvertedAtTheOriginPoint);
                     else {

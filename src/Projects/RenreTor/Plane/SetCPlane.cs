@@ -1,6 +1,7 @@
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
+using RenreTor.Midi;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Parameters;
 using Rhino.Display;
@@ -24,7 +25,7 @@ namespace RenreTor.Pln {
         }
     }
 
-    public class SetCPlane : GH_Component, AssemblyInfo.IComponentIndex {
+    public class SetCPlane : GH_Component, ICategoryIndexed {
         bool setFromView;
 
         public ushort CategoryIndex
