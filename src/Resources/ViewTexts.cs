@@ -115,7 +115,6 @@ namespace CurveCrafterHopPlugin
     {
         internal static string PanoramaView => "Panorama View";
         internal static string PanoramaViewGUID => "9939e297-a21d-4540-aff9-1afd0a3605ce";
-        internal static string Category_General => "RenreTor";
         internal static string Subcategory_Surface => "Surface";
         internal static string SrcPoint => "Centre";
         internal static string SrcPointDescription => "The centre the panorama is seen from (its height is ignored)";
