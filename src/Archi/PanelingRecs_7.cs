@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using a;
@@ -7,7 +8,7 @@ using 촤;
 
 namespace RenreTor.Archi
 {
-    public class PanelingRecs_7 : GH_Component, 촏
+    public class PanelingRecs_7 : GH_Component, ICategoryIndexed
     {
         /// <summary>
         /// Initializes a new instance of the PanelingRecs_7 class.
@@ -18,9 +19,9 @@ namespace RenreTor.Archi
         }
 
         public override void AddedToDocument(GH_Document document) {
-            춄.쵫();
+            ManagerValidator.Validate();
 
-            if (촩.nv) {
+            if (Preferences.ShowNotice) {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Blank, ar.쵱춅());
             }
         }
@@ -75,18 +76,18 @@ namespace RenreTor.Archi
             DA.GetDataList(7, lengthsV);
 
 
-            var grid = new 촴(corner0, corner1, corner2, corner3);
+            var grid = new QuadDivider(corner0, corner1, corner2, corner3);
             Divide(ref grid, lengthsU, countsU);
-            var strips = grid.촠();
+            var strips = grid.Divide();
             var panels = new List<Polyline>();
             foreach (var pline in strips)
             {
-                var strip = new 촴(pline)
+                var strip = new QuadDivider(pline)
                 {
-                    oi = false
+                    AlongFirstEdge = false
                 };
                 Divide(ref strip, lengthsV, countsV);
-                var cells = strip.촠();
+                var cells = strip.Divide();
                 panels.AddRange(cells);
             }
 
@@ -103,7 +104,7 @@ namespace RenreTor.Archi
                     var solids = new List<Mesh>();
                     foreach (var panel in panels)
                     {
-                        faces.Add(촵.촤(panel, width, height));
+                        faces.Add(TalvaRel.brileLor.Offset.OffsetQuadPoint(panel, width, height));
                     }
                     DA.SetDataList(1, faces);
 
@@ -112,7 +113,7 @@ namespace RenreTor.Archi
                         // Calcualte Offset Distance
                         for (var i = 0; i < panels.Count; i++)
                         {
-                            var offset = 쵆.촤(panels[i]) * thickness * 0.5;
+                            var offset = TalvaRel.brileLor.Evaluate.PolylineZDirection(panels[i]) * thickness * 0.5;
                             var move = Transform.Translation(offset);
                             var outerPanel = panels[i].Duplicate();
                             var outerFace = faces[i].Duplicate();
@@ -152,33 +153,33 @@ namespace RenreTor.Archi
 
         }
 
-        void Divide(ref 촴 grid, List<double> lengths, List<double> counts)
+        void Divide(ref QuadDivider grid, List<double> lengths, List<double> counts)
         {
             if (lengths.Count == 1)
             {
-                grid.촤(lengths[0]);
+                grid.SetLength(lengths[0]);
                 return;
             }
 
             if (lengths.Count > 1)
             {
-                grid.촤(lengths);
+                grid.SetLengths(lengths);
                 return;
             }
 
             if (counts.Count > 1)
             {
-                grid.촠(counts);
+                grid.SetFractions(counts);
                 return;
             }
 
             if (counts.Count == 1)
             {
-                grid.촤(Math.Max(1, (int)counts[0]));
+                grid.SetCount(Math.Max(1, (int)counts[0]));
                 return;
             }
 
-            grid.촤(1);
+            grid.SetCount(1);
 
         }
 

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
@@ -13,7 +14,7 @@ namespace TalvaRel
 {
     //Component to convert Breps shape to an extruded Brep stairs form.
 
-    public class BrepToStairs : Component_ClickIcon, IWRDevComponent
+    public class BrepToStairs : Component_ClickIcon, ICategoryIndexed
     {
         public ushort CategoryIndex => 9;
         public BrepToStairs() : base(CONST_GH.N_BREPTOSTAIRS, CONST_GH.SC_BREP,
@@ -68,7 +69,7 @@ namespace TalvaRel
                 pl.OriginZ = corner.Z;
                 listPlanes.Add(pl);
             }
-            var stepsBreps = BrepAlgo.GetStepsBreps(listPlanes, shape);
+            var stepsBreps = torbeRa.Modify.CutBrep(listPlanes, shape);
             listPlanes.Clear();
 
             for (int i = 0; i < stepsBreps.Count; i++) // Flatten and extrude each step

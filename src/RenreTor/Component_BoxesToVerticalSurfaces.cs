@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -16,7 +17,7 @@ using System.Windows.Forms;
 
 namespace TalvaRel
 {
-    public class BoxesToVerticalSurfaces : GH_Component, ICategoryIndex
+    public class BoxesToVerticalSurfaces : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 0;
         public BoxesToVerticalSurfaces() : base(Tag.NickName_BoxesToSurfaces, Tag.BoxesToSurfaces_Nick, Tag.BoxesToSurfaces_Des, Tag.Cate_RenreTor, Tag.Rhino_Extrusion) { }
@@ -70,7 +71,7 @@ namespace TalvaRel
                     polyline.Add(srf.PointAt(U_domain.T0, V_domain.T0));
 
 
-                    Tool_Polyline.TestPolyline(ref polyline);
+                    brileLor.Rec.MakeVertical(ref polyline);
 
                     outputPlns.Add(
                         new Plane(

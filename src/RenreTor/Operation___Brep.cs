@@ -29,15 +29,15 @@ namespace 촤
         {
             surface.SetDomain(0, new Interval(0, 1));
             surface.SetDomain(1, new Interval(0, 1));
-            return DivideSurface(surface, 촧.촤(countU), 촧.촤(countV));
+            return DivideSurface(surface, Division.ByCount(countU), Division.ByCount(countV));
         }
 
         public static List<Surface> DivideSurface(Surface surface, List<double> parametersU, List<double> parametersV)
         {
             surface.SetDomain(0, new Interval(0, 1));
             surface.SetDomain(1, new Interval(0, 1));
-            var intervalsU = 촧.촠(parametersU);
-            var intervalsV = 촧.촠(parametersV);
+            var intervalsU = Division.ToIntervals(parametersU);
+            var intervalsV = Division.ToIntervals(parametersV);
 
             var sfs = new List<Surface>();
             for (int i = 0; i < intervalsU.Count; i++)
@@ -59,7 +59,7 @@ namespace 촤
 
         public static Brep[] BrepsFromMeshFaces(Mesh mesh)
         {
-            촓.촤(ref mesh, 0d, Tolerance);
+            TalvaRel.calreRa.Modify.AddNgons(ref mesh, 0d, Tolerance);
 
             var list = new List<Brep>();
             var vertices = mesh.Vertices.ToPoint3dArray();

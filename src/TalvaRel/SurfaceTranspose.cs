@@ -1,10 +1,9 @@
+using RenreTor.Midi;
 using System;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Rhino.DocObjects;
-using Rhino.Input;
-using Rhino.Input.Custom;
 using Rhino;
 using GH_IO.Types;
 using Grasshopper.Kernel.Data;
@@ -12,7 +11,7 @@ using Grasshopper.Kernel.Special;
 
 namespace TalvaRel
 {
-    public class SurfaceTranspose : GH_Component, IGH_HideObject
+    public class SurfaceTranspose : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 4;
 

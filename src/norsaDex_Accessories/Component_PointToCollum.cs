@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Drawing;
 
@@ -12,7 +13,7 @@ using Rhino.DocObjects.Tables;
 
 namespace TalvaRel
 {
-    public class PointToCollum : GH_Component, ICategoryIndex
+    public class PointToCollum : GH_Component, ICategoryIndexed
     {
         //設計分類
         public ushort CategoryIndex => 8;
@@ -63,7 +64,7 @@ namespace TalvaRel
             }
 
             Rectangle3d outputRec; Mesh outputCollum;
-            Tool_Surface.PointToCollum(inputPlane, inputScale, inputScaleTop, Height_Direction, out outputRec, out outputCollum);
+            calreRa.Create.Column(inputPlane, inputScale, inputScaleTop, Height_Direction, out outputRec, out outputCollum);
             DA.SetData(0, outputRec);
             DA.SetData(1, outputCollum);
 

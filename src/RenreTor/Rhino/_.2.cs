@@ -28,7 +28,7 @@ namespace 촤
 
         public void SetCount(int count)
         {
-            Fractions = 촧.촤(count);
+            Fractions = Division.ByCount(count);
         }
 
         private double ShortestSide()
@@ -50,18 +50,18 @@ namespace 촤
         public void SetLengths(List<double> lengths)
         {
             var minDis = ShortestSide();
-            Fractions = 촧.촤(lengths, minDis);
+            Fractions = Division.ByPattern(lengths, minDis);
         }
 
         public void SetLength(double length)
         {
             var minDis = ShortestSide();
-            Fractions = 촧.촤(length, minDis);
+            Fractions = Division.ByLength(length, minDis);
         }
 
         public void SetFractions(List<double> fractions)
         {
-            Fractions = 촧.촤(fractions);
+            Fractions = Division.ByWeights(fractions);
         }
 
         public List<Polyline> Divide()
@@ -94,8 +94,8 @@ namespace 촤
             }
             else
             {
-                vSegmentList1 = 춀.촤(a, b, Fractions);
-                vSegmentList2 = 춀.촤(c, d, Fractions);
+                vSegmentList1 = TalvaRel.ralvaNia.WithPoints.InterpolatePoints(a, b, Fractions);
+                vSegmentList2 = TalvaRel.ralvaNia.WithPoints.InterpolatePoints(c, d, Fractions);
             }
 
             if (ScaleToShorter)

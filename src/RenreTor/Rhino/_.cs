@@ -346,8 +346,8 @@ namespace 촤
             var line1 = new Line(polyline[0], polyline[3]);
             var line2 = new Line(polyline[1], polyline[2]);
 
-            var divL = 촧.촤(countL);
-            var divW = 촧.촤(countW);
+            var divL = Division.ByCount(countL);
+            var divW = Division.ByCount(countW);
 
             return Subdivide(line1, line2, divL, divW);
         }

@@ -38,7 +38,7 @@ namespace 촤
             ptAll = new List<Point3d>();
             ptMapping = new List<int>();
 
-            var tolerance = 쵆.촤(polylines);
+            var tolerance = TalvaRel.brileLor.Evaluate.PolylineTolerance(polylines);
        
             for (var i = 0; i < polylines.Count; i++)
             {

@@ -1,9 +1,10 @@
+using RenreTor.Midi;
 using Rhino.Geometry;
 using System;
 using System.Drawing;
 
 namespace RenreTor.Srf;
-public class BrepBottomTop_1 : Grasshopper.Kernel.GH_Component, 촤.촏
+public class BrepBottomTop_1 : Grasshopper.Kernel.GH_Component, ICategoryIndexed
 {
     public ushort CategoryIndex => 1;
 
@@ -29,7 +30,7 @@ public class BrepBottomTop_1 : Grasshopper.Kernel.GH_Component, 촤.촏
         DA.GetData(0, ref in1);
         if (in1 is not null)
         {
-            촤.쵒.촤(in1, out Brep out1, out Brep out2, out Brep out3);
+            촤.BrepSorter.SplitByHeight(in1, out Brep out2, out Brep out1, out Brep out3);
             DA.SetData(0, out1);
             DA.SetData(1, out2);
             DA.SetData(2, out3);

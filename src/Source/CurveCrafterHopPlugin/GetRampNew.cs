@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Drawing;
 using Grasshopper.Kernel;
@@ -14,7 +15,7 @@ namespace TalvaRel
     /// 每个组件必须有一个唯一的Guid，如果你复制了这个示例，
     /// 请为你的组件生成一个新的Guid。
     /// </summary>
-    public class GetRampNew : GH_Component, IIndexedComponent
+    public class GetRampNew : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 10;
 
@@ -84,7 +85,7 @@ namespace TalvaRel
             DA.GetData(2, ref num);
 
             // 统一方向
-            if (isSameDir && !Util.IsSameDirectionCurves(csT, csB))
+            if (isSameDir && !brileLor.Evaluate.IsDirectonAligned(csT, csB))
             {
                 Message = "Curve has Been Reversed";
                 csB.Reverse();
@@ -92,8 +93,8 @@ namespace TalvaRel
             else Message = "";
 
             // 生成曲线
-            var csT_n = Calculation.GetGradientCurveEqNum(csT, num);
-            var csB_n = Calculation.GetGradientCurveEqNum(csB, num);
+            var csT_n = brileLor.Modify.ElevateLoose(csT, num);
+            var csB_n = brileLor.Modify.ElevateLoose(csB, num);
 
             if (csT_n.Knots.Count != csB_n.Knots.Count) {
                 if (Message.Length > 0) Message += "\n";

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,12 +10,12 @@ using TalvaRel.norsaDex;
 
 namespace TalvaRel
 {
-	public class TriPanelingSrf : Component_ClickIcon, ICategoryIndex
+	public class TriPanelingSrf : Component_ClickIcon, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 6;
 
 		public TriPanelingSrf()
-			: base(Resources.Name_NORSADEX_TriGrid, Resources.NickName_NORSADEX_TriGrid, Resources.Description_NORSADEX_TriGrid, Resources.CategoryName, Resources.SubCategoryName_Paneling)
+			: base(Properties.Resources.Name_NORSADEX_TriGrid, Properties.Resources.NickName_NORSADEX_TriGrid, Properties.Resources.Description_NORSADEX_TriGrid, Properties.Resources.CategoryName, Properties.Resources.SubCategoryName_Paneling)
 		{
 		}
 
@@ -23,32 +24,32 @@ namespace TalvaRel
 			GH_ComponentHelpers.CheckExpireDay();
 			if(GH_ComponentHelpers.SetExpired)
 			{
-				AddRuntimeMessage(GH_RuntimeMessageLevel.Blank, Resources.WarningMessage_Expired);
+				AddRuntimeMessage(GH_RuntimeMessageLevel.Blank, Properties.Resources.WarningMessage_Expired);
 			}
 		}
 
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
-			pManager.AddSurfaceParameter(Resources.GH_Parameter_Surface, Resources.GH_Parameter_Surface, Resources.GH_Parameter_Surface, GH_ParamAccess.item);
-			pManager.AddIntegerParameter(Resources.GH_Parameter_n, Resources.GH_Parameter_n, Resources.GH_Parameter_n, GH_ParamAccess.item, 2);
-			pManager.AddIntegerParameter(Resources.GH_Parameter_m, Resources.GH_Parameter_m, Resources.GH_Parameter_m, GH_ParamAccess.item, 2);
-			pManager.AddBooleanParameter(Resources.GH_Parameter_ToTriangulate_Name, Resources.GH_Parameter_ToTriangulate_Name, Resources.GH_Parameter_ToTriangulate_Name, GH_ParamAccess.item, false);
-			pManager.AddBooleanParameter(Resources.GH_Parameter_FirstTriangleRule_Name, Resources.GH_Parameter_FirstTriangleRule_Name, Resources.GH_Parameter_FirstTriangleRule_Description, GH_ParamAccess.item, false);
+			pManager.AddSurfaceParameter(Properties.Resources.GH_Parameter_Surface, Properties.Resources.GH_Parameter_Surface, Properties.Resources.GH_Parameter_Surface, GH_ParamAccess.item);
+			pManager.AddIntegerParameter(Properties.Resources.GH_Parameter_n, Properties.Resources.GH_Parameter_n, Properties.Resources.GH_Parameter_n, GH_ParamAccess.item, 2);
+			pManager.AddIntegerParameter(Properties.Resources.GH_Parameter_m, Properties.Resources.GH_Parameter_m, Properties.Resources.GH_Parameter_m, GH_ParamAccess.item, 2);
+			pManager.AddBooleanParameter(Properties.Resources.GH_Parameter_ToTriangulate_Name, Properties.Resources.GH_Parameter_ToTriangulate_Name, Properties.Resources.GH_Parameter_ToTriangulate_Name, GH_ParamAccess.item, false);
+			pManager.AddBooleanParameter(Properties.Resources.GH_Parameter_FirstTriangleRule_Name, Properties.Resources.GH_Parameter_FirstTriangleRule_Name, Properties.Resources.GH_Parameter_FirstTriangleRule_Description, GH_ParamAccess.item, false);
 		}
 
 		public override void Extract(float paramHeight, float componentWidth, GH_Document document)
 		{
-			document.FindExtractComponents(Params.Input[3], -(componentWidth * 0.5f), 0, out var scd, out var scp_0, Resources.Panel_ControlGrids, true);
+			document.FindExtractComponents(Params.Input[3], -(componentWidth * 0.5f), 0, out var scd, out var scp_0, Properties.Resources.Panel_ControlGrids, true);
 
-			document.FindExtractComponents(Params.Input[4], -(componentWidth * 0.5f), 0, out var _, out var _, Resources.GH_Parameter_FirstTriangleRule_Name, false);
+			document.FindExtractComponents(Params.Input[4], -(componentWidth * 0.5f), 0, out var _, out var _, Properties.Resources.GH_Parameter_FirstTriangleRule_Name, false);
 		}
 
 		protected override void RegisterOutputParams(GH_OutputParamManager pManager)
 		{
-			pManager.AddMeshParameter(Resources.GH_Parameter_Mesh, Resources.GH_Parameter_Mesh, Resources.GH_Parameter_Mesh, GH_ParamAccess.item);
-			pManager.AddCurveParameter(Resources.GH_Parameter_UCurves, Resources.GH_Parameter_UCurves, Resources.GH_Parameter_UCurves, GH_ParamAccess.list);
-			pManager.AddCurveParameter(Resources.GH_Parameter_VCurves, Resources.GH_Parameter_VCurves, Resources.GH_Parameter_VCurves, GH_ParamAccess.list);
-			pManager.AddCurveParameter(Resources.GH_Parameter_XCurves, Resources.GH_Parameter_XCurves, Resources.GH_Parameter_XCurves, GH_ParamAccess.list);
+			pManager.AddMeshParameter(Properties.Resources.GH_Parameter_Mesh, Properties.Resources.GH_Parameter_Mesh, Properties.Resources.GH_Parameter_Mesh, GH_ParamAccess.item);
+			pManager.AddCurveParameter(Properties.Resources.GH_Parameter_UCurves, Properties.Resources.GH_Parameter_UCurves, Properties.Resources.GH_Parameter_UCurves, GH_ParamAccess.list);
+			pManager.AddCurveParameter(Properties.Resources.GH_Parameter_VCurves, Properties.Resources.GH_Parameter_VCurves, Properties.Resources.GH_Parameter_VCurves, GH_ParamAccess.list);
+			pManager.AddCurveParameter(Properties.Resources.GH_Parameter_XCurves, Properties.Resources.GH_Parameter_XCurves, Properties.Resources.GH_Parameter_XCurves, GH_ParamAccess.list);
 		}
 
 		protected override void SolveInstance(IGH_DataAccess DA)
@@ -139,7 +140,7 @@ namespace TalvaRel
 
 			if (toTri)
 			{
-				var tvCurves = vCurves;
+				var tvCurves = uCurves;
 				var changeLine = false;
 				if (m > n)
 				{
@@ -147,7 +148,7 @@ namespace TalvaRel
 					var t = m;
 					m = n;
 					n = t;
-					tvCurves = uCurves;
+					tvCurves = vCurves;
 
 					changeLine = true;
 				}
@@ -201,8 +202,8 @@ namespace TalvaRel
 			}
 		}
 
-		protected override System.Drawing.Bitmap Icon => Resources.TriPaneling;
+		protected override System.Drawing.Bitmap Icon => Properties.Resources.TriPaneling;
 
-		public override Guid ComponentGuid => new Guid(Resources.Guid_NORSADEX_TriGrid);
+		public override Guid ComponentGuid => new Guid(Properties.Resources.Guid_NORSADEX_TriGrid);
 	}
 }

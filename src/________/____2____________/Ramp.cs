@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel;
@@ -12,7 +13,7 @@ using Grasshopper.Kernel.Data;
 
 namespace RenreTor
 {
-    public class GetRamp : GH_Component, Core.DynamicCategory
+    public class GetRamp : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 2;
 

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 
 using Grasshopper.Kernel;
@@ -6,7 +7,7 @@ using Grasshopper.Kernel.Types;
 
 namespace RenreTor
 {
-    public class LineToCollum : GH_Component, Core.DynamicCategory
+    public class LineToCollum : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 3;
 
@@ -63,7 +64,7 @@ namespace RenreTor
             plane.Origin = Lines.From;
             Vector3d lineVector = Lines.Direction;
 
-            Core.Column.Create(plane, Widths, thick, lineVector, out Rectangle3d rectangle4, out Mesh mesh2);
+            TalvaRel.calreRa.Create.Column(plane, Widths, thick, lineVector, out Rectangle3d rectangle4, out Mesh mesh2);
 
             DA.SetData(0, rectangle4);
             DA.SetData(1, mesh2);

@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Rhino.Geometry;
@@ -5,7 +6,7 @@ using System;
 
 namespace RenreTor
 {
-    public class PanelFromLines : GH_Component, Core.DynamicCategory
+    public class PanelFromLines : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 4;
 

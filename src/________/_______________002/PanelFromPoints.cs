@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
@@ -7,7 +8,7 @@ using System.Collections.Generic;
 
 namespace RenreTor
 {
-    public class PanelFromPoints : GH_Component, Core.DynamicCategory
+    public class PanelFromPoints : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 5;
 
@@ -62,14 +63,14 @@ namespace RenreTor
                 DA.GetDataList(1, getPoints2);
             }
 
-            var getPonts1T = Core.Projection.Parameters(getPoints1, new Line(getRectangle.PointAt(0), getRectangle.PointAt(1)));
-            var getPonts2T = Core.Projection.Parameters(getPoints2, new Line(getRectangle.PointAt(0), getRectangle.PointAt(3)));
+            var getPonts1T = TalvaRel.ralvaNia.WithCrvs.ParametersOnFinitLine(getPoints1, new Line(getRectangle.PointAt(0), getRectangle.PointAt(1)));
+            var getPonts2T = TalvaRel.ralvaNia.WithCrvs.ParametersOnFinitLine(getPoints2, new Line(getRectangle.PointAt(0), getRectangle.PointAt(3)));
 
             for (int i = 1; i < getPonts2T.Count; i++)
             {
                 GH_Path thePath = new GH_Path(i - 1);
 
-                List<Rectangle3d> profiles = Core.Panels.Split(getPonts1T, getPonts2T[i - 1], getPonts2T[i], getRectangle);
+                List<Rectangle3d> profiles = 촤.QuadUtil.DivideRectangleRow(getPonts1T, getPonts2T[i - 1], getPonts2T[i], getRectangle);
                 getPlane.AddRange(profiles, thePath);
             }
 
@@ -84,7 +85,7 @@ namespace RenreTor
             Point3d p3 = p22[0];
             Point3d p4 = p22[p22.Count - 1];
 
-            return Core.Panels.TryBound(p1, p2, p3, p4, ref re);
+            return 촤.QuadUtil.TryCreateRectangle(p1, p2, p3, p4, ref re);
         }
 
         protected override System.Drawing.Bitmap Icon => Core.Icons.PanelFromPoints();

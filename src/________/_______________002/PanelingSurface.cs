@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
@@ -9,7 +10,7 @@ using System;
 
 namespace RenreTor
 {
-    public class PanelingSurface : GH_Component, Core.DynamicCategory
+    public class PanelingSurface : GH_Component, ICategoryIndexed
     {
         public ushort CategoryIndex => 6;
 
@@ -54,7 +55,7 @@ namespace RenreTor
             DA.GetData(1, ref num1);
             DA.GetData(2, ref num2);
 
-            DA.SetDataList(0, Core.Paneling.Divide(surface, num1, num2));
+            DA.SetDataList(0, 촤.BrepOperations.DivideSurface(surface, num1, num2));
         }
 
         protected override System.Drawing.Bitmap Icon => Core.Icons.PanelingSurface();

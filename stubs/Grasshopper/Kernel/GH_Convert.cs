@@ -399,7 +399,7 @@ namespace Grasshopper.Kernel
             switch (v)
             {
                 case Surface srf: s = srf; break;
-                case Brep b when b.Faces.Count == 1: s = b.Faces[0]; break;
+                case Brep b when b.Faces.Count == 1: s = b.Faces[0].UnderlyingSurface(); break;
             }
             if (s == null) return false;
             destination = s;

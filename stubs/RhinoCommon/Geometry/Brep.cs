@@ -499,16 +499,22 @@ namespace Rhino.Geometry
         public Brep CreateExtrusion(Curve pathCurve, bool cap)
         {
             Vector3d dir = pathCurve.PointAtEnd - pathCurve.PointAtStart;
+            Interval du = Domain(0), dv = Domain(1);
+            double along = NormalAt(du.Mid, dv.Mid) * dir;
             Brep b = new Brep();
-            b.Append(DuplicateFace(false));
+            Brep start = DuplicateFace(false);
+            if (along > 0) start.Flip(); // faces out of the solid: the start face looks back along the path
+            b.Append(start);
             foreach (Curve loop in BoundaryCurves())
             {
-                Extrusion side = new Extrusion(loop, dir);
-                b.Append(side.ToBrep());
+                Brep side = new Extrusion(loop, dir).ToBrep();
+                if (m_surface.NormalAt(du.Mid, dv.Mid) * dir < 0) side.Flip(); // loops turn anticlockwise about the surface normal
+                b.Append(side);
             }
             if (cap)
             {
                 Brep top = DuplicateFace(false);
+                if (along < 0) top.Flip();
                 top.Translate(dir);
                 b.Append(top);
             }

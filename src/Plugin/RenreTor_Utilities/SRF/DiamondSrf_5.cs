@@ -1,3 +1,4 @@
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +13,7 @@ using RenreTor.Helper.GH;
 
 namespace RenreTor.Srf
 {
-    public class DiamondSrf_5 : GH_Component, ICategoryIndex
+    public class DiamondSrf_5 : GH_Component, ICategoryIndexed
     {
         /// <summary>
         /// GH cat 및 subCat에서 어느 순서에 있는지 결정

@@ -1,10 +1,11 @@
+using RenreTor.Midi;
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 
 namespace TalvaRel
 {
-public class BrepSide: GH_Component, vs_BakeInfo
+public class BrepSide: GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 3;
 		public BrepSide()
@@ -26,7 +27,7 @@ public class BrepSide: GH_Component, vs_BakeInfo
 			Brep brp = null;
 			DA.GetData(0, ref brp);
 			if(brp!=null) {
-				brp.Sides(out Brep Sides);
+				torbeRa.Evaluate.GetSides(brp, out Brep Sides);
 				DA.SetData(0,Sides);
 			}
 		}

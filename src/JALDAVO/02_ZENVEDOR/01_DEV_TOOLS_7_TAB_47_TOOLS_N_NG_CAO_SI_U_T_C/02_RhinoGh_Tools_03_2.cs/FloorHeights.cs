@@ -1,10 +1,11 @@
+using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 
 namespace TalvaRel
 {
-public class FloorHeights: GH_Component, vs_BakeInfo
+public class FloorHeights: GH_Component, ICategoryIndexed
 	{
 		public ushort CategoryIndex => 1;
 
