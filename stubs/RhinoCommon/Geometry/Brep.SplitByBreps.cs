@@ -27,7 +27,12 @@ namespace Rhino.Geometry
             List<SplitPart> parts = m_faces.Select(f => new SplitPart(f)).ToList();
             List<Line> cuts = new List<Line>();
             foreach (SplitBlade blade in blades)
-                parts = parts.SelectMany(p => p.Cut(blade, tol, cuts)).ToList();
+            {
+                // edges lying on the blade between parts on either side of it are cuts too
+                List<(Line edge, int side)> touches = new List<(Line, int)>();
+                parts = parts.SelectMany(p => p.Cut(blade, tol, cuts, touches)).ToList();
+                cuts.AddRange(touches.Where(t => touches.Any(o => o.side != t.side && Overlap(o.edge, t.edge, tol) > tol)).Select(t => t.edge));
+            }
             if (cuts.Count == 0) return new Brep[0];
 
             int[] group = Enumerable.Range(0, parts.Count).ToArray();
@@ -54,18 +59,24 @@ namespace Rhino.Geometry
             a.Min.X <= b.Max.X + tol && b.Min.X <= a.Max.X + tol && a.Min.Y <= b.Max.Y + tol && b.Min.Y <= a.Max.Y + tol &&
             a.Min.Z <= b.Max.Z + tol && b.Min.Z <= a.Max.Z + tol;
 
-        /// <summary>True when the segments overlap along a stretch that no cut runs along.</summary>
-        private static bool SharedUncut(Line a, Line b, List<Line> cuts, double tol)
+        /// <summary>The length along which the segments lie on one another (0 when they do not).</summary>
+        private static double Overlap(Line a, Line b, double tol) => Overlap(a, b, tol, out Point3d _);
+
+        private static double Overlap(Line a, Line b, double tol, out Point3d mid)
         {
-            if (a.Length <= tol || b.Length <= tol) return false;
-            if (a.DistanceTo(b.From, false) > tol || a.DistanceTo(b.To, false) > tol) return false;
+            mid = Point3d.Unset;
+            if (a.Length <= tol || b.Length <= tol) return 0;
+            if (a.DistanceTo(b.From, false) > tol || a.DistanceTo(b.To, false) > tol) return 0;
             Vector3d d = a.Direction / a.Length;
             double s0 = (b.From - a.From) * d, s1 = (b.To - a.From) * d;
             double lo = Math.Max(0, Math.Min(s0, s1)), hi = Math.Min(a.Length, Math.Max(s0, s1));
-            if (hi - lo <= tol) return false;
-            Point3d mid = a.From + d * (0.5 * (lo + hi));
-            return !cuts.Any(c => c.DistanceTo(mid, true) <= tol && c.Direction.IsParallelTo(a.Direction, 1e-3) != 0);
+            mid = a.From + d * (0.5 * (lo + hi));
+            return Math.Max(0, hi - lo);
         }
+
+        /// <summary>True when the segments overlap along a stretch that no cut runs along.</summary>
+        private static bool SharedUncut(Line a, Line b, List<Line> cuts, double tol) =>
+            Overlap(a, b, tol, out Point3d mid) > tol && !cuts.Any(c => c.DistanceTo(mid, true) <= tol && c.Direction.IsParallelTo(a.Direction, 1e-3) != 0);
 
         /// <summary>Merges neighbouring faces that lie in one plane, facing the same way; true when any were merged.</summary>
         public bool MergeCoplanarFaces(double tolerance)
@@ -204,25 +215,33 @@ namespace Rhino.Geometry
         }
 
         /// <summary>The parts this one becomes when the blade cuts it; the cuts made are added to the list.</summary>
-        internal IEnumerable<SplitPart> Cut(SplitBlade blade, double tol, List<Line> cuts)
+        /// <summary>
+        /// The parts this one becomes when the blade cuts it; the cuts made are added to the list, and the
+        /// edges it has on the blade (with the side it lies on) to the touches.
+        /// </summary>
+        internal IEnumerable<SplitPart> Cut(SplitBlade blade, double tol, List<Line> cuts, List<(Line edge, int side)> touches)
         {
             List<SplitPart> polys = Polygons();
             List<SplitPart> result = new List<SplitPart>();
-            bool any = false;
-            foreach (SplitPart p in polys)
-            {
-                List<SplitPart> pieces = p.CutPolygon(blade, tol, cuts);
-                any |= pieces.Count > 1;
-                result.AddRange(pieces);
-            }
-            return any || m_loops != null ? result : new List<SplitPart> { this };
+            int before = cuts.Count + touches.Count;
+            foreach (SplitPart p in polys) result.AddRange(p.CutPolygon(blade, tol, cuts, touches));
+            bool split = result.Count > polys.Count, facets = polys.Count > 1;
+            // an untouched face stays itself unless it is cut, or a curved one has facets on the blade
+            bool keep = m_loops == null && !split && !(facets && cuts.Count + touches.Count > before);
+            return keep ? new List<SplitPart> { this } : result;
         }
 
-        private List<SplitPart> CutPolygon(SplitBlade blade, double tol, List<Line> cuts)
+        private List<SplitPart> CutPolygon(SplitBlade blade, double tol, List<Line> cuts, List<(Line edge, int side)> touches)
         {
             List<Point3d> outer = m_loops[0];
             List<double> d = outer.Select(p => blade.Plane.DistanceTo(p)).ToList();
-            if (d.All(x => x >= -tol) || d.All(x => x <= tol)) return new List<SplitPart> { this };
+            if (d.All(x => x >= -tol) || d.All(x => x <= tol))
+            {
+                int side = d.Any(x => x > tol) ? 1 : d.Any(x => x < -tol) ? -1 : 0;
+                if (side != 0)
+                    touches.AddRange(Segments(outer).Where(e => Math.Abs(blade.Plane.DistanceTo(e.From)) <= tol && Math.Abs(blade.Plane.DistanceTo(e.To)) <= tol && blade.Contains(e.PointAt(0.5), tol)).Select(e => (e, side)));
+                return new List<SplitPart> { this };
+            }
             List<Point3d> crossings = new List<Point3d>();
             List<Point3d> above = Clip(outer, blade.Plane, 1, crossings), below = Clip(outer, blade.Plane, -1, null);
             if (crossings.Count < 2) return new List<SplitPart> { this };
