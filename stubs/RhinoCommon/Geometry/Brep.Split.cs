@@ -1,9 +1,8 @@
-// Stand-in for RhinoCommon (Rhino 3D's SDK), not the real library: a brep split by a planar cutter, and
-// the hits of a curve on a brep. The cutter acts through its plane; each planar face whose loops cross it
-// is cut into the parts of its loops (as polylines) on either side, and each side's faces make one brep.
-// Curved faces are not cut. A curve hits a face where its distance to the face's surface, measured along
-// the surface normal, changes sign (found on 256 samples of the curve, then halved down) and the point
-// lies on the face (inside its loops when it is trimmed).
+// Stand-in for RhinoCommon (Rhino 3D's SDK), not the real library: a brep split by a cutter (cut as by
+// several cutters, see Brep.SplitByBreps.cs), and the hits of a curve on a brep. A curve hits a face
+// where its distance to the face's surface, measured along the surface normal, changes sign (found on
+// 256 samples of the curve, then halved down) and the point lies on the face (inside its loops when it
+// is trimmed).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,55 +11,8 @@ namespace Rhino.Geometry
 {
     public partial class Brep
     {
-        /// <summary>The pieces of the brep on either side of the cutter; empty when the cutter cuts no face.</summary>
-        public Brep[] Split(Brep cutter, double intersectionTolerance)
-        {
-            if (cutter == null || cutter.m_faces.Count == 0 || !cutter.m_faces[0].TryGetPlane(out Plane plane, Math.Max(intersectionTolerance, 1e-9)))
-                return new Brep[0];
-            double tol = Math.Max(intersectionTolerance, RhinoMath.SqrtEpsilon);
-            Brep below = new Brep(), above = new Brep();
-            bool cut = false;
-            foreach (BrepFace f in m_faces)
-            {
-                List<Point3d>[] loops = f.BoundaryCurves().Select(c => c.Samples()).ToArray();
-                double[] d = loops.SelectMany(l => l).Select(p => plane.DistanceTo(p)).ToArray();
-                bool crosses = d.Any(x => x < -tol) && d.Any(x => x > tol);
-                if (!crosses || !f.TryGetPlane(out Plane _, tol))
-                {
-                    Brep side = d.Sum() < 0 ? below : above;
-                    side.m_faces.Add(f.CopyTo(side));
-                    continue;
-                }
-                cut = true;
-                foreach (var (sign, target) in new[] { (-1.0, below), (1.0, above) })
-                {
-                    List<Curve> parts = loops.Select(l => Clip(l, plane, sign)).Where(p => p.Count > 3)
-                        .Select(p => (Curve)new PolylineCurve(p)).ToList();
-                    Brep[] faces = CreatePlanarBreps(parts, tol);
-                    if (faces == null) continue;
-                    foreach (Brep b in faces) foreach (BrepFace pf in b.m_faces) target.m_faces.Add(pf.CopyTo(target));
-                }
-            }
-            if (!cut) return new Brep[0];
-            return new[] { below, above }.Where(b => b.m_faces.Count > 0).ToArray();
-        }
-
-        /// <summary>The closed polygon's part on one side of the plane (sign -1: below, 1: above), closed again.</summary>
-        private static List<Point3d> Clip(List<Point3d> loop, Plane plane, double sign)
-        {
-            List<Point3d> pts = loop.ToList();
-            if (pts.Count > 1 && pts[0].DistanceTo(pts[pts.Count - 1]) <= RhinoMath.ZeroTolerance) pts.RemoveAt(pts.Count - 1);
-            List<Point3d> kept = new List<Point3d>();
-            for (int i = 0; i < pts.Count; i++)
-            {
-                Point3d a = pts[i], b = pts[(i + 1) % pts.Count];
-                double da = sign * plane.DistanceTo(a), db = sign * plane.DistanceTo(b);
-                if (da >= 0) kept.Add(a);
-                if ((da > 0 && db < 0) || (da < 0 && db > 0)) kept.Add(a + (b - a) * (da / (da - db)));
-            }
-            if (kept.Count > 0) kept.Add(kept[0]);
-            return kept;
-        }
+        /// <summary>The pieces of the brep cut by the cutter; empty when it cuts no face (see Brep.SplitByBreps.cs).</summary>
+        public Brep[] Split(Brep cutter, double intersectionTolerance) => Split(new[] { cutter }, intersectionTolerance);
     }
 }
 

@@ -2,7 +2,8 @@
 // coplanar neighbouring faces merged, and some of its faces copied out. Cutters act through their planar
 // faces (a curved cutter face through the flat pieces of its mesh): a face is cut along a cutter's plane
 // where the cut reaches into that cutter face. Planar faces are cut exactly; a curved face that is cut
-// becomes the triangles of a 12 by 12 grid over its domain, cut. The pieces are the cut faces grouped by the edges they share.
+// becomes the triangles of a 12 by 12 grid over its domain, cut. The pieces are the cut faces grouped by
+// the edges they share (a cut along faces' edges that lie on a cutter parts the faces on either side).
 using System;
 using System.Collections.Generic;
 using System.Linq;
