@@ -243,9 +243,19 @@ namespace Grasshopper.Kernel
         public virtual void ClearData() { ClearRuntimeMessages(); Phase = GH_SolutionPhase.Blank; }
         public virtual bool DependsOn(IGH_ActiveObject potentialSource) => false;
 
-        /// <summary>Marks the object (and what depends on it) as needing a new solution, and starts one when asked.</summary>
+        /// <summary>
+        /// Marks the object (and what depends on it) as needing a new solution, and starts one when asked.
+        /// Asked while the document is solving, it does not start a solution inside the running one: the
+        /// document schedules the next solution, which expires the object first (a simulation that expires
+        /// itself each time it is solved runs one step each time the host runs the scheduled solution).
+        /// </summary>
         public override void ExpireSolution(bool recompute)
         {
+            if (recompute && m_document != null && m_document.SolutionState == GH_ProcessStep.Process)
+            {
+                m_document.ScheduleSolution(1, d => ExpireSolution(false));
+                return;
+            }
             ClearData();
             ExpireDownStreamObjects();
             m_attributes?.ExpireLayout();

@@ -85,36 +85,9 @@ namespace Rhino.Geometry
         public bool Smooth(double smoothFactor, bool bXSmooth, bool bYSmooth, bool bZSmooth, bool bFixBoundaries, SmoothingCoordinateSystem coordinateSystem) =>
             Smooth(smoothFactor, bXSmooth, bYSmooth, bZSmooth, bFixBoundaries, coordinateSystem, Plane.WorldXY);
 
-        /// <summary>
-        /// One Laplacian step: each vertex moves the factor of the way to the average of its neighbours,
-        /// only along the chosen axes (world axes, or the plane's for CPlane); boundary vertices stay when fixed.
-        /// </summary>
-        public bool Smooth(double smoothFactor, bool bXSmooth, bool bYSmooth, bool bZSmooth, bool bFixBoundaries, SmoothingCoordinateSystem coordinateSystem, Plane plane)
-        {
-            if (m_vertices.Count == 0) return false;
-            Plane axes = coordinateSystem == SmoothingCoordinateSystem.CPlane ? plane : Plane.WorldXY;
-            bool[] naked = GetNakedEdgePointStatus();
-            int[] topo = TopologyIds();
-            List<int>[] neighbours = Enumerable.Range(0, m_vertices.Count).Select(_ => new List<int>()).ToArray();
-            foreach ((int a, int b) in EdgeFaces().Keys) { neighbours[a].Add(b); neighbours[b].Add(a); }
-            Point3f[] result = m_vertices.ToArray();
-            for (int v = 0; v < m_vertices.Count; v++)
-            {
-                int i = topo[v];
-                if (neighbours[i].Count == 0 || (bFixBoundaries && naked[i])) continue;
-                Vector3d sum = Vector3d.Zero;
-                foreach (int j in neighbours[i]) sum += new Vector3d(m_vertices[j]);
-                Vector3d move = (sum / neighbours[i].Count - new Vector3d(m_vertices[i])) * smoothFactor;
-                Vector3d kept = (bXSmooth ? (move * axes.XAxis) * axes.XAxis : Vector3d.Zero)
-                              + (bYSmooth ? (move * axes.YAxis) * axes.YAxis : Vector3d.Zero)
-                              + (bZSmooth ? (move * axes.ZAxis) * axes.ZAxis : Vector3d.Zero);
-                result[v] = (Point3f)((Point3d)m_vertices[i] + kept);
-            }
-            m_vertices.Clear();
-            m_vertices.AddRange(result);
-            if (m_normals.Count > 0 || m_faceNormals.Count > 0) RebuildNormals();
-            return true;
-        }
+        /// <summary>One Laplacian step on every vertex (see the overload that takes the vertices).</summary>
+        public bool Smooth(double smoothFactor, bool bXSmooth, bool bYSmooth, bool bZSmooth, bool bFixBoundaries, SmoothingCoordinateSystem coordinateSystem, Plane plane) =>
+            Smooth(Enumerable.Range(0, m_vertices.Count), smoothFactor, bXSmooth, bYSmooth, bZSmooth, bFixBoundaries, coordinateSystem, plane);
 
         /// <summary>Naked edges (topology vertex pairs), each in the direction its face runs it.</summary>
         internal List<(int, int)> NakedDirectedEdges()

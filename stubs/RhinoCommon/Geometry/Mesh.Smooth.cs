@@ -1,5 +1,5 @@
 // Stand-in for RhinoCommon (Rhino 3D's SDK), not the real library: Laplacian smoothing of the chosen
-// vertices of a mesh (the whole-mesh smoothing is in Mesh.Edit.cs).
+// vertices of a mesh.
 using System.Collections.Generic;
 using System.Linq;
 
