@@ -719,19 +719,12 @@ namespace Rhino.Geometry
             maxDistance = 0; maxDistanceParameterA = 0; maxDistanceParameterB = 0;
             minDistance = double.MaxValue; minDistanceParameterA = 0; minDistanceParameterB = 0;
             if (curveA == null || curveB == null) return false;
-            foreach (double ta in curveA.SampleParameters())
+            // each curve's samples against the other curve, as parameter pairs (on A, on B)
+            var pairs = curveA.SampleParameters().Select(ta => { curveB.ClosestPoint(curveA.PointAt(ta), out double tb); return (ta, tb); })
+                .Concat(curveB.SampleParameters().Select(tb => { curveA.ClosestPoint(curveB.PointAt(tb), out double ta); return (ta, tb); }));
+            foreach ((double ta, double tb) in pairs)
             {
-                Point3d p = curveA.PointAt(ta);
-                curveB.ClosestPoint(p, out double tb);
-                double d = p.DistanceTo(curveB.PointAt(tb));
-                if (d > maxDistance) { maxDistance = d; maxDistanceParameterA = ta; maxDistanceParameterB = tb; }
-                if (d < minDistance) { minDistance = d; minDistanceParameterA = ta; minDistanceParameterB = tb; }
-            }
-            foreach (double tb in curveB.SampleParameters())
-            {
-                Point3d p = curveB.PointAt(tb);
-                curveA.ClosestPoint(p, out double ta);
-                double d = p.DistanceTo(curveA.PointAt(ta));
+                double d = curveA.PointAt(ta).DistanceTo(curveB.PointAt(tb));
                 if (d > maxDistance) { maxDistance = d; maxDistanceParameterA = ta; maxDistanceParameterB = tb; }
                 if (d < minDistance) { minDistance = d; minDistanceParameterA = ta; minDistanceParameterB = tb; }
             }

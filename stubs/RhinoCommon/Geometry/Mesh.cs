@@ -181,6 +181,16 @@ namespace Rhino.Geometry
             return map;
         }
 
+        /// <summary>Renumbers every face's corners through the map (old vertex index to new).</summary>
+        internal void RemapFaces(int[] map)
+        {
+            for (int fi = 0; fi < m_faces.Count; fi++)
+            {
+                MeshFace f = m_faces[fi];
+                m_faces[fi] = new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]);
+            }
+        }
+
         public bool IsClosed => m_faces.Count > 0 && EdgeFaces().Values.All(l => l.Count == 2);
 
         public bool[] GetNakedEdgePointStatus()
@@ -626,11 +636,7 @@ namespace Rhino.Geometry.Collections
             bool changed = verts.Count != m_mesh.m_vertices.Count;
             m_mesh.m_vertices.Clear();
             m_mesh.m_vertices.AddRange(verts);
-            for (int fi = 0; fi < m_mesh.m_faces.Count; fi++)
-            {
-                MeshFace f = m_mesh.m_faces[fi];
-                m_mesh.m_faces[fi] = new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]);
-            }
+            m_mesh.RemapFaces(map);
             if (m_mesh.m_normals.Count > 0) m_mesh.RebuildNormals();
             m_mesh.m_colors.Clear();
             return changed;
@@ -654,11 +660,7 @@ namespace Rhino.Geometry.Collections
             int removed = used.Length - verts.Count;
             m_mesh.m_vertices.Clear(); m_mesh.m_vertices.AddRange(verts);
             m_mesh.m_normals.Clear(); m_mesh.m_normals.AddRange(normals);
-            for (int fi = 0; fi < m_mesh.m_faces.Count; fi++)
-            {
-                MeshFace f = m_mesh.m_faces[fi];
-                m_mesh.m_faces[fi] = new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]);
-            }
+            m_mesh.RemapFaces(map);
             return removed;
         }
 

@@ -138,11 +138,7 @@ namespace Grasshopper.Kernel.Data
         public bool PathExists(GH_Path path) => m_data.ContainsKey(path);
         public bool PathExists(params int[] path) => PathExists(new GH_Path(path));
 
-        public List<T> EnsurePath(GH_Path path)
-        {
-            if (!m_data.TryGetValue(path, out List<T> b)) { b = new List<T>(); m_data[new GH_Path(path)] = b; }
-            return b;
-        }
+        public List<T> EnsurePath(GH_Path path) => BranchTable.Ensure(m_data, path);
         public List<T> EnsurePath(params int[] path) => EnsurePath(new GH_Path(path));
 
         public void Append(T data) => Append(data, new GH_Path(0));
@@ -172,16 +168,7 @@ namespace Grasshopper.Kernel.Data
             m_data[path] = all;
         }
 
-        public void Graft(bool ignoreEmptyBranches)
-        {
-            List<KeyValuePair<GH_Path, List<T>>> old = m_data.ToList();
-            m_data.Clear();
-            foreach (var kv in old)
-            {
-                if (kv.Value.Count == 0 && !ignoreEmptyBranches) m_data[kv.Key] = new List<T>();
-                for (int i = 0; i < kv.Value.Count; i++) m_data[kv.Key.AppendElement(i)] = new List<T> { kv.Value[i] };
-            }
-        }
+        public void Graft(bool ignoreEmptyBranches) => BranchTable.Graft(m_data, ignoreEmptyBranches);
 
         /// <summary>Removes the path elements that every path shares.</summary>
         public void Simplify(GH_SimplificationMode mode)
@@ -217,6 +204,28 @@ namespace Grasshopper.Kernel.Data
         public override string ToString() => $"Tree (Paths={PathCount}, Data={DataCount})";
     }
 
+    /// <summary>What structures and data trees do alike to their path-ordered branches.</summary>
+    internal static class BranchTable
+    {
+        internal static List<T> Ensure<T>(SortedList<GH_Path, List<T>> data, GH_Path path)
+        {
+            if (!data.TryGetValue(path, out List<T> b)) { b = new List<T>(); data[new GH_Path(path)] = b; }
+            return b;
+        }
+
+        /// <summary>Puts every item in a branch of its own, its index appended to its path.</summary>
+        internal static void Graft<T>(SortedList<GH_Path, List<T>> data, bool ignoreEmptyBranches)
+        {
+            List<KeyValuePair<GH_Path, List<T>>> old = data.ToList();
+            data.Clear();
+            foreach (var kv in old)
+            {
+                if (kv.Value.Count == 0 && !ignoreEmptyBranches) data[kv.Key] = new List<T>();
+                for (int i = 0; i < kv.Value.Count; i++) data[kv.Key.AppendElement(i)] = new List<T> { kv.Value[i] };
+            }
+        }
+    }
+
     public enum GH_SimplificationMode { None = 0, CollapseLeadingOverlaps = 1, CollapseAllOverlaps = 2 }
 }
 
@@ -246,11 +255,7 @@ namespace Grasshopper
         public bool PathExists(GH_Path path) => m_data.ContainsKey(path);
         public bool PathExists(params int[] path) => PathExists(new GH_Path(path));
 
-        public List<T> EnsurePath(GH_Path path)
-        {
-            if (!m_data.TryGetValue(path, out List<T> b)) { b = new List<T>(); m_data[new GH_Path(path)] = b; }
-            return b;
-        }
+        public List<T> EnsurePath(GH_Path path) => BranchTable.Ensure(m_data, path);
         public List<T> EnsurePath(params int[] path) => EnsurePath(new GH_Path(path));
 
         public void Add(T data) => Add(data, new GH_Path(0));
@@ -264,16 +269,7 @@ namespace Grasshopper
 
         public void Flatten() => Flatten(new GH_Path(0));
         public void Flatten(GH_Path path) { List<T> all = AllData(); m_data.Clear(); m_data[path] = all; }
-        public void Graft(bool ignoreEmptyBranches)
-        {
-            var old = m_data.ToList();
-            m_data.Clear();
-            foreach (var kv in old)
-            {
-                if (kv.Value.Count == 0 && !ignoreEmptyBranches) m_data[kv.Key] = new List<T>();
-                for (int i = 0; i < kv.Value.Count; i++) m_data[kv.Key.AppendElement(i)] = new List<T> { kv.Value[i] };
-            }
-        }
+        public void Graft(bool ignoreEmptyBranches) => BranchTable.Graft(m_data, ignoreEmptyBranches);
 
         public IEnumerator<T> GetEnumerator() => AllData().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
