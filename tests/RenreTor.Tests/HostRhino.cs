@@ -3,7 +3,6 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
@@ -33,11 +32,7 @@ namespace RenreTor.Tests
         internal static void Click(IGH_DocumentObject obj, PointF point)
         {
             GH_Canvas canvas = new GH_Canvas { Document = obj.OnPingDocument() };
-            try
-            {
-                canvas.SendMouseDown(point, MouseButtons.Left);
-                canvas.SendMouseUp(point, MouseButtons.Left);
-            }
+            try { canvas.ClickAt(point); }
             finally { Instances.ActiveCanvas = null; }
         }
 
