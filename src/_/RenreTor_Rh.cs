@@ -243,7 +243,7 @@ namespace RenreTor.Rh
                     foreach (GeometryBase g in item.Geometries)
                     {
                         GeometryBase dupl = g.Duplicate();
-                        dupl.Transform(t);
+                        dupl.Transform(t * Transform.Translation(Point3d.Origin - item.BasePoint));
                         res.Add(dupl);
                     }
                 }

@@ -88,8 +88,7 @@ namespace TalvaRel
                                 Param_Brep p1 = new Param_Brep();
                                 p1.CreateAttributes();
 
-                                foreach (GH_Brep brep in newData)
-                                    p1.SetPersistentData(brep);
+                                p1.SetPersistentData(newData);
 
                                 p1.Attributes.Pivot = new PointF(newX, newYDataIcon);
                                 p1.Attributes.ExpireLayout();
@@ -119,8 +118,7 @@ namespace TalvaRel
                                 Param_Surface p1 = new Param_Surface();
                                 p1.CreateAttributes();
 
-                                foreach (GH_Brep brep in newData)
-                                    p1.SetPersistentData(brep);
+                                p1.SetPersistentData(newData);
 
                                 p1.Attributes.Pivot = new PointF(newX, newYDataIcon);
                                 p1.Attributes.ExpireLayout();
@@ -134,8 +132,7 @@ namespace TalvaRel
                             {
                                 Param_Curve p1 = new Param_Curve();
                                 p1.CreateAttributes();
-                                foreach (GH_Curve crv in newData)
-                                    p1.SetPersistentData(crv);
+                                p1.SetPersistentData(newData);
                                 p1.Attributes.Pivot = new PointF(newX, newYDataIcon);
                                 p1.Attributes.ExpireLayout();
 
@@ -149,8 +146,7 @@ namespace TalvaRel
                                 Param_Point p1 = new Param_Point();
                                 p1.CreateAttributes();
 
-                                foreach (GH_Point point in newData)
-                                    p1.SetPersistentData(point);
+                                p1.SetPersistentData(newData);
 
                                 p1.Attributes.Pivot = new PointF(newX, newYDataIcon);
                                 p1.Attributes.ExpireLayout();
@@ -165,8 +161,7 @@ namespace TalvaRel
                                 Param_Mesh p1 = new Param_Mesh();
                                 p1.CreateAttributes();
 
-                                foreach (GH_Mesh mesh in newData)
-                                    p1.SetPersistentData(mesh);
+                                p1.SetPersistentData(newData);
 
                                 p1.Attributes.Pivot = new PointF(newX, newYDataIcon);
                                 p1.Attributes.ExpireLayout();

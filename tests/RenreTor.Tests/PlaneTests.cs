@@ -77,7 +77,7 @@ namespace RenreTor.Tests
                 viewport.SetConstructionPlane(side);
                 canvas.SendMouseDoubleClick(middle, MouseButtons.Left);
                 Host.SamePlane(side, ((GH_Plane)placed.PersistentData.AllData(true).Single()).Value);
-                set.Solve();   // the parameter gives its new plane from the next solution on
+                set.OnPingDocument().RunScheduledSolution();   // the getters, expired by Set CPlane, solve again
                 Host.SamePlane(side, xy.Out<Plane>(0).Single());
             }
             finally { Instances.ActiveCanvas = null; }

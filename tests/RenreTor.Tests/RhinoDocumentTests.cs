@@ -109,11 +109,12 @@ namespace RenreTor.Tests
             var c = Host.Place("Scatter From Library").Wire(0, planes.Cast<object>().ToArray()).Wire(2, "Trees").Wire(5, 1.0).Wire(6, path).Solve();
             Assert.Equal(new object[] { "2 library items read", "2 library items from layer Trees" }, c.Out(0));
             Assert.Contains("1 Trees: 1 block instances, 1 objects, 1 block parts", c.Out(1));
-            // each plane gets the pine (scaled 2) or the loose line, moved from the world origin to the plane
+            // each plane gets the pine (scaled 2) or the loose line, moved from its base point to the plane as the bake does
+            // (the loose line's base point is the bottom centre of its box, 7.5,7,0)
             var starts = c.Out(2).Cast<Curve>().Select(k => (k.PointAtStart, k.PointAtEnd - k.PointAtStart)).ToList();
             Assert.Equal(3, starts.Count);
             Assert.All(starts, s => Assert.True(s.Item2 == new Vector3d(0, 0, 2) || s.Item2 == new Vector3d(1, 0, 0)));
-            Assert.Equal(new[] { 100.0, 200.0, 300.0 }, starts.Select(s => s.Item1.X - (s.Item2.Z > 0 ? 0 : 7)).OrderBy(x => x));
+            Assert.Equal(planes.Select(p => p.Origin), starts.Select(s => s.Item1 + (s.Item2.Z > 0 ? Vector3d.Zero : new Vector3d(0.5, 0, 0))).OrderBy(q => q.X));
         }
 
         [Fact]
@@ -159,20 +160,27 @@ namespace RenreTor.Tests
         public void InternaliseReplacesReferencedGeometryByInternalData()
         {
             RhinoDoc doc = Host.NewRhinoDoc();
-            Guid id = doc.Objects.Add(new LineCurve(Point3d.Origin, new Point3d(2, 0, 0)), null);
+            Guid[] ids = new[] { 2, 3 }.Select(x => doc.Objects.Add(new LineCurve(Point3d.Origin, new Point3d(x, 0, 0)), null)).ToArray();
+            Guid pointId = doc.Objects.Add(new Point(new Point3d(1, 2, 3)), null);
             IGH_Param p = Host.PlaceParam("Internalise");
             Param_Curve curves = new Param_Curve();
-            curves.SetPersistentData(new GH_Curve((Curve)doc.Objects.FindGeometry(id)) { ReferenceID = id });
+            curves.SetPersistentData(ids.Select(id => new GH_Curve((Curve)doc.Objects.FindGeometry(id)) { ReferenceID = id }).ToArray());
+            Param_Point points = new Param_Point();
+            points.SetPersistentData(new GH_Point(new Point3d(1, 2, 3)) { ReferenceID = pointId });
             p.OnPingDocument().AddObject(curves, false);
+            p.OnPingDocument().AddObject(points, false);
             p.OnPingDocument().NewSolution(true);
             Assert.Equal("No referenced geometry internalised", p.VolatileData.AllData(true).Single().ToString());
 
             Host.Click(p, Host.Middle(p, "buttonLabel"));
             IGH_Param source = Assert.Single(curves.Sources);
-            GH_Curve internal_ = (GH_Curve)source.VolatileData.AllData(true).Single();
-            Assert.False(internal_.IsReferencedGeometry);
-            Assert.Equal(2, internal_.Value.GetLength(), 9);
-            Assert.Equal("1 parameters internalised", p.VolatileData.AllData(true).Single().ToString());
+            var internal_ = source.VolatileData.AllData(true).Cast<GH_Curve>().ToList();
+            Assert.All(internal_, k => Assert.False(k.IsReferencedGeometry));
+            Assert.Equal(new[] { 2.0, 3.0 }, internal_.Select(k => k.Value.GetLength()));
+            GH_Point point = (GH_Point)Assert.Single(points.Sources).VolatileData.AllData(true).Single();
+            Assert.False(point.IsReferencedGeometry);
+            Assert.Equal(new Point3d(1, 2, 3), point.Value);
+            Assert.Equal("2 parameters internalised", p.VolatileData.AllData(true).Single().ToString());
         }
 
         [Fact]

@@ -83,6 +83,7 @@ namespace RenreTor.Pln {
                 if(input != null) {
                     input.PersistentData.Clear();
                     input.SetPersistentData(plane);
+                    input.ExpireSolution(false);
                 }
             }
 

@@ -179,13 +179,13 @@ namespace Grasshopper.Kernel.Types
     {
         public GH_Point() { m_value = Point3d.Origin; }
         public GH_Point(Point3d point) : base(point) { }
-        public GH_Point(GH_Point other) : base(other.m_value) { }
+        public GH_Point(GH_Point other) : base(other.m_value) { ReferenceID = other.ReferenceID; }
         public override bool IsValid => m_value.IsValid;
         public override string TypeName => "Point";
         public override string TypeDescription => "A 3D point";
         public override BoundingBox Boundingbox => new BoundingBox(m_value, m_value);
         public override BoundingBox GetBoundingBox(Rhino.Geometry.Transform xform) { Point3d p = m_value; p.Transform(xform); return new BoundingBox(p, p); }
-        public override IGH_GeometricGoo DuplicateGeometry() => new GH_Point(m_value);
+        public override IGH_GeometricGoo DuplicateGeometry() => new GH_Point(this);
         public override IGH_GeometricGoo Transform(Rhino.Geometry.Transform xform) { Point3d p = m_value; p.Transform(xform); return new GH_Point(p); }
         public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{{{0}, {1}, {2}}}", m_value.X, m_value.Y, m_value.Z);
     }
