@@ -37,7 +37,7 @@ namespace TalvaRel
 
             if (mesh != null)
             {
-                calreRa.Modify.AddNgons(ref mesh, distanceT, angleT);
+                calreRa.Modify.AddNgons(ref mesh, Rhino.RhinoMath.ToRadians(angleT), distanceT);
                 DA.SetData(0, mesh);
             }
         }

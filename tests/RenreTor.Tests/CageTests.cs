@@ -41,6 +41,9 @@ namespace RenreTor.Tests
             BoundingBox mesh = ((Mesh)geo[2]).GetBoundingBox(true), brep = ((Brep)geo[3]).GetBoundingBox(true);
             Assert.Equal(new Point3d(2, 1, 1.5), mesh.Max);
             Assert.Equal(new[] { new Point3d(2, 1, 1.5), new Point3d(4, 2, 4) }, new[] { brep.Min, brep.Max });
+            // the wired mesh itself is left alone for the source's other consumers
+            var source = (Mesh)edit.Params.Input[2].Sources[0].VolatileData.AllData(false).ElementAt(2).ScriptVariable();
+            Assert.Equal(new Point3d(1, 1, 1), source.GetBoundingBox(true).Max);
 
             ((Param_GenericObject)edit.Params.Input[2].Sources[0]).SetPersistentData(new Point3d(2, 2, 2));
             Assert.Equal(new Point3d(4, 2, 4), (Point3d)edit.Solve().Out(0).Single());

@@ -105,6 +105,10 @@ namespace RenreTor.Tests
                 canvas.ClickAt(new PointF(170, 115));   // the "Curves" folder
                 canvas.ClickAt(new PointF(125, 210));   // its example
                 Assert.Same(canvas, Instances.ActiveCanvas);
+                canvas.Refresh();                       // its preview picture is drawn, framed, beside the browser
+                RectangleF head = example.Attributes.Bounds;
+                Point pin = Point.Round(canvas.Viewport.ProjectPoint(new PointF(head.Right + 20, head.Bottom + 105)));
+                Assert.NotEqual(GH_Skin.canvas_back.ToArgb(), canvas.Image.GetPixel(pin.X, pin.Y).ToArgb());
                 canvas.ClickAt(new PointF(110, 150));   // Open
 
                 GH_Panel panel = doc.Objects.OfType<GH_Panel>().Single();

@@ -79,7 +79,7 @@ namespace RenreTor.Tests
             var c = Host.Place("Face To Screen").Wire(0, true).Wire(1, 0.0);
             try
             {
-                c.Solve();
+                c.Solve().Solve(); // solving again keeps each object registered once
                 Assert.Equal("2 objects", c.Message);
 
                 var viewport = doc.Views.ActiveView.ActiveViewport;

@@ -141,7 +141,7 @@ namespace Browser
             int column;
             if (state == BrowserState.Expanded)
             {
-                if (browser.HasSelection())
+                if (!browser.HasSelection())
                     preview.ClearPreview();
                 if (browser.CurrentFolder() != null)
                 {

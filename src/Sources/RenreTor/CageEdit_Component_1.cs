@@ -78,7 +78,7 @@ namespace RenreTor.Trans
                 if (DA.GetDataList(2, inGeo))
                 {
                     IGH_Goo socketFrom = inGeo[0];
-                    var geo = TalvaRel.brasaRo.Cast.CastToGeometryBase(inGeo, true);
+                    var geo = TalvaRel.brasaRo.Cast.CastToGeometryBase(inGeo, true).ConvertAll(g => g.Duplicate());
 
 
                     var sockets = new TalvaRel.fenreNo.CageEdit();

@@ -33,6 +33,11 @@ namespace 촤
             {
                 lg = new 쵧();
             }
+            lg.centers.Clear();
+            lg.directions.Clear();
+            lg.objectIds.Clear();
+            lg.attributes.Clear();
+            lg.geometries.Clear();
         }
         public void 촤(Guid id)
         {
