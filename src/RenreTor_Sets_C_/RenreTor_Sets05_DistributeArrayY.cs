@@ -51,14 +51,14 @@ namespace RenreTor.Sets
 			{
 				worldBox.Union(item.GetBoundingBox(plane));
 			}
-			plane.Origin = worldBox.PointAt(0.0, 0.0, 0.0);
+			plane.Origin = plane.PointAt(worldBox.Min.X, worldBox.Min.Y, worldBox.Min.Z);
 			if (num < 1)
 			{
 				num = 1;
 			}
 			double num2 = 1.0 / (double)num;
 			Transform transform = Transform.Scale(plane, 1.0, num2, 1.0);
-			Vector3d intervalVector = worldBox.PointAt(0.0, num2, 0.0) - worldBox.PointAt(0.0, 0.0, 0.0);
+			Vector3d intervalVector = plane.YAxis * (worldBox.Diagonal.Y * num2);
 			DataTree<GeometryBase> dataTree = new DataTree<GeometryBase>();
 			List<GH_Path> list = new List<GH_Path>();
 			for (int i = 0; i < num; i++)

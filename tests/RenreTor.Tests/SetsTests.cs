@@ -69,6 +69,22 @@ namespace RenreTor.Tests
         }
 
         [Fact]
+        public void DistributeArraysDivideAlongTheirPlaneWhereverItLies()
+        {
+            // the plane's X, Y and Z run along world Y, Z and X: each component splits the box along its axis
+            var plane = new Plane(new Point3d(100, 50, -10), Vector3d.YAxis, Vector3d.ZAxis);
+            var line = new LineCurve(new Point3d(0, 0, 0), new Point3d(6, 4, 2));
+            foreach (var (name, axis, size) in new[] { ("X", 1, 4), ("Y", 2, 2), ("Z", 0, 6) })
+            {
+                var c = Host.Place("Distribute Array " + name).Wire(0, line).Wire(1, 2).Wire(2, plane).Solve();
+                BoundingBox second = Box(c.Branch(0, 1)[0]);
+                Assert.Equal(size / 2.0, second.Min[axis], 6);
+                Assert.Equal(size, second.Max[axis], 6);
+                Assert.Equal(new Point3d(6, 4, 2)[(axis + 1) % 3], second.Max[(axis + 1) % 3], 6);
+            }
+        }
+
+        [Fact]
         public void EveryTwoPairsNeighboursAndWarnsOnShortBranches()
         {
             var c = Host.Place("Every Two").WireTree(0, new object[] { 1, 2, 3 }, new object[] { 7 }).Solve();
