@@ -259,6 +259,8 @@ namespace RenreTor.Block
                 foreach (GeometryBase curve in instanceCurves)
                     화면표시.Union(curve.GetBoundingBox(false));
                 DA.SetDataList(0, instanceCurves);
+                basePlane.Transform(transform);
+                DA.SetData(1, basePlane);
                 return;
             }
         }

@@ -131,6 +131,7 @@ namespace RenreTor.Tests
             Garden(out _, out InstanceDefinition tree);
             var c = Host.Place("PreviewBlock").Wire(0, new InstanceReferenceGeometry(tree.Id, Move10)).Solve();
             Assert.Equal(new[] { new Point3d(10, 0, 0), new Point3d(10, 0, 5) }, Ends(c.Out(0).Single()));
+            Assert.Equal(new Point3d(10, 0, 0), ((Plane)c.Out(1).Single()).Origin);
 
             ToolStripDropDown menu = new Grasshopper.GUI.Canvas.GH_Canvas { Document = c.OnPingDocument() }.GetObjectMenu(c);
             try
