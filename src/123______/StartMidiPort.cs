@@ -80,7 +80,7 @@ namespace TalvaRel.Midi
 
         public uint GetNowMiliseconds()
         {
-            return (UInt32)System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime.TotalMilliseconds;
+            return (UInt32)Environment.TickCount;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace RenreTor.Tests
             return c;
         }
 
-        internal static double CpuMilliseconds() => Process.GetCurrentProcess().TotalProcessorTime.TotalMilliseconds;
+        internal static double ClockMilliseconds() => Stopwatch.GetTimestamp() * 1000.0 / Stopwatch.Frequency;
     }
 
     public class MidiTests
@@ -50,18 +50,18 @@ namespace RenreTor.Tests
                 "80 43 00   # G4 up, held on by the pedal\n";
             Host.WithMidiDevice(played, () =>
             {
-                // Strengths fade with the process's processor time since the key went down: by (1 - t / 3000 ms)^4.
+                // Strengths fade with the time since the key went down: by (1 - t / 3000 ms)^4.
                 Func<double, double> fade = ms => Math.Pow(1 - ms / 3000, 4);
-                double t0 = Host.CpuMilliseconds();
+                double t0 = Host.ClockMilliseconds();
                 var c = Host.Place("Connect MIDI").Wire(0, true).Wire(1, 50).Solve();
-                double t1 = Host.CpuMilliseconds();
+                double t1 = Host.ClockMilliseconds();
                 try
                 {
                     Assert.Equal("Reading MIDI", c.Message);
                     Assert.Empty(c.Out(0));
 
                     var keys = c.RunScheduled().Out<int>(0);
-                    double most = Host.CpuMilliseconds() - t0 + 1;
+                    double most = Host.ClockMilliseconds() - t0 + 1;
                     Assert.Equal(88, keys.Count);
                     Assert.InRange(keys[39], (int)(78 * fade(most)), 78);
                     Assert.Equal(100, keys[43]);
@@ -69,13 +69,10 @@ namespace RenreTor.Tests
                     Assert.Equal(new[] { 39, 43, 46 }, Enumerable.Range(0, 88).Where(i => keys[i] != 0));
                     Assert.Equal(new object[] { true }, c.Out(1));
 
-                    // A key let go shows its peak once; keys held, by hand or by the pedal, go on fading.
-                    while (Host.CpuMilliseconds() < t1 + 300) { }
-                    var next = c.RunScheduled().Out<int>(0);
-                    most = Host.CpuMilliseconds() - t0 + 1;
-                    Assert.Equal(0, next[43]);
-                    Assert.InRange(next[39], (int)(78 * fade(most)), (int)(78 * fade(299)));
-                    Assert.InRange(next[46], (int)(62 * fade(most)), (int)(62 * fade(299)));
+                    // A key let go shows its peak once; keys held, by hand or by the pedal, have faded out after 3000 ms
+                    // of the clock, however little the process has run meanwhile.
+                    System.Threading.Thread.Sleep((int)Math.Max(0, t1 + 3100 - Host.ClockMilliseconds()));
+                    Assert.Equal(new int[88], c.RunScheduled().Out<int>(0).ToArray());
 
                     c.Params.Input[0].RemoveAllSources();
                     c.Wire(0, false).Solve();
