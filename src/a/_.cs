@@ -56,6 +56,7 @@ namespace 촤 {
       }
       TrimmedSegment[] segments = bisectors.Select(line => new TrimmedSegment(line)).ToArray();
       FindJunctions(segments);
+      DA.SetDataList(0, segments.Select(segment => segment.ToLine()));
     }
 
     private Point3d[] FindJunctions(TrimmedSegment[] segments) {

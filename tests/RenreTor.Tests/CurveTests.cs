@@ -292,5 +292,15 @@ namespace RenreTor.Tests
             var bent = Host.Place("Roof Lines").Wire(0, Loop(new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 6, 3), new Point3d(0, 6, 0))).Solve();
             Assert.Contains("not planar", bent.Messages(GH_RuntimeMessageLevel.Error).Single());
         }
+
+        [Fact]
+        public void RoofLinesGivesTheCornerBisectors()
+        {
+            Point3d[] corners = { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 6, 0), new Point3d(0, 6, 0) };
+            var lines = Host.Place("Roof Lines").Wire(0, Loop(corners)).Wire(1, 0.01).Solve().Out<LineCurve>(0).Select(l => l.Line).ToList();
+            Assert.Equal(4, lines.Count);
+            // each runs through a corner of the outline, halfway between its two sides (at 45° to them)
+            Assert.All(corners, p => Assert.Contains(lines, l => l.DistanceTo(p, true) < 1e-9 && Math.Abs(Math.Abs(l.Direction.X) - Math.Abs(l.Direction.Y)) < 1e-9));
+        }
     }
 }
