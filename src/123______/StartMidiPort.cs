@@ -129,7 +129,7 @@ namespace TalvaRel.Midi
                         uint wroteTime = this.keyPressTimes[i];
 
                         double w = 1.0 - (thisTime - wroteTime) / 3000.0;
-                        w = w * w * w * w;
+                        w = w <= 0.0 ? 0.0 : w * w * w * w;
 
                         if (w <= 0.0)
                         {

@@ -69,9 +69,9 @@ namespace RenreTor.Tests
                     Assert.Equal(new[] { 39, 43, 46 }, Enumerable.Range(0, 88).Where(i => keys[i] != 0));
                     Assert.Equal(new object[] { true }, c.Out(1));
 
-                    // A key let go shows its peak once; keys held, by hand or by the pedal, have faded out after 3000 ms
-                    // of the clock, however little the process has run meanwhile.
-                    System.Threading.Thread.Sleep((int)Math.Max(0, t1 + 3100 - Host.ClockMilliseconds()));
+                    // A key let go shows its peak once; keys held, by hand or by the pedal, fade out after 3000 ms and stay out
+                    // (read at 4500 ms of the clock), however little the process has run meanwhile.
+                    System.Threading.Thread.Sleep((int)Math.Max(0, t1 + 4500 - Host.ClockMilliseconds()));
                     Assert.Equal(new int[88], c.RunScheduled().Out<int>(0).ToArray());
 
                     c.Params.Input[0].RemoveAllSources();
