@@ -621,6 +621,24 @@ namespace Rhino.Geometry.Collections
         public int[] GetVertexFaces(int vertexIndex) =>
             Enumerable.Range(0, m_mesh.m_faces.Count).Where(fi => m_mesh.m_faces[fi].Indices().Contains(vertexIndex)).ToArray();
 
+        /// <summary>Moves each vertex within distance of an earlier one onto it; returns how many moved.</summary>
+        public int Align(double distance, IEnumerable<bool> whichVertices)
+        {
+            bool[] which = whichVertices?.ToArray();
+            int moved = 0;
+            for (int i = 0; i < m_mesh.m_vertices.Count; i++)
+            {
+                if (which != null && !which[i]) continue;
+                for (int j = 0; j < i; j++)
+                {
+                    if ((which != null && !which[j]) || m_mesh.m_vertices[i].DistanceTo(m_mesh.m_vertices[j]) > distance) continue;
+                    if (m_mesh.m_vertices[i] != m_mesh.m_vertices[j]) { m_mesh.m_vertices[i] = m_mesh.m_vertices[j]; moved++; }
+                    break;
+                }
+            }
+            return moved;
+        }
+
         /// <summary>Merges vertices at the same location, renumbering the faces.</summary>
         public bool CombineIdentical(bool ignoreNormals, bool ignoreAdditional)
         {

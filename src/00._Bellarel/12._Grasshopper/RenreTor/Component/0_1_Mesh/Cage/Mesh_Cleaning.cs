@@ -16,7 +16,7 @@ namespace RenreTor.Utility
         {
             if (lengthWeldtol > 0)
             {
-                mesh.Weld(lengthWeldtol);
+                mesh.Vertices.Align(lengthWeldtol, null);
                 mesh.Vertices.CombineIdentical(false, true);
             }
 
