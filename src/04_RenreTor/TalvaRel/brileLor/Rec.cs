@@ -59,7 +59,7 @@ namespace TalvaRel.brileLor
                 (rec_cp1t, rec_cp0t) = (rec_cp0t, rec_cp1t);
             }
 
-            var rec_cp_half_length = (rec_cp1t + rec_cp0t) / 2;
+            var rec_cp_half_length = OppositeEdgesMidParameter(rec_cp0t, rec_cp1t);
 
             if (rec_cp_half_length > 1 && rec_cp_half_length < 2)
             {
@@ -153,7 +153,7 @@ namespace TalvaRel.brileLor
                 (rec_cp1t, rec_cp0t) = (rec_cp0t, rec_cp1t);
             }
 
-            var rec_cp_half_length = (rec_cp1t + rec_cp0t) / 2;
+            var rec_cp_half_length = OppositeEdgesMidParameter(rec_cp0t, rec_cp1t);
 
             if (rec_cp_half_length > 1 && rec_cp_half_length < 2)
             {
@@ -213,6 +213,14 @@ namespace TalvaRel.brileLor
             {
                 return false;
             }
+        }
+
+        private static double OppositeEdgesMidParameter(double t0, double t1)
+        {
+            var mid = (t0 + t1) / 2;
+            if (mid > 1 && mid < 2 && (t0 > 1 || t1 < 2 || t1 > 3)) return -1;
+            if (mid >= 2 && mid < 3 && (t0 < 1 || t0 > 2 || t1 < 3)) return -1;
+            return mid;
         }
 
         public static void MakeVertical(ref Polyline pl)
