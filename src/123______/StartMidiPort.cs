@@ -215,7 +215,7 @@ namespace TalvaRel.Midi
                         NoteOff(noteNo);
                     }
                 }
-                else if (status == CONTROL_CHANGE)
+                else if (status == CONTROL_CHANGE && ((dwParam1 >> 8) & 0xFF) == 64)
                 {
 
                     var value = velocity > 4169816;
