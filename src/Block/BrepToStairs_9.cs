@@ -105,6 +105,8 @@ namespace RenreTor.Archi
                         foreach (BrepFace face in brep.Faces)
                         {
                             Brep temp = face.CreateExtrusion(new LineCurve(Point3d.Origin, Point3d.Origin - move_vector), true);
+                            if (temp == null)
+                                continue;
                             temp.MergeCoplanarFaces(0.001);
                             array.Add(temp);
                         }
