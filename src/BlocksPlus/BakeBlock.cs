@@ -96,13 +96,14 @@ namespace RenreTor
       tooltipTitle = Localization.Strings.TooltipTitle();
       #endregion
 
-      GH_Structure<IGH_Goo> tree;
-      if (!DA.GetDataTree(0, out tree)) return;
-      if (tree.DataCount == 0) return;
-
       _refs.Clear();
       _map.Clear();
       _bounds = BoundingBox.Empty;
+      UserStrings.Clear();
+
+      GH_Structure<IGH_Goo> tree;
+      if (!DA.GetDataTree(0, out tree)) return;
+      if (tree.DataCount == 0) return;
       int groupIndex = 0;
       foreach (List<IGH_Goo> branch in tree.Branches)
       {
