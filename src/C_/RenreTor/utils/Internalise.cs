@@ -103,10 +103,7 @@ namespace RenreTor
               Param_Brep obj = new Param_Brep();
               obj.CreateAttributes();
 
-              foreach (GH_Brep brep in data)
-              {
-                obj.SetPersistentData(brep);
-              }
+              obj.SetPersistentData(data);
 
               obj.Attributes.Pivot = new PointF(ypos, yheight);
               obj.Attributes.ExpireLayout();
@@ -133,10 +130,7 @@ namespace RenreTor
             {
               Param_Surface obj = new Param_Surface();
               obj.CreateAttributes();
-              foreach (GH_Brep brep in data)
-              {
-                obj.SetPersistentData(brep);
-              }
+              obj.SetPersistentData(data);
               obj.Attributes.Pivot = new PointF(ypos, yheight);
               obj.Attributes.ExpireLayout();
               internalised.Add(obj);
@@ -149,10 +143,7 @@ namespace RenreTor
             {
               Param_Curve obj = new Param_Curve();
               obj.CreateAttributes();
-              foreach (GH_Curve curve in data)
-              {
-                obj.SetPersistentData(curve);
-              }
+              obj.SetPersistentData(data);
               obj.Attributes.Pivot = new PointF(ypos, yheight);
               obj.Attributes.ExpireLayout();
               internalised.Add(obj);
@@ -165,10 +156,7 @@ namespace RenreTor
             {
               Param_Point obj = new Param_Point();
               obj.CreateAttributes();
-              foreach (GH_Point pt in data)
-              {
-                obj.SetPersistentData(pt);
-              }
+              obj.SetPersistentData(data);
               obj.Attributes.Pivot = new PointF(ypos, yheight);
               obj.Attributes.ExpireLayout();
               internalised.Add(obj);
@@ -181,10 +169,7 @@ namespace RenreTor
             {
               Param_Mesh obj = new Param_Mesh();
               obj.CreateAttributes();
-              foreach (GH_Mesh mesh in data)
-              {
-                obj.SetPersistentData(mesh);
-              }
+              obj.SetPersistentData(data);
               obj.Attributes.Pivot = new PointF(ypos, yheight);
               obj.Attributes.ExpireLayout();
               internalised.Add(obj);
