@@ -110,7 +110,7 @@ namespace RenreTor
         }
       }
 
-      return returnValue;
+      return double.NaN;
     }
 
     protected override System.Drawing.Bitmap Icon
