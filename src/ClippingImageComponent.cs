@@ -518,7 +518,8 @@ namespace RenreTor.Rh
                 var disp_image = Owner.m_image;
                 if (disp_image.Size.Width == 2)
                 {
-                    graphics.DrawImage(get_dummy_background_image_help(Strings.DropImageHint()), m_image_button);// dummy   
+                    using (var dummy_image = get_dummy_background_image_help(Strings.DropImageHint()))
+                        graphics.DrawImage(dummy_image, m_image_button);// dummy
                     graphics.DrawRectangle(left_pen, m_image_button.X, m_image_button.Y, m_image_button.Width, m_image_button.Height);
                 }
                 else
