@@ -122,8 +122,16 @@ namespace TalvaRel
 				}
 
 			}
-			var forwardCurves = Rhino.Geometry.Curve.JoinCurves(Curves.Offset(Rhino.Geometry.Plane.WorldXY, rw, 0.1, Rhino.Geometry.CurveOffsetCornerStyle.Sharp));
-			var backCurves = Rhino.Geometry.Curve.JoinCurves(Curves.Offset(Rhino.Geometry.Plane.WorldXY, -rw, 0.1, Rhino.Geometry.CurveOffsetCornerStyle.Sharp));
+			var forwardCurves = Rhino.Geometry.Curve.JoinCurves(Curves.Offset(Rhino.Geometry.Plane.WorldXY, rw, 0.1, Rhino.Geometry.CurveOffsetCornerStyle.Sharp) ?? new Curve[0]);
+			var backCurves = Rhino.Geometry.Curve.JoinCurves(Curves.Offset(Rhino.Geometry.Plane.WorldXY, -rw, 0.1, Rhino.Geometry.CurveOffsetCornerStyle.Sharp) ?? new Curve[0]);
+
+			if (forwardCurves.Length == 0 || backCurves.Length == 0)
+			{
+				AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, RG.Globals.noVaild);
+				Message = RG.Globals.noVaild_L;
+				DA.SetDataList(2, Rails);
+				return;
+			}
 
 			if(forwardCurves.Length>1|| backCurves.Length > 1)
 			{
