@@ -55,7 +55,8 @@ namespace TalvaRel
 				global.Union(geo.GetBoundingBox(pl));
 			}
 
-			pl.Origin = global.PointAt(0, 0, 0);
+			var localOrigin = global.PointAt(0, 0, 0);
+			pl.Origin = pl.PointAt(localOrigin.X, localOrigin.Y, localOrigin.Z);
 
 			if (ColumnCount < 1) ColumnCount = 1;
 
@@ -63,7 +64,8 @@ namespace TalvaRel
 
 			var transform = Rhino.Geometry.Transform.Scale(pl, scale, 1, 1);
 
-			var dis = global.PointAt(scale, 0, 0) - global.PointAt(0,0,0);
+			var localDis = global.PointAt(scale, 0, 0) - global.PointAt(0,0,0);
+			var dis = pl.XAxis * localDis.X + pl.YAxis * localDis.Y + pl.ZAxis * localDis.Z;
 
 			var dataTree = new Grasshopper.DataTree<GeometryBase>();
 
