@@ -78,6 +78,7 @@ namespace RenreTor.Block {
             DA.GetData(3, ref basePoint);
             List<GeometryBase> cs = new List<GeometryBase>();
             foreach (var o in objs) {
+                if (o == null) continue;
                 if (o.CastTo(out GeometryBase geo)) {
                     cs.Add(geo);
                 }
@@ -130,6 +131,7 @@ namespace RenreTor.Block {
                                 );
                             }
                             else {
+                                cs[i] = cs[i].Duplicate();
                                 cs[i].Transform(tr);
                             }
                         }
