@@ -80,6 +80,8 @@ namespace RenreTor.Meshes
             {
                 outMesh = Mesh_Extrude.ExtrudeLine_local(polyline, vector, extend);
             }
+            if (outMesh == null)
+                return;
             outMesh.UnifyNormals();
             outMesh.RebuildNormals();
             DA.SetData(0, outMesh);
