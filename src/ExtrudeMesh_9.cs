@@ -41,7 +41,7 @@ namespace RenreTor.Meshes
             if (mesh != null && mesh.IsValid && !mesh.IsClosed)
             {
                 Mesh outMesh = mesh.Offset(vector.Length, true, vector);
-                if(outMesh.SolidOrientation() == -1)
+                if(outMesh != null && outMesh.SolidOrientation() == -1)
                 {
                     outMesh.Flip(true, true, true);
                 }
