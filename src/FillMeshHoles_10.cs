@@ -55,6 +55,7 @@ namespace RenreTor.Meshes
                 return;
             }
 
+            mesh = mesh.DuplicateMesh();
             if (planar)
             {
                 foreach (Polyline polyline in mesh.GetNakedEdges())
