@@ -160,6 +160,11 @@ namespace RenreTor.Example
             {
                 // [対応] このコンポーネントが含まれるグループの全てのコンポーネントを削除する
                 GH_Document document = OnPingDocument();
+                byte[] data = File.ReadAllBytes(Selector.SelectedFile());
+                if (!new GH_Archive().Deserialize_Binary(data))
+                {
+                    return;
+                }
                 document.Enabled = false;
 
                 if (CanWriteExample(out GH_Group localGroup))
@@ -174,7 +179,7 @@ namespace RenreTor.Example
                     document.Objects.Remove(localGroup);
                 }
 
-                SolveCoreData(File.ReadAllBytes(Selector.SelectedFile())); // 選択したスクリプトが存在する場合
+                SolveCoreData(data); // 選択したスクリプトが存在する場合
                 document.Enabled = true;
                 ExpireSolution(true); // Update the canvas
             }
