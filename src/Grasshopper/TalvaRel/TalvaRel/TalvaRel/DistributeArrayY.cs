@@ -67,12 +67,12 @@ namespace TalvaRel
             }
 
             // reset origin to bottom left corner
-            plane.Origin = box.PointAt(0, 0, 0);
+            plane.Origin = plane.PointAt(box.Min.X, box.Min.Y, box.Min.Z);
 
             if(number < 1) number = 1;
             var scale = 1.0 / number;
             var reScale = Transform.Scale(plane, 1, scale, 1);
-            var newY = box.PointAt(0, scale, 0) - box.PointAt(0, 0, 0);
+            var newY = plane.YAxis * ((box.Max.Y - box.Min.Y) * scale);
 
             var tree = new DataTree<GeometryBase>();
             var paths = new List<GH_Path>();
