@@ -116,7 +116,7 @@ namespace TalvaRel
             pt.Z = 0.0;
             foreach (var crv in curves)
             {
-                bool check = crv.ClosestPoint(pt, out double t, tolerance);
+                bool check = crv.ClosestPoint(pt, out double t, tolerance) && crv.PointAt(t).DistanceTo(pt) <= tolerance;
                 if (check) return true;
             }
             return false;
