@@ -1,6 +1,7 @@
 using RenreTor.Midi;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Grasshopper.Kernel;
 
 namespace TalvaRel
@@ -37,13 +38,13 @@ public class FloorHeights: GH_Component, ICategoryIndexed
 			foreach(string text in textList) {
 				if(text.Contains(_Common.Multiplier)) {
 					var strs = text.Split(new char[] { '*' });
-					double num1 = double.Parse(strs[0]);
+					double num1 = double.Parse(strs[0], CultureInfo.InvariantCulture);
 					int num2 = int.Parse(strs[1]);
 					for(int index = 0; index < num2; ++index) {
 						doubleList.Add(num1);
 					}
 				} else {
-					double num = double.Parse(text);
+					double num = double.Parse(text, CultureInfo.InvariantCulture);
 					doubleList.Add(num);
 				}
 			}
