@@ -54,7 +54,7 @@ namespace RenreTor {
             foreach ( var geo in myGeos ) {
                 myStartBBox.Union ( geo.GetBoundingBox ( myPlane ) );
             }
-            myPlane.Origin = myStartBBox.PointAt ( 0.0 , 0.0 , 0.0 );
+            myPlane.Origin = myPlane.PointAt ( myStartBBox.Min.X , myStartBBox.Min.Y , myStartBBox.Min.Z );
 
             //Move Vector
             if ( myDifferArrayCount < 1 ) myDifferArrayCount = 1;
@@ -62,7 +62,7 @@ namespace RenreTor {
             var pratScale = Transform.Scale ( myPlane , 1.0 , 1.0 , divideValue );//진짜Scale
 
             //Set Distribute Vector
-            var translateVec = myStartBBox.PointAt ( 0.0 , 0.0 , divideValue ) - myStartBBox.PointAt ( 0.0 , 0.0 , 0.0 );
+            var translateVec = myPlane.ZAxis * ( ( myStartBBox.Max.Z - myStartBBox.Min.Z ) * divideValue );
 
             //Return
             var results = new DataTree<GeometryBase> ();
