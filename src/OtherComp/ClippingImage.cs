@@ -113,6 +113,7 @@ namespace TalvaRel
     {
       ScanToMagicScreenshot();
       Attributes.ExpireLayout();
+      ExpireSolution(true);
       Instances.InvalidateCanvas();
     }
 
