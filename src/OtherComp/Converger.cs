@@ -160,15 +160,21 @@ namespace TalvaRel
     void WriteControlToPanel(double control)
     {
       GH_Panel control_panel = Params.Input[3].Sources[0] as GH_Panel;
-      control_panel.SetUserText(control.ToString());
-      control_panel.ExpireSolution(true);
+      OnPingDocument().ScheduleSolution(1, d =>
+      {
+        control_panel.SetUserText(control.ToString());
+        control_panel.ExpireSolution(false);
+      });
     }
 
     void WriteFeedToPanel(double feed)
     {
       GH_Panel controllerPanel = Params.Input[2].Sources[0] as GH_Panel;
-      controllerPanel.SetUserText(feed.ToString());
-      controllerPanel.ExpireSolution(true);
+      OnPingDocument().ScheduleSolution(1, d =>
+      {
+        controllerPanel.SetUserText(feed.ToString());
+        controllerPanel.ExpireSolution(false);
+      });
     }
 
     /// <summary>
