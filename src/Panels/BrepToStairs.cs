@@ -115,6 +115,7 @@ namespace RenreTor
             foreach (BrepFace bf in b1.Faces)
             {
               Brep bt = bf.CreateExtrusion(new LineCurve(Point3d.Origin, Point3d.Origin - v), true);
+              if (bt == null) { continue; }
               bt.MergeCoplanarFaces(0.001);
               _output.Add(bt);
             }
