@@ -114,13 +114,13 @@ namespace RenreTor.Pln {
                         }
                         break;
                     case components.GetArbCplane:
-                        o.ExpireSolution(true);
+                        this.OnPingDocument().ScheduleSolution(1, d => o.ExpireSolution(false));
                         break;
                     case components.GetOrthoCplane:
-                        o.ExpireSolution(true);
+                        this.OnPingDocument().ScheduleSolution(1, d => o.ExpireSolution(false));
                         break;
                     case components.GetCplaneYZ:
-                        o.ExpireSolution(true);
+                        this.OnPingDocument().ScheduleSolution(1, d => o.ExpireSolution(false));
                         break;
                 }
             }
