@@ -265,6 +265,8 @@ namespace RenreTor
 
 
                     DA.SetDataList(0, Geometry);
+                    P.Transform(xform_iref);
+                    DA.SetData(1, P);
                 }
             }//EndIref
             #endregion
