@@ -93,9 +93,9 @@ namespace RenreTor.Archi
                         return;
                     }
                 }
-                Curve[] curveArray1 = Curve.JoinCurves((IEnumerable<Curve>)c.Offset(Plane.WorldXY, networkOffsetDistance, 0.1, CurveOffsetCornerStyle.Sharp));
-                Curve[] curveArray2 = Curve.JoinCurves((IEnumerable<Curve>)c.Offset(Plane.WorldXY, -networkOffsetDistance, 0.1, CurveOffsetCornerStyle.Sharp));
-                if (((IEnumerable<Curve>)curveArray1).Count<Curve>() > 1 || ((IEnumerable<Curve>)curveArray2).Count<Curve>() > 1)
+                Curve[] curveArray1 = Curve.JoinCurves((IEnumerable<Curve>)(c.Offset(Plane.WorldXY, networkOffsetDistance, 0.1, CurveOffsetCornerStyle.Sharp) ?? new Curve[0]));
+                Curve[] curveArray2 = Curve.JoinCurves((IEnumerable<Curve>)(c.Offset(Plane.WorldXY, -networkOffsetDistance, 0.1, CurveOffsetCornerStyle.Sharp) ?? new Curve[0]));
+                if (((IEnumerable<Curve>)curveArray1).Count<Curve>() != 1 || ((IEnumerable<Curve>)curveArray2).Count<Curve>() != 1)
                 {
                     curveList2.AddRange((IEnumerable<Curve>)curveArray1);
                     curveList2.AddRange((IEnumerable<Curve>)curveArray2);
