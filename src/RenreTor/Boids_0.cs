@@ -172,7 +172,7 @@ namespace RenreTor
                 var count = Flock.TrailCount;
                 if (beam.Trail != null)
                 {
-                    for (int i = 1; i < count; i++)
+                    for (int i = 1; i < count && i < beam.Trail.Length; i++)
                     {
                         args.Display.DrawLine(beam.Trail[i - 1], beam.Trail[i], Convert2(beam.TrailColors[i], r), 2);
                     }
