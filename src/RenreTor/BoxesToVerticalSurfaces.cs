@@ -76,7 +76,7 @@ namespace RenreTor
             if(BottomTop.Count>1)
             {
                 if (BottomTop[0].First.Z > BottomTop[1].First.Z) BottomTop.Reverse();
-                DA.SetDataList(3, new List<Polyline>(){BottomTop[0]});
+                DA.SetDataList(3, new List<Polyline>(){BottomTop[0], BottomTop[1]});
                 DA.SetData(4, BottomTop[0]);
             } else {
                 DA.SetDataList(3, BottomTop);
