@@ -91,11 +91,11 @@ namespace TalvaRel
             DA.GetDataList(4, list_RepeatCount);
             // 寬度
             List<double> list_RepeatHeight = new List<double>();
-            DA.GetDataList(6, list_RepeatHeight);
+            DA.GetDataList(5, list_RepeatHeight);
 
             // Z hole種類
             List<double> list_HoleCount = new List<double>();
-            DA.GetDataList(5, list_HoleCount);
+            DA.GetDataList(6, list_HoleCount);
             // Z hole寬度
             List<double> list_HoleHeight = new List<double>();
             DA.GetDataList(7, list_HoleHeight);
