@@ -176,7 +176,8 @@ namespace 촤
             }
             for (int j = 0; j < source.Faces.Count; j++)
             {
-                brep.Faces.Add(source.Faces[j].SurfaceIndex);
+                var face = brep.Faces.Add(source.Faces[j].SurfaceIndex);
+                face.OrientationIsReversed = source.Faces[j].OrientationIsReversed;
             }
             for (int j = 0; j < source.Curves3D.Count; j++)
             {
