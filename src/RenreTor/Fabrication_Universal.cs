@@ -2,6 +2,7 @@ using Rhino;
 using Rhino.FileIO;
 using Rhino.Geometry;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 
 namespace 촤
@@ -34,13 +35,15 @@ namespace 촤
         public void Export(Rectangle3d frame, List<Curve> curves, double[] values, string path)
         {
             var pdf = FilePdf.Create();
-            pdf.AddPage(841, 594, 300);
+            int page = pdf.AddPage(841, 594, 300);
             double zoomFactor = frame.Width / 841;
             zoomFactor = zoomFactor * 0.1;
             foreach (var crv in curves)
             {
                 쵂.촤(crv, zoomFactor);
+                pdf.DrawCurve(page, crv, Color.Black, 1.0f);
             }
+            pdf.Write(path);
         }
     }
 }
