@@ -42,8 +42,7 @@ namespace TalvaRel
             }
             else
             {
-                foreach (var m in meshes)
-                    result.Add(torbeRa.Create.BrepFromMesh(m));
+                result.Add(torbeRa.Create.BrepFromMesh(mesh));
             }
 
             DA.SetDataList(0, result);
