@@ -47,9 +47,10 @@ using a;using 촤;namespace RenreTor.Meshes
                 return;
             }
 
-            if (on || exSourceGuid != Params.Input[0].Sources[0].InstanceGuid)
+            var sourceGuid = Params.Input[0].SourceCount > 0 ? Params.Input[0].Sources[0].InstanceGuid : Guid.Empty;
+            if (on || null == exMesh || exSourceGuid != sourceGuid)
             {
-                exSourceGuid = Params.Input[0].Sources[0].InstanceGuid;
+                exSourceGuid = sourceGuid;
                 clippingBox = mesh.GetBoundingBox(true);
                 exMesh = mesh;
                 if (null != curve)
