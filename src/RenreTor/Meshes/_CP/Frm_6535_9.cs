@@ -27,7 +27,7 @@ namespace 촤
         }
         public bool 촤(int device = 0) => 촔.촤(out handle, device, callback, IntPtr.Zero, 196608) == 0;
         public uint 춌() =>
-            (uint)System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime.TotalMilliseconds;
+            (uint)Environment.TickCount;
         public bool 쵱()
         {
             startTime = 춌();
@@ -99,7 +99,7 @@ namespace 촤
                     if (note < 88u) NoteOff(note);
                     return;
                 }
-                if (status == 176u)
+                if (status == 176u && (param1 >> 8 & 255u) == 64u)
                 {
                     var flag = raw > 4169816u;
                     if (jt != flag)
