@@ -67,9 +67,10 @@ namespace TalvaRel
                 }
             }
 
-            if (refresh ||  this.guid != Params.Input[0].Sources[0].InstanceGuid)
+            var sourceGuid = Params.Input[0].Sources.Count > 0 ? Params.Input[0].Sources[0].InstanceGuid : Guid.Empty;
+            if (refresh || msh == null || this.guid != sourceGuid)
             {
-                this.guid = Params.Input[0].Sources[0].InstanceGuid;//Potential null ref here
+                this.guid = sourceGuid;
                 box = m.GetBoundingBox(true);
                 msh = m;
 
