@@ -11,12 +11,12 @@ namespace 촤
         public static Surface ShrinkSurface(Surface surface, double marginU, double marginV)
         {
             Interval Ru = surface.Domain(0);
-            var l_1 = surface.IsoCurve(0, Ru.ParameterAt(0.5)).GetLength(0.0001);
+            var l_1 = surface.IsoCurve(0, surface.Domain(1).ParameterAt(0.5)).GetLength(0.0001);
             var f_u = Math.Min(.4, marginU / l_1) / 1;
             Ru = Ru.ParameterIntervalAt(new Interval(f_u, 1 - f_u));
 
             Interval Rv = surface.Domain(1);
-            var l_2 = surface.IsoCurve(0, Rv.ParameterAt(0.5)).GetLength(0.0001);
+            var l_2 = surface.IsoCurve(1, surface.Domain(0).ParameterAt(0.5)).GetLength(0.0001);
             var f_v = Math.Min(.4, marginV / l_2) / 1;
             Rv = Rv.ParameterIntervalAt(new Interval(f_v, 1 - f_v));
 
