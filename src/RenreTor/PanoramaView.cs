@@ -264,6 +264,7 @@ namespace RenreTor
                 Transform move;
                 if (rhinoObject.ObjectType == ObjectType.Curve)
                     continue;
+                geometry[objId].RemoveAt(0);
                 if (rhinoObject.ObjectType == ObjectType.Surface)
                 {
                     move = MorphAndMove(ref rhinoObject, 0);
@@ -285,7 +286,7 @@ namespace RenreTor
 
                 for (var f = 0; f < brep.Faces.Count; f++)
                 {
-                    var face = brep.Faces.ExtractFace(f);
+                    var face = brep.Faces[f].DuplicateFace(false);
                     if (IsOnAxisOfCenterPoint(face, center))
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, Panorama.Msg_AxialFace);
