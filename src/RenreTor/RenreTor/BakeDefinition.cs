@@ -127,6 +127,7 @@ namespace RenreTor
                             }
                             else
                             {
+                                gs[i] = gs[i].Duplicate();
                                 gs[i].Transform(xf);
                             }
                         }
