@@ -228,15 +228,21 @@ namespace RenreTor
         private void UpdateInterval(double val)
         {
             var goo = Params.Input[3].Sources[0] as GH_Panel;
-            goo.SetUserText(val.ToString());
-            goo.ExpireSolution(true);
+            OnPingDocument().ScheduleSolution(1, d =>
+            {
+                goo.SetUserText(val.ToString());
+                goo.ExpireSolution(false);
+            });
         }
 
         private void QueryTrueParameter(double val)
         {
             GH_Panel panel = Params.Input[2].Sources[0] as GH_Panel;
-            panel.SetUserText(val.ToString());
-            panel.ExpireSolution(true);
+            OnPingDocument().ScheduleSolution(1, d =>
+            {
+                panel.SetUserText(val.ToString());
+                panel.ExpireSolution(false);
+            });
         }
 #endregion
 
