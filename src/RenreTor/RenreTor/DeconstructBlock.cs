@@ -53,6 +53,11 @@ namespace RenreTor
             Rhino.Geometry.InstanceReferenceGeometry inref = geo as Rhino.Geometry.InstanceReferenceGeometry;
             Guid idefguid = inref.ParentIdefId;
             Rhino.DocObjects.InstanceDefinition idef  = Rhino.RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(idefguid);
+            if (idef == null)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Block definition not found in the active document.");
+                return;
+            }
 
 
             DA.SetData(0, idef);
