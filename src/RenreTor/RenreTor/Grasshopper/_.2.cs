@@ -117,7 +117,7 @@ namespace RenreTor.Tools
                         cp[mi[j]] = pts[j];
 
                 for (int j = 0; j < clone.Points.Count; j++)
-                    clone.Points.SetPoint(j, cp[j]);
+                    clone.Points.SetPoint(j, cp[j], clone.Points.GetWeight(j));
                 mtrs[i] = clone;
             }
         }
