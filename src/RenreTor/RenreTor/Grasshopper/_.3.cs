@@ -169,7 +169,7 @@ namespace RenreTor.Tools
             if (lenB != 0)
             {
                 double f = au / lenB;
-                r[2] -= bv * f;
+                r[2] += bv * f;
             }
 
             double lenD = Math.Abs(ad2 * v);
@@ -223,9 +223,11 @@ namespace RenreTor.Tools
             if (v)
             {
                 Curve[] xlnu0 = bo.Offset(p, o, tol, CurveOffsetCornerStyle.Sharp);
+                if (xlnu0 == null || xlnu0.Length == 0) return null;
                 if (xlnu0.Length > 1) wrn = BO.겹침_감지;
                 Curve lnu0 = xlnu0[0];
                 Curve[] xlnu1 = bo.Offset(p, -o, tol, CurveOffsetCornerStyle.Sharp);
+                if (xlnu1 == null || xlnu1.Length == 0) return null;
                 if (xlnu1.Length > 1) wrn = BO.겹침_감지;
                 Curve lnu1 = xlnu1[0];
                 if (bo.IsClosed) return new Curve[] { lnu0, lnu1 };
@@ -233,6 +235,7 @@ namespace RenreTor.Tools
             }
 
             Curve[] lx = bo.Offset(p, o, tol, CurveOffsetCornerStyle.Sharp);
+            if (lx == null || lx.Length == 0) return null;
             if (lx.Length > 1) wrn = BO.겹침_감지;
             Curve l = lx[0];
             if (bo.IsClosed) return new Curve[] { bo, l };
