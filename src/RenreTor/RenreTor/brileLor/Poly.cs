@@ -32,7 +32,7 @@ namespace TalvaRel.brileLor
             var angle = 2.0 * Math.PI / subdivide;
             for (int i = 0; i < subdivide; i++)
             {
-                list.Add(new Point3d(val));
+                list.Add(origin + val);
                 val.Rotate(angle, Vector3d.ZAxis);
             }
             return new Polyline(list);
