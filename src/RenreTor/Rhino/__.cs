@@ -25,7 +25,7 @@ namespace 촤
             double fDeltaAngle = (Math.PI * 2) / nSegments;
             for (int i = 0; i < nSegments; i++)
             {
-                ptList.Add(new Point3d(vtCurrentRadial));
+                ptList.Add(plCenter + vtCurrentRadial);
                 vtCurrentRadial.Rotate(fDeltaAngle, Vector3d.ZAxis);
             }
             return new Polyline(ptList);
