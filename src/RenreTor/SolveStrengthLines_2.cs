@@ -351,6 +351,7 @@ namespace RenreTor
         private void Task_allotment_SolveStrengthLines_2(GH_Field field, Rectangle3d rectangle, int pointCount, out Point3d[] array, out double[] strengthlist, out int verticalCount, out int horizontalCount)
         {
             /*네모 간격*/
+            rectangle.MakeIncreasing();
             double partation = Math.Max(rectangle.Width / pointCount, rectangle.Height / pointCount);
 
             int columns = (int)(rectangle.Width / partation);
