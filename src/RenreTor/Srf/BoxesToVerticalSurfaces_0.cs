@@ -73,7 +73,7 @@ public class BoxesToVerticalSurfaces_0 : Grasshopper.Kernel.GH_Component, ì´¤.ì´
         if (out3.Count > 1)
         {
             if (out3[0].First.Z > out3[1].First.Z) out3.Reverse();
-            DA.SetDataList(3, new List<Rhino.Geometry.Polyline>() { out3[0] });
+            DA.SetDataList(3, new List<Rhino.Geometry.Polyline>() { out3[0], out3[1] });
             DA.SetData(4, out3[0]);
         }
         else DA.SetDataList(3, out3);
