@@ -31,9 +31,10 @@ namespace RenreTor
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             Surface S = null;
-            DA.GetData(0, ref S);
+            if (!DA.GetData(0, ref S) || S == null) return;
 
             NurbsSurface nS = S.ToNurbsSurface();
+            if (nS == null) return;
             DA.SetData(0, nS.Transpose(true));
         }
 
