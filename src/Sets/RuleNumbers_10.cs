@@ -119,7 +119,7 @@ namespace RenreTor.Sets
                         return ReturnValue;
                 }
             }
-            return ReturnValue;
+            return double.NaN;
         }
 
         protected override System.Drawing.Bitmap Icon => Resources.Resource.NumberSolvingRule;
