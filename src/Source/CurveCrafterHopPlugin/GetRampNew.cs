@@ -58,6 +58,7 @@ namespace TalvaRel
         private void Menu_SameDirClick(object sender, EventArgs e)
         {
             isSameDir = !isSameDir;
+            ExpireSolution(true);
         }
 
         /// <summary>
