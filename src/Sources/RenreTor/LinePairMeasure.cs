@@ -69,7 +69,7 @@ namespace RenreTor.Utilities
             var measure = new Measure();
             measure.Line = moved;
             measure.PointA = line.From;
-            measure.PointB = line.From;
+            measure.PointB = line.To;
             return measure;
         }
 
