@@ -160,7 +160,8 @@ public partial class Tools_EvenMesh
                     out int indexOfCurve, out double fromT);
                 if (success)
                 {
-                    Point3d move = projectToCurves[indexOfCurve].PointAt(fromT);
+                    double normalizedT = fromCurves[indexOfCurve].Domain.NormalizedParameterAt(fromT);
+                    Point3d move = projectToCurves[indexOfCurve].PointAt(projectToCurves[indexOfCurve].Domain.ParameterAt(normalizedT));
                     data.moveToPoints.Add(move);
                     data.movedVerticesIndex.Add(i);
                     ++setCount;
