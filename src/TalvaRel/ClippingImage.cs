@@ -178,7 +178,8 @@ namespace TalvaRel {
 
                 var image = Owner.image;
                 if (image.Size.Width == 2) {
-                    graphics.DrawImage(CreateImageDisplay(CanvasText.ExceptionMessageEmdash()), imagebounds);
+                    using (var display = CreateImageDisplay(CanvasText.ExceptionMessageEmdash()))
+                        graphics.DrawImage(display, imagebounds);
                     graphics.DrawRectangle(borderpen, imagebounds.X, imagebounds.Y, imagebounds.Width, imagebounds.Height);
                 } else {
 
