@@ -168,7 +168,7 @@ namespace RenreTor.Tests
             doc.Objects.Add(Brep.CreateFromCornerPoints(new Point3d(10, -1, 0), new Point3d(10, 3, 0), new Point3d(10, 3, 2), new Point3d(10, -1, 2), 0.001), null);
             var c = Host.Place("Panorama View").Wire(0, new Point3d(0, 0, 5)).Solve();
             Assert.Equal("Editing, no radius, objects found", c.Message);
-            var pieces = c.Out(0).OfType<Brep>().Skip(1).ToList();
+            var pieces = c.Out(0).OfType<Brep>().ToList();
             Assert.Equal(2, pieces.Count);
             Assert.All(c.Out<Color>(1), colour => Assert.Equal(Color.Green.ToArgb(), colour.ToArgb()));
 

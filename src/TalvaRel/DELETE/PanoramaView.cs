@@ -95,7 +95,7 @@ namespace TalvaRel {
         private void SelectionDoubleClickMorph(object sender, EventArgs e) {
             List<Guid> ids = new List<Guid>();
             foreach (var id in GeometryBaseByGuid.Keys) {
-                foreach (var geometry in GeometryBaseByGuid[id]) {
+                foreach (var geometry in GeometryBaseByGuid[id].Where(geometry => geometry.ObjectType != ObjectType.Curve)) {
                     //取得id对应的属性
                     var attr = Attributes[id];
                     attr.RemoveFromAllGroups();
@@ -155,6 +155,7 @@ namespace TalvaRel {
             Brep brep;
             foreach (var id in ids) {
                 var geometry = GeometryBaseByGuid[id][0];
+                if (geometry.ObjectType != ObjectType.Curve) GeometryBaseByGuid[id].RemoveAt(0);
                 switch (geometry.ObjectType) {
                     case ObjectType.Extrusion:
                         var extrusion = geometry as Extrusion;
@@ -181,7 +182,7 @@ namespace TalvaRel {
                     var isSrcFace = IsPointOnBrep(face, srcPoint);
                     if (isSrcFace) AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, Language.TheFaceCannotBeConvertedAtTheOriginPoint);
                     else {
-                        var breps = SplitBrepByPlane(face, Plane.WorldZX);
+                        var breps = SplitBrepByPlane(face, new Plane(srcPoint, Vector3d.ZAxis, Vector3d.XAxis));
                         //卷绕1个面
                         if (breps != null && breps.Length > 1) {
                             for (int j = 0; j < breps.Length; j++) {
@@ -232,7 +233,7 @@ namespace TalvaRel {
             geometry.Rotate(radian, Vector3d.ZAxis, srcPoint);
             //转换成长度比例
             angle = 0.5 - 0.5 * radian / Math.PI;
-            if (angle > 0 && angle != 0.5) {
+            if (angle > 0) {
                 angle = 0.5 - angle;
             } else if (angle < 0) {
                 angle = -0.5 - angle;
@@ -249,7 +250,7 @@ namespace TalvaRel {
             brep.Rotate(radian, Vector3d.ZAxis, srcPoint);
             //转换成长度比例
             angle = 0.5 - 0.5 * radian / Math.PI;
-            if (angle > 0 && angle != 0.5) {
+            if (angle > 0) {
                 angle = 0.5 - angle;
             } else if (angle < 0) {
                 angle = -0.5 - angle;
