@@ -54,12 +54,13 @@ namespace TalvaRel
             BoundingBox box = geometry[0].GetBoundingBox(pln);
 
             foreach (GeometryBase item in geometry) { box.Union(item.GetBoundingBox(pln)); }
-            pln.Origin = box.PointAt(0, 0, 0);
+            Point3d corner = box.PointAt(0, 0, 0);
+            pln.Origin = pln.PointAt(corner.X, corner.Y, corner.Z);
 
             if (num < 1) num = 1;
             double step = 1.0 / num;
             Transform xforma = Transform.Scale(pln, 1.0, 1.0, step);
-            Vector3d vector = box.PointAt(0, 0, step) - box.PointAt(0, 0, 0);
+            Vector3d vector = pln.ZAxis * (box.PointAt(0, 0, step).Z - box.PointAt(0, 0, 0).Z);
             DataTree<GeometryBase> outGrid = new DataTree<GeometryBase>();
 
             List<GH_Path> paths = new List<GH_Path>();
