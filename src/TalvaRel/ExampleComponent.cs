@@ -233,6 +233,11 @@ namespace TalvaRel {
         private void ImportFile() {
             StaticImported = false;
             if (ExampleFileExists) {
+                var fileBytes = File.ReadAllBytes(examplePath);
+                if (!new GH_Archive().Deserialize_Binary(fileBytes)) {
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The example file could not be read.");
+                    return;
+                }
                 var doc = OnPingDocument();
                 doc.Enabled = false;
 
@@ -246,7 +251,7 @@ namespace TalvaRel {
                     doc.Objects.Remove(back);
                 }
 
-                SolveFile(File.ReadAllBytes(examplePath));
+                SolveFile(fileBytes);
                 doc.Enabled = true;
 
                 this.ExpireSolution(true);
