@@ -143,7 +143,7 @@ namespace TalvaRel
 
             WithinCurveRegionProject withinCurveRegionProj = null;
 
-            if (items2[0].CastTo(out withinCurveRegionProj))
+            if (items2.Count > 0 && items2[0] != null && items2[0].CastTo(out withinCurveRegionProj))
             {
                 useWithinCurve = true;
             }
