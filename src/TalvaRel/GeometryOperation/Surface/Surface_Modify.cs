@@ -15,7 +15,7 @@ namespace TalvaRel.torbeRa
             double t = System.Math.Min(0.4, offsetU / L );
             uParam = uParam.ParameterIntervalAt(new Interval(t, 1 - t));
 
-            L = srf.IsoCurve(0, vParam.ParameterAt(0.5)).GetLength(0.0001);
+            L = srf.IsoCurve(1, uParam.ParameterAt(0.5)).GetLength(0.0001);
             t = System.Math.Min(0.4,offsetV / L );
             vParam = vParam.ParameterIntervalAt(new Interval(t, 1 - t));
 
