@@ -243,7 +243,7 @@ namespace TalvaRel
                             NoneString.Value,
                             arr,
                             bb.PointAt(0.5, 0.5, 0),
-                            obj.Geometry,
+                            geo,
                             att);
                         }
                     }
