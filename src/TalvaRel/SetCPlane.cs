@@ -168,11 +168,14 @@ namespace TalvaRel
             {
                 ExtractCurrentSelectedPlane();
 
-                var planeParam = (Param_Plane)plane.Sources[0];
+                var planeParam = plane.Sources[0] as Param_Plane;
                 var desiredPlane = new GH_Plane(CPlane.currentCPlane.CPlaneXY);
 
-                planeParam.PersistentData.Clear();
-                planeParam.SetPersistentData(desiredPlane);
+                if (planeParam != null)
+                {
+                    planeParam.PersistentData.Clear();
+                    planeParam.SetPersistentData(desiredPlane);
+                }
             }
 
             Attributes.PerformLayout();
