@@ -83,7 +83,8 @@ namespace TalvaRel
                         if (cires.Length != 0) curvesByLevel[p] = cires;
                     }
                 });
-                foreach (var kvp in curvesByLevel) result.AddRange(kvp.Value, new GH_Path(kvp.Key));
+                var q = 0;
+                foreach (var kvp in curvesByLevel.OrderBy(k => k.Key)) result.AddRange(kvp.Value, new GH_Path(q++));
             }
             else {
                 var p = 0;
@@ -200,12 +201,12 @@ namespace TalvaRel
         public override bool Read(GH_IO.Serialization.GH_IReader reader) { var bool1 = false; if (reader.TryGetBoolean(Strings.ProjectionKey(), ref bool1)) projectToPlane = bool1; return base.Read(reader); }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer) { writer.SetBoolean(Strings.ProjectionKey(), projectToPlane); return base.Write(writer); }
         private void SampleField(GH_Field field, Rectangle3d rectangle, int resolution, out Point3d[] points, out double[] magnitudes, out int columns, out int rows) {
+            rectangle.MakeIncreasing();
             var dx = System.Math.Max(rectangle.Width / resolution, rectangle.Height / resolution);
             var ni = (int)(rectangle.Width / dx);
             columns = ni;
             var nj = (int)(rectangle.Height / dx);
             rows = nj;
-            rectangle.MakeIncreasing();
             Transform projection;
             if (projectToPlane) projection = Transform.PlanarProjection(rectangle.Plane);
             else projection = Transform.Identity;
