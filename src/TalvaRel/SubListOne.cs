@@ -42,6 +42,7 @@ namespace TalvaRel
             }
             else
             {
+                temp.Clear();
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning,
                     $"One or more branch(es) of input data contain no Item.");
             }

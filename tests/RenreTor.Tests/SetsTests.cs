@@ -117,7 +117,7 @@ namespace RenreTor.Tests
             var c = Host.Place("Filter List - Ends").Wire(0, "a", "b", "c", "d").Solve();
             Assert.Equal(new object[] { "b", "c" }, c.Out(0));
             var s = Host.Place("Filter List - Ends").Wire(0, "a", "b").Solve();
-            Assert.Equal(new object[] { "a", "b" }, s.Out(0));
+            Assert.Empty(s.Out(0));
             Assert.Single(s.Messages(GH_RuntimeMessageLevel.Warning));
         }
     }
