@@ -31,7 +31,7 @@ namespace TalvaRel
         {
             Surface srf = null;
 
-            DA.GetData(0, ref srf);
+            if (!DA.GetData(0, ref srf) || srf == null) return;
 
             var nurb = srf.ToNurbsSurface();
 
