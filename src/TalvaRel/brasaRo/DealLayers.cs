@@ -26,7 +26,7 @@ namespace TalvaRel.fenreNo
             {
                 Layer currentLayerCheck = RhinoDoc.ActiveDoc.Layers.FindName(layerNameFull);
                 if (currentLayerCheck != null)
-                    layerNameFull = currentLayerCheck.ToString();
+                    layerNameFull = currentLayerCheck.FullPath;
             }
 
             layerIndex = RhinoDoc.ActiveDoc.Layers.FindByFullPath(layerNameFull, -1);
