@@ -204,7 +204,8 @@ namespace TalvaRel.fenreNo
             }
             for (int i = 0; i < bp.Faces.Count; i++)
             {
-                brp.Faces.Add(bp.Faces[i].SurfaceIndex);
+                var nf = brp.Faces.Add(bp.Faces[i].SurfaceIndex);
+                nf.OrientationIsReversed = bp.Faces[i].OrientationIsReversed;
             }
             for (int i = 0; i < bp.Curves3D.Count; i++)
             {
