@@ -60,6 +60,7 @@ namespace RenreTor.Fun.GH2048
         {
             _rectangle = rectangle;
             _canvasPath?.Dispose();
+            _canvasPath = null;
             if (!_rectangle.IsEmpty)
             {
                 _canvasPath = GH_CapsuleRenderEngine.CreateRoundedRectangle(_rectangle, _cornerRadius);
@@ -132,10 +133,13 @@ namespace RenreTor.Fun.GH2048
         /// <param name="graphics">draw instance to draw with.</param>
         public void Draw(Graphics graphics)
         {
-            graphics.FillPath(_fillBrush, _canvasPath);
-            if (_borderPen != null)
+            if (_canvasPath != null)
             {
-                graphics.DrawPath(_borderPen, _canvasPath);
+                graphics.FillPath(_fillBrush, _canvasPath);
+                if (_borderPen != null)
+                {
+                    graphics.DrawPath(_borderPen, _canvasPath);
+                }
             }
 
             TextPrimitive?.Draw(graphics);
