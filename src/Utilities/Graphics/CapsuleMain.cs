@@ -142,6 +142,7 @@ namespace RenreTor.Fun.GH2048
         {
             _rectangle = rectangle;
             _canvasPath?.Dispose();
+            _canvasPath = null;
             _fillBrushPressed?.Dispose();
             _fillBrushUnPressed?.Dispose();
             if (!_rectangle.IsEmpty)
