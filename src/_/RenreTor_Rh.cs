@@ -328,7 +328,7 @@ namespace RenreTor.Rh
                                     ObjectAttributes geoAttributes = obj.Attributes.Duplicate();
 
                                     // add to library
-                                    tmp[tmpDef] = new LibraryItem(tmpDef, Language.촞(), oa, bbox.PointAt(0.5, 0.5, 0), obj.Geometry, geoAttributes);
+                                    tmp[tmpDef] = new LibraryItem(tmpDef, Language.촞(), oa, bbox.PointAt(0.5, 0.5, 0), geo, geoAttributes);
                                 }
                             }
                         }
@@ -508,6 +508,7 @@ namespace RenreTor.Rh
 
         public override void RemovedFromDocument(GH_Document document)
         {
+            _thisMouse.Enabled = false;
             DisplayPipeline.DrawOverlay -= DrawOverlayEvent;
         }
 
