@@ -24,6 +24,8 @@ namespace RenreTor.Helper.GH {
         
         private double lastParameterSum;
         
+        private int activeThreads;
+        
         public MultiThread(int workerCount = 16, int loopPause = 40) {
             this.workerCount = System.Math.Max(workerCount, 1);
             this.loopPause = loopPause;
@@ -92,8 +94,12 @@ namespace RenreTor.Helper.GH {
         }
         
         private void StartThreads() {
+            while ((Thread.VolatileRead(ref this.activeThreads) > 0)) {
+                Thread.Sleep(this.loopPause);
+            }
             this.RaiseBeforeStart();
             this.finished = false;
+            this.activeThreads = (this.workerCount + 1);
             this.managerPending = true;
             this.workerPending = new bool[this.workerCount];
             this.ResetWorkerFlags();
@@ -111,6 +117,9 @@ namespace RenreTor.Helper.GH {
             for (; true; ) {
                 if (this.workerPending[index]) {
                     if ((n++ > this.maxLoops)) {
+                        this.finished = true;
+                        this.idle = true;
+                        Interlocked.Decrement(ref this.activeThreads);
                         return;
                     }
                     try {
@@ -124,6 +133,7 @@ namespace RenreTor.Helper.GH {
                     }
                 }
                 if (this.finished) {
+                    Interlocked.Decrement(ref this.activeThreads);
                     return;
                 }
                 Thread.Sleep(this.loopPause);
@@ -147,10 +157,14 @@ namespace RenreTor.Helper.GH {
                         this.GetLock().ReleaseWriterLock();
                     }
                     if ((n++ > this.maxLoops)) {
+                        this.finished = true;
+                        this.idle = true;
+                        Interlocked.Decrement(ref this.activeThreads);
                         return;
                     }
                 }
                 if (this.finished) {
+                    Interlocked.Decrement(ref this.activeThreads);
                     return;
                 }
                 Thread.Sleep(this.loopPause);
