@@ -70,7 +70,7 @@ namespace 촤
             {
                 Polyline[] edges = mesh.GetNakedEdges();
                 Polyline[] offsetEdges = offset.GetNakedEdges();
-                for (int i = 0; i < offsetEdges.Length; i++)
+                for (int i = 0; edges != null && offsetEdges != null && i < offsetEdges.Length; i++)
                 {
                     Mesh side = 촠(edges[i], offsetEdges[i]);
                     offset.Append(side);
