@@ -25,6 +25,7 @@ namespace 촤
             directions = new List<Vector3d>();
             centers = new List<Point3d>();
             geometries = new List<GeometryBase>();
+            timer = new System.Diagnostics.Stopwatch();
             DisplayPipeline.PreDrawObjects += OnPreDrawObjects;
         }
         public static void 촤()
