@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -113,8 +114,8 @@ namespace TalvaRel
                 {
                     int split_index = rule.IndexOf('=', 2);
                     string input_str = rule.Substring(2, split_index - 2);
-                    double input = double.Parse(input_str);
-                    result = double.Parse(rule.Substring(split_index + 1));
+                    double input = double.Parse(input_str, CultureInfo.InvariantCulture);
+                    result = double.Parse(rule.Substring(split_index + 1), CultureInfo.InvariantCulture);
                     if (ins <= input)
                     {
                         return result;
@@ -124,8 +125,8 @@ namespace TalvaRel
                 {
                     int split_index = rule.IndexOf('=');
                     string input_str = rule.Substring(1, split_index - 1);
-                    double input = double.Parse(input_str);
-                    result = double.Parse(rule.Substring(split_index + 1));
+                    double input = double.Parse(input_str, CultureInfo.InvariantCulture);
+                    result = double.Parse(rule.Substring(split_index + 1), CultureInfo.InvariantCulture);
                     if (ins > input)
                     {
                         return result;
