@@ -79,7 +79,7 @@ namespace TalvaRel.norsaDex
                 return false;
             return IsFinishEvent.Invoke();
         }
-        private bool IsInit = false;
+        private bool IsInit = true;
         internal readonly int workerCount_internal = 20;/* 线工作程池维数 */
         /// <summary>
         /// 一条工作线程在线程池中最多等待运行次数
@@ -132,7 +132,8 @@ namespace TalvaRel.norsaDex
         {/* 工作线程 */
             int index = (int)i;
             int waitRetry = 0;
-            while (true)
+            ReaderWriterLock threadLock = readerWriterLock;
+            while (threadLock != null && threadLock == readerWriterLock)
             {
                 if (state[index])
                 {
@@ -141,14 +142,14 @@ namespace TalvaRel.norsaDex
 
                     try
                     {
-                        readerWriterLock.AcquireReaderLock(-1); //申请读取锁
+                        threadLock.AcquireReaderLock(-1); //申请读取锁
                         OnWorkerJob(index);
                         state[index] = false;// 标记当前工作单元已完成
                         isPrepare = true;
                     }
                     finally
                     {
-                        readerWriterLock.ReleaseReaderLock();
+                        threadLock.ReleaseReaderLock();
                     }
                 }
                 if (IsStop)
@@ -160,13 +161,14 @@ namespace TalvaRel.norsaDex
         private void ManageCore()
         {
             int waitRetry = 0;
-            while (true)
+            ReaderWriterLock threadLock = readerWriterLock;
+            while (threadLock != null && threadLock == readerWriterLock)
             {
                 if (isPrepare)
                 {
                     try
                     {
-                        readerWriterLock.AcquireWriterLock(-1); //申请写入锁（线程独占 ， 可写可读）
+                        threadLock.AcquireWriterLock(-1); //申请写入锁（线程独占 ， 可写可读）
                         if (CheckFinish())
                         {/* 结束的条件 */
                             IsStop = true;
@@ -178,7 +180,7 @@ namespace TalvaRel.norsaDex
                     }
                     finally
                     {
-                        readerWriterLock.ReleaseWriterLock();   //释放写入锁
+                        threadLock.ReleaseWriterLock();   //释放写入锁
                     }
                     if (waitRetry++ > waitLoop_internal)
                         return;/* 发现等待时间太久，将结束退出 */
