@@ -108,10 +108,10 @@ namespace RenreTor
                 }
             }
 
-            Curve[] rampCurvesP = Curve.JoinCurves(theCurve.Offset(Plane.WorldXY, pluralNum, 0.1, CurveOffsetCornerStyle.Sharp));
-            Curve[] rampCurvesM = Curve.JoinCurves(theCurve.Offset(Plane.WorldXY, -pluralNum, 0.1, CurveOffsetCornerStyle.Sharp));
+            Curve[] rampCurvesP = Curve.JoinCurves(theCurve.Offset(Plane.WorldXY, pluralNum, 0.1, CurveOffsetCornerStyle.Sharp) ?? new Curve[0]);
+            Curve[] rampCurvesM = Curve.JoinCurves(theCurve.Offset(Plane.WorldXY, -pluralNum, 0.1, CurveOffsetCornerStyle.Sharp) ?? new Curve[0]);
 
-            if (rampCurvesP.Length > 1 || rampCurvesM.Length > 1)
+            if (rampCurvesP.Length != 1 || rampCurvesM.Length != 1)
             {
                 ramp.AddRange(rampCurvesP);
                 ramp.AddRange(rampCurvesM);
