@@ -58,6 +58,7 @@ namespace TalvaRel
         {
             //we disable the event
             Rhino.Display.DisplayPipeline.PostDrawObjects -= f_PostDrawObjects;
+            ssClick.Enabled = false;
         }
 
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
