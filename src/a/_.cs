@@ -146,7 +146,7 @@ namespace 촤 {
     }
 
     public Line ToLine() {
-      if (Min == Max) {
+      if (Min >= Max) {
         return Source;
       }
       return new Line(Source.PointAt(Min), Source.PointAt(Max));
