@@ -43,6 +43,8 @@ namespace TalvaRel
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
+            this.Blocks.Clear();
+            this.LayerRange.Clear();
             string layerName = Texts.DefaultLayer();
             DA.GetData(2, ref layerName);
             if (LayerTools.TryGetLayer(layerName, out string Message, out int layerIndex))
@@ -94,6 +96,8 @@ namespace TalvaRel
                     if (blk == null || blk.IsDeleted)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Texts.MissingDefinitionMessage());
+                        this.Blocks.Clear();
+                        this.LayerRange.Clear();
                         return;
                     }
                 }
