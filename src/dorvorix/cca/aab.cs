@@ -36,6 +36,8 @@ namespace TalvaRel
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
+            this.bakeGeo_S.Clear();
+            this.LayerRange.Clear();
             string layerName = Texts.DefaultLayer();
             DA.GetData(2, ref layerName);
             if (LayerTools.TryGetLayer(layerName, out string Message, out int layerIndex))
