@@ -32,7 +32,7 @@ namespace TalvaRel.calreRa
             {
                 var naked = fromMesh.GetNakedEdges();
                 var nakedToMesh = toMesh.GetNakedEdges();
-                for (var i = 0; i < nakedToMesh.Length; i++) {
+                for (var i = 0; naked != null && nakedToMesh != null && i < nakedToMesh.Length; i++) {
                     var mesh = LoftRawMesh(naked[i], nakedToMesh[i]);
                     toMesh.Append(mesh);
                 }
