@@ -51,7 +51,7 @@ pManager[2].Optional = true;
                 List<IGH_Goo> preParams = new List<IGH_Goo>();
                 if (DA.GetDataList(2, preParams))
                 {
-                    Core.Convert.convert(preParams[1]);
+                    if (preParams.Count > 1) Core.Convert.convert(preParams[1]);
                     List<GeometryBase> gs = Core.Convert.convert(preParams, true);
                     Core.CageEdit cageEdit = new Core.CageEdit();
                     cageEdit.SetCage(firstCage, true);
