@@ -177,7 +177,7 @@ namespace RenreTor.Fun
                 //绘制历史路径的方式是绘制一个又一个点，这样可以限定每个部分的显示颜色
                 if (b.traces != null)
                 {
-                    for (int i = 1; i < trails; i++)
+                    for (int i = 1; i < trails && i < b.traces.Length; i++)
                     {
                         args.Display.DrawLine(b.traces[i - 1], b.traces[i], FadeColor(b.tracesColor[i], factors), 2);
                     }
