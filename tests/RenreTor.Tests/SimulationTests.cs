@@ -217,10 +217,10 @@ namespace RenreTor.Tests
                 Assert.InRange(lines.Sum(l => l.GetLength()), 0.97 * 2 * Math.PI * radius, 1.01 * 2 * Math.PI * radius);
             }
 
-            // eight strengths or more are solved on several threads, each keeping its own branch
+            // eight strengths or more are solved on several threads, each keeping its own branch, numbered as on one thread
             c.Set(3, 1.0, 2.0, 3.0, 4.0, 5.0, 6.0, 100.0, 7.0).Solve();
             Assert.EndsWith("With Multithreading", c.Message);
-            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 7 }, c.Paths(0).Select(p => p[0]).OrderBy(i => i));
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, c.Paths(0).Select(p => p[0]));
             c.ClickMenu("Solve on several threads");
             Assert.DoesNotContain("Multithreading", c.Message);
             Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, c.Paths(0).Select(p => p[0]));

@@ -134,9 +134,10 @@ namespace RenreTor
 
                 Parallel.ForEach(taskIndexes, func);
 
-                foreach (var result in linesResult)
+                int pathIndex = 0;
+                foreach (var result in linesResult.OrderBy(r => r.Key))
                 {
-                    results.AddRange(result.Value, new GH_Path(result.Key));
+                    results.AddRange(result.Value, new GH_Path(pathIndex++));
                 }
             }
             else
@@ -364,14 +365,13 @@ namespace RenreTor
         {
 
             var planarize = Transform.Identity;
+            sketchPlane.MakeIncreasing();
             var maxLength = Math.Max(sketchPlane.Width / resolution, sketchPlane.Height / resolution);
 
             int columns = (int)(sketchPlane.Width / maxLength);
             int rows = (int)(sketchPlane.Height / maxLength);
             sizeX = columns;
             sizeY = rows;
-
-            sketchPlane.MakeIncreasing();
 
             if (updateOnModelSpace)
                 planarize = Transform.PlanarProjection(sketchPlane.Plane);
