@@ -111,8 +111,9 @@ namespace RenreTor
                 });
 
                 // 순서를 보장하기 위해, 딕셔너리를 사용함.
-                foreach (var item in concurrentDictionary)
-                    curveTree.AddRange(item.Value, new GH_Path(item.Key));
+                int pathIndex = 0;
+                foreach (var item in concurrentDictionary.OrderBy(k => k.Key))
+                    curveTree.AddRange(item.Value, new GH_Path(pathIndex++));
             }
             else
             {
