@@ -303,6 +303,10 @@ namespace RenreTor.Tests
             Closed(byPlane.Out(0)[1], P(0, 0), P(4, 0), P(4, 1.5), P(0, 1.5));
             Closed(byPlane.Out(1)[1], P(0, 1.5), P(4, 1.5), P(4, 2), P(0, 2));
             Assert.Equal(new[] { "The curve is no rectangle (a closed polyline of four sides)." }, byPlane.Messages(GH_RuntimeMessageLevel.Warning));
+            // a plane through two neighbouring sides cuts off a corner, not a rectangle: the rectangle stays whole
+            var corner = Host.Place("Split Rectangle With Plane").Wire(0, R1).Wire(1, new Plane(P(3, 0), new Vector3d(1, -1, 0))).Solve();
+            Closed(corner.Out(0).Single(), P(0, 0), P(4, 0), P(4, 2), P(0, 2));
+            Assert.Empty(corner.Out(1));
         }
 
         [Fact]
