@@ -101,6 +101,16 @@ namespace RenreTor.Tests
                 Assert.True(Polarisation(Host.Drawn("ArrowHead")) > 0.95);
                 Assert.Equal(100 * 3, Host.Drawn("Line").Count);   // trails of 4 points
 
+                // More trail points asked while paused: the trails are drawn with the points they have
+                c.Set(1, false);
+                doc.NewSolution(false);
+                System.Threading.Thread.Sleep(200);
+                c.Set(9, 6);
+                doc.NewSolution(false);
+                Assert.Equal(100 * 3, Host.Drawn("Line").Count);
+                c.Set(1, true);
+                doc.NewSolution(false);
+
                 // Reset while running: a new flock in the given box, and the run stops (a step
                 // under way when it stops may still move the birds once)
                 c.Wire(2, new Box(new BoundingBox(10, 10, 10, 20, 20, 20))).Set(0, true);
