@@ -105,7 +105,7 @@ namespace TalvaRel
                     outputCurvedRecs.Reverse();
                 }
 
-                DA.SetDataList(3, new List<Polyline>() { outputCurvedRecs[0] });
+                DA.SetDataList(3, new List<Polyline>() { outputCurvedRecs[0], outputCurvedRecs[1] });
                 DA.SetData(4, outputCurvedRecs[0]);
             }
             else

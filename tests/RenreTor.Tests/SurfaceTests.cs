@@ -34,7 +34,7 @@ namespace RenreTor.Tests
             Assert.Equal(new[] { -Vector3d.YAxis, Vector3d.XAxis, Vector3d.YAxis, -Vector3d.XAxis }, planes.Select(p => p.ZAxis));
             Rectangle3d bottom = c.Out<Rectangle3d>(4).Single();
             Assert.Equal(new[] { 0.0, 6 }, new[] { bottom.Center.Z, bottom.Area });
-            Assert.Single(c.Out(3));
+            Assert.Equal(new[] { 0.0, 4 }, c.Out<Rectangle3d>(3).Select(r => r.Center.Z));
             Assert.Empty(c.Messages(GH_RuntimeMessageLevel.Warning));
 
             var wall = Host.Place("Boxes To Vertical Surfaces").Wire(0, Brep.CreateFromCornerPoints(new Point3d(0, 0, 0), new Point3d(5, 0, 0), new Point3d(5, 0, 2), new Point3d(0, 0, 2), 0)).Solve();
