@@ -37,7 +37,7 @@ namespace TalvaRel
             if(mesh!=null)
             {
                 var newmesh = mesh.Offset(vec.Length,true,vec);
-                if (newmesh.SolidOrientation() == -1)
+                if (newmesh != null && newmesh.SolidOrientation() == -1)
                     newmesh.Flip(true,true,true);
                 DA.SetData(0,newmesh);
             }
