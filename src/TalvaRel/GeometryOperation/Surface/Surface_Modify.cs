@@ -11,7 +11,7 @@ namespace TalvaRel.torbeRa
             var uParam = srf.Domain(0);
             var vParam = srf.Domain(1);
 
-            double L = srf.IsoCurve(0, uParam.ParameterAt(0.5)).GetLength(0.0001);
+            double L = srf.IsoCurve(0, vParam.ParameterAt(0.5)).GetLength(0.0001);
             double t = System.Math.Min(0.4, offsetU / L );
             uParam = uParam.ParameterIntervalAt(new Interval(t, 1 - t));
 
