@@ -34,6 +34,7 @@ namespace TalvaRel
             if (!DA.GetData(0, ref srf) || srf == null) return;
 
             var nurb = srf.ToNurbsSurface();
+            if (nurb == null) return;
 
             DA.SetData(0, nurb.Transpose(true));
         }
