@@ -30,6 +30,7 @@ namespace RenreTor.Srf
             DA.GetData(0, ref srf);
             if (srf == null) return;
             NurbsSurface nurbsSrf = srf.ToNurbsSurface();
+            if (nurbsSrf == null) return;
             DA.SetData(0, nurbsSrf.Transpose(true));
         }
 
