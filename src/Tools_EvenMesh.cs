@@ -81,7 +81,7 @@ namespace RenreTor
             {
                 if (ClosestCurveToPoint(meshVertices[i], fromCurves, tolerance, out int indexOfCurve, out double t))
                 {
-                    var pt = projectToCurves[indexOfCurve].PointAt(t);
+                    var pt = projectToCurves[indexOfCurve].PointAt(projectToCurves[indexOfCurve].Domain.ParameterAt(fromCurves[indexOfCurve].Domain.NormalizedParameterAt(t)));
                     data.moveToPoints.Add(pt);
                     data.movedVerticesIndex.Add(i);
                     added++;
