@@ -47,6 +47,14 @@ namespace RenreTor.Tests
 
             ((Param_GenericObject)edit.Params.Input[2].Sources[0]).SetPersistentData(new Point3d(2, 2, 2));
             Assert.Equal(new Point3d(4, 2, 4), (Point3d)edit.Solve().Out(0).Single());
+
+            // faces turned against their surfaces stay turned
+            Brep turned = Brep.CreateFromBox(new BoundingBox(1, 1, 1, 2, 2, 2));
+            turned.Flip();
+            ((Param_GenericObject)edit.Params.Input[2].Sources[0]).SetPersistentData(Brep.CreateFromBox(new BoundingBox(1, 1, 1, 2, 2, 2)), turned);
+            var breps = edit.Solve().Out<Brep>(0);
+            Vector3d Normal(BrepFace f) => f.NormalAt(f.Domain(0).ParameterAt(0.5), f.Domain(1).ParameterAt(0.5));
+            Assert.Equal(breps[0].Faces.Select(f => -Normal(f)), breps[1].Faces.Select(Normal));
         }
 
         [Fact]
