@@ -71,6 +71,11 @@ namespace RenreTor
     /// <param name="DA">The DA object is used to retrieve from inputs and store in outputs.</param>
     protected override void SolveInstance(IGH_DataAccess DA)
     {
+      _refs.Clear();
+      _map.Clear();
+      _bounds = BoundingBox.Empty;
+      UserStrings.Clear();
+
       // Retrieve Inputs -----------------------------------------------------------------------------------------
       string inputLayers = Localization.Strings.Blank();
       DA.GetData(2, ref inputLayers);
@@ -95,11 +100,6 @@ namespace RenreTor
       tooltipText = Localization.Strings.TooltipPrefix() + base.Message;
       tooltipTitle = Localization.Strings.TooltipTitle();
       #endregion
-
-      _refs.Clear();
-      _map.Clear();
-      _bounds = BoundingBox.Empty;
-      UserStrings.Clear();
 
       GH_Structure<IGH_Goo> tree;
       if (!DA.GetDataTree(0, out tree)) return;
