@@ -49,6 +49,7 @@ namespace RenreTor
             List< Rhino.Geometry.GeometryBase > gs = new List<Rhino.Geometry.GeometryBase>();
             foreach (var i in blockgeos)
             {
+                if (i == null) continue;
                 if (i.CastTo<Rhino.Geometry.GeometryBase>(out Rhino.Geometry.GeometryBase geo))
                 {
                     gs.Add(geo);
