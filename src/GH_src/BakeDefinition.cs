@@ -53,6 +53,7 @@ namespace TalvaRel
             var geoObjs = new List<GeometryBase>();
             foreach (IGH_Goo gooObj in gooObjs)
             {
+                if (gooObj == null) continue;
                 if (gooObj.CastTo(out GeometryBase geoObj))
                     geoObjs.Add(geoObj);
                 else if (gooObj.CastTo(out InstanceReferenceGeometry refGeo))
@@ -115,7 +116,7 @@ namespace TalvaRel
                             {
                                 geoObjs[i] = new InstanceReferenceGeometry(refGeo.ParentIdefId, xForm * refGeo.Xform);
                             }
-                            else geoObjs[i].Transform(xForm);
+                            else { geoObjs[i] = geoObjs[i].Duplicate(); geoObjs[i].Transform(xForm); }
                         }
                         RhinoDoc.ActiveDoc.InstanceDefinitions.ModifyGeometry(defIndex, geoObjs); //this replaces the block definition with the new list of objects.  
                     }
