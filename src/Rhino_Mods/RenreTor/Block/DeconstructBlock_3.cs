@@ -48,6 +48,11 @@ namespace RenreTor.Block
             var ir = geometryBase as InstanceReferenceGeometry;
             var index = ir.ParentIdefId;
             var insDefinition = RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(index);
+            if (insDefinition is null)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Block definition not found in the active document.");
+                return;
+            }
             DA.SetData(0, insDefinition);
             DA.SetData(1, insDefinition.Index);
             DA.SetData(2, ir.Xform);
