@@ -53,6 +53,11 @@ namespace TalvaRel
             InstanceReferenceGeometry instanceReference = block as InstanceReferenceGeometry;
             Guid InstanceReferenceGuid = instanceReference.ParentIdefId;
             var model = RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(InstanceReferenceGuid);
+            if (model == null)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Block definition not found in the active document.");
+                return;
+            }
 
             DA.SetData(0, model);
             DA.SetData(1, model.Index);
