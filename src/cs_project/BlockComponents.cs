@@ -564,6 +564,8 @@ namespace TalvaRel
                     #pragma warning restore CS0618
 
                     DA.SetDataList(0, geometry);
+                    defaultPlane.Transform(xform);
+                    DA.SetData(1, defaultPlane);
                 }
                 return;
             }
