@@ -212,13 +212,13 @@ namespace TalvaRel
                             }
                             break;
                         case "Toggle CPlaneYZ":
-                            obj.ExpireSolution(true);
+                            doc.ScheduleSolution(1, d => obj.ExpireSolution(false));
                             break;
                         case "Toggle CPlaneXZ":
-                            obj.ExpireSolution(true);
+                            doc.ScheduleSolution(1, d => obj.ExpireSolution(false));
                             break;
                         case "Toggle CPlaneXY":
-                            obj.ExpireSolution(true);
+                            doc.ScheduleSolution(1, d => obj.ExpireSolution(false));
                             break;
                         default:
                             break;
