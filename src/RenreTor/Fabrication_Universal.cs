@@ -18,7 +18,7 @@ namespace 촤
             if (!path.Contains("::"))
             {
                 var itemLayer = RhinoDoc.ActiveDoc.Layers.FindName(path);
-                if (itemLayer != null) path = itemLayer.ToString();
+                if (itemLayer != null) path = itemLayer.FullPath;
             }
 
             layerIndex = RhinoDoc.ActiveDoc.Layers.FindByFullPath(path, -1);
