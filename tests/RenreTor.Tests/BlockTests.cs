@@ -82,6 +82,10 @@ namespace RenreTor.Tests
             Assert.Equal(Move10, c.Out(2)[0]);
             Assert.Equal("Tree", c.Out(3)[0]);
             Assert.Equal("The input is not a block instance.", c.Messages(GH_RuntimeMessageLevel.Error).Single());
+
+            var gone = Host.Place("Deconstruct Block").Wire(0, new InstanceReferenceGeometry(System.Guid.NewGuid(), Move10)).Solve();
+            Assert.Equal("Block definition not found in the active document.", gone.Messages(GH_RuntimeMessageLevel.Error).Single());
+            Assert.Empty(gone.Out(1));
         }
 
         [Fact]
