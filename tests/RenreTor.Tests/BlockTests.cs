@@ -40,6 +40,11 @@ namespace RenreTor.Tests
             Assert.StartsWith("Exists: Tree\n", c.Message);
             Assert.Single(doc.InstanceDefinitions);
             Assert.Equal(new Point3d(2, 1, 3), ((Point)doc.InstanceDefinitions.Find("Tree").GetObjects()[1].Geometry).Location);
+
+            // replaced from a base point, the block takes the geometry moved; the geometry given stays where it was
+            var based = Host.Place("Bake Definition").Wire(0, new LineCurve(new Point3d(4, 2, 3), new Point3d(5, 2, 3))).Wire(1, true).Wire(2, "Tree").Wire(3, new Point3d(1, 0, 0)).Solve();
+            Assert.Equal(new[] { new Point3d(3, 2, 3), new Point3d(4, 2, 3) }, Ends(doc.InstanceDefinitions.Find("Tree").GetObjects().Single().Geometry));
+            Assert.Equal(new[] { new Point3d(4, 2, 3), new Point3d(5, 2, 3) }, Ends(based.Params.Input[0].Sources[0].VolatileData.AllData(true).Single().ScriptVariable()));
         }
 
         [Fact]
