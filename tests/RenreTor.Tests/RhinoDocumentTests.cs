@@ -49,6 +49,16 @@ namespace RenreTor.Tests
             var keys = Host.Place("Bake Block").Wire(0, block).Wire(1, true).Wire(3, "kind", "age").Wire(4, "oak").Solve();
             Assert.Equal("Keys and values must be as many.", keys.Messages(GH_RuntimeMessageLevel.Error).Single());
             Assert.Empty(doc.Objects);
+
+            // the button bakes nothing once the blocks are gone or the layer is not found
+            var button = Host.Place("Bake Block").Wire(0, block).Solve();
+            button.Params.Input[0].RemoveAllSources();
+            button.Solve();
+            Host.Click(button, Host.Middle(button, "buttonBounds"));
+            button.Wire(0, block).Solve();
+            button.Wire(2, "Site::Bushes").Solve();
+            Host.Click(button, Host.Middle(button, "buttonBounds"));
+            Assert.Empty(doc.Objects);
         }
 
         [Fact]
