@@ -125,6 +125,13 @@ namespace RenreTor.Tests
             Assert.Equal(3, starts.Count);
             Assert.All(starts, s => Assert.True(s.Item2 == new Vector3d(0, 0, 2) || s.Item2 == new Vector3d(1, 0, 0)));
             Assert.Equal(planes.Select(p => p.Origin), starts.Select(s => s.Item1 + (s.Item2.Z > 0 ? Vector3d.Zero : new Vector3d(0.5, 0, 0))).OrderBy(q => q.X));
+
+            // scaled 2, the loose line is twice as long and still stands on its plane by its bottom centre
+            var scaled = Host.Place("Scatter From Library").Wire(0, planes.Cast<object>().ToArray()).Wire(2, "Trees").Wire(5, 2.0).Wire(6, path).Solve();
+            var loose = scaled.Out(2).Cast<Curve>().Where(k => k.PointAtEnd.Z == k.PointAtStart.Z).ToList();
+            Assert.NotEmpty(loose);
+            Assert.All(loose, k => Assert.Equal(new Vector3d(2, 0, 0), k.PointAtEnd - k.PointAtStart));
+            Assert.All(loose, k => Assert.Contains(k.PointAtStart + new Vector3d(1, 0, 0), planes.Select(p => p.Origin)));
         }
 
         [Fact]
