@@ -78,7 +78,7 @@ namespace RenreTor.Filter
             pt.Z = 0;
             foreach (var curve in curves)
             {
-                if (curve.ClosestPoint(pt, out var t, tolerance))
+                if (curve.ClosestPoint(pt, out var t, tolerance) && curve.PointAt(t).DistanceTo(pt) <= tolerance)
                 {
                     return true;
                 }
