@@ -78,7 +78,7 @@ namespace RenreTor
             pt.Z = 0;
             foreach(var c in curves)
             {
-                if(c.ClosestPoint(pt,out double t, tolerance))
+                if(c.ClosestPoint(pt,out double t, tolerance) && c.PointAt(t).DistanceTo(pt) <= tolerance)
                 {
                     return true;
                 }
