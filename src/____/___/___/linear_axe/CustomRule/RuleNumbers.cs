@@ -133,7 +133,7 @@ namespace TalvaRel
                     }
                 }
             }
-            return result;
+            return double.NaN;
         }
 
         /// <summary>
