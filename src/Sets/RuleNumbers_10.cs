@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 
 using Grasshopper.Kernel;
@@ -102,8 +103,8 @@ namespace RenreTor.Sets
                 if (r.StartsWith(SR.GreaterThan))
                 {
                     int EqualMarkerIndex = r.IndexOf('=');
-                    double R1 = double.Parse(r.Substring(1, EqualMarkerIndex - 1));
-                    ReturnValue = double.Parse(r.Substring(EqualMarkerIndex + 1));
+                    double R1 = double.Parse(r.Substring(1, EqualMarkerIndex - 1), CultureInfo.InvariantCulture);
+                    ReturnValue = double.Parse(r.Substring(EqualMarkerIndex + 1), CultureInfo.InvariantCulture);
 
                     if (Number > R1)
                         return ReturnValue;
@@ -112,8 +113,8 @@ namespace RenreTor.Sets
                 else if (r.StartsWith(SR.LessThan))
                 {
                     int EqualMarkerIndex = r.IndexOf('=');
-                    double R1 = double.Parse(r.Substring(1, EqualMarkerIndex - 1));
-                    ReturnValue = double.Parse(r.Substring(EqualMarkerIndex + 1));
+                    double R1 = double.Parse(r.Substring(1, EqualMarkerIndex - 1), CultureInfo.InvariantCulture);
+                    ReturnValue = double.Parse(r.Substring(EqualMarkerIndex + 1), CultureInfo.InvariantCulture);
 
                     if (Number < R1)
                         return ReturnValue;
