@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Grasshopper.Kernel;
 using System.Windows.Forms;
 using Grasshopper.GUI;
@@ -88,8 +89,8 @@ namespace RenreTor
         {
           //Rule greater then
           int index = line.IndexOf('=');
-          double rule = double.Parse(line.Substring(1, index - 1));
-          returnValue = double.Parse(line.Substring(index + 1));
+          double rule = double.Parse(line.Substring(1, index - 1), CultureInfo.InvariantCulture);
+          returnValue = double.Parse(line.Substring(index + 1), CultureInfo.InvariantCulture);
           if (value > rule)
           {
             return returnValue;
@@ -100,8 +101,8 @@ namespace RenreTor
         {
           //Rule less then
           int index = line.IndexOf('=');
-          double rule = double.Parse(line.Substring(1, index - 1));
-          returnValue = double.Parse(line.Substring(index + 1));
+          double rule = double.Parse(line.Substring(1, index - 1), CultureInfo.InvariantCulture);
+          returnValue = double.Parse(line.Substring(index + 1), CultureInfo.InvariantCulture);
           if (value < rule)
           {
             return returnValue;
