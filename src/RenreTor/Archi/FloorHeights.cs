@@ -1,6 +1,7 @@
 using Grasshopper.Kernel;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Drawing;
 
 namespace RenreTor.Archi
@@ -38,14 +39,14 @@ namespace RenreTor.Archi
                 if (str.Contains(global::a.ar.쵐쵂()))
                 {
                     string[] strArray = str.Split('*');
-                    double num = double.Parse(strArray[0]);
+                    double num = double.Parse(strArray[0], CultureInfo.InvariantCulture);
                     int int32 = int.Parse(strArray[1]);
                     for (int index = 0; index < int32; ++index)
                         doubleList1.Add(num);
                 }
                 else
                 {
-                    double num = double.Parse(str);
+                    double num = double.Parse(str, CultureInfo.InvariantCulture);
                     doubleList1.Add(num);
                 }
             }
