@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Drawing;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
@@ -39,7 +40,7 @@ namespace RenreTor
                 if (str.Contains(a.aq.쿡쾲()))
                 {
                     var strSplit = str.Split('*');
-                    var gap = double.Parse(strSplit[0]);
+                    var gap = double.Parse(strSplit[0], CultureInfo.InvariantCulture);
                     var count = int.Parse(strSplit[1]);
                     for (int i = 0; i < count; i++)
                     {
@@ -48,7 +49,7 @@ namespace RenreTor
                 }
                 else
                 {
-                    var gap = double.Parse(str);
+                    var gap = double.Parse(str, CultureInfo.InvariantCulture);
                     intervalList.Add(gap);
                 }
             }
