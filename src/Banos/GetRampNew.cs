@@ -47,6 +47,7 @@ namespace RenreTor
     private void ToggleDirectionCheck(Object sender, EventArgs e)
     {
       bl = !bl;
+      ExpireSolution(true);
     }
     /// <summary>
     /// Registers all the output parameters for this component.
