@@ -36,7 +36,7 @@ namespace RenreTor.Archi
             Menu_AppendItem((ToolStrip)menu, global::a.ar.쵐쵯(), new EventHandler(ToggleAutoFlip));
         }
 
-        private void ToggleAutoFlip(object sender, EventArgs e) => autoFlip = !autoFlip;
+        private void ToggleAutoFlip(object sender, EventArgs e) { autoFlip = !autoFlip; ExpireSolution(true); }
 
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
