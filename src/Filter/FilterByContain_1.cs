@@ -54,7 +54,8 @@ namespace RenreTor.Filter
 
             int index = 0;
             bool unnull = false;
-            if (areaGoos[0].CastTo(out WithinCurveRegionProject project))
+            WithinCurveRegionProject project = null;
+            if (areaGoos.Count > 0 && areaGoos[0] != null && areaGoos[0].CastTo(out project))
             {
                 unnull = true;
             }
