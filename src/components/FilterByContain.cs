@@ -58,7 +58,8 @@ namespace RenreTor
             bool region_is_curve = false;
 
 
-            if (regions[0].CastTo(out WithinCurveRegionProject regionCrv))
+            WithinCurveRegionProject regionCrv = null;
+            if (regions.Count > 0 && regions[0] != null && regions[0].CastTo(out regionCrv))
             {
                 region_is_curve = true;
             }
