@@ -294,6 +294,17 @@ namespace RenreTor.Tests
         }
 
         [Fact]
+        public void RoofLinesGivesWholeBisectorsWhereNoThreeMeet()
+        {
+            // In a 10 by 6 outline no three corner bisectors meet: each is given whole, from its corner through the outline's box.
+            Point3d[] corners = { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 6, 0), new Point3d(0, 6, 0) };
+            List<Curve> lines = Host.Place("Roof Lines").Wire(0, Loop(corners)).Solve().Out<Curve>(0);
+            Assert.Equal(4, lines.Count);
+            Assert.All(lines, l => Assert.Contains(l.PointAtStart, corners));
+            Assert.All(lines, l => Assert.Equal(8 * Math.Sqrt(2), l.GetLength(), 6));
+        }
+
+        [Fact]
         public void RoofLinesGivesTheCornerBisectors()
         {
             Point3d[] corners = { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 6, 0), new Point3d(0, 6, 0) };
