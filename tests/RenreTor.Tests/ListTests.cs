@@ -106,6 +106,8 @@ namespace RenreTor.Tests
         {
             var c = Host.Place("Rule Numbers").Wire(0, 0.05, 0.5, 3, 25).Wire(1, "<=0.1=0\n<=1=0.7\n<=4=2.9\n>20=20").Solve();
             Assert.Equal(new object[] { 0.0, 0.7, 2.9, 20.0 }, c.Out(0));
+            // A number that meets no rule gives NaN, not the value of the last rule.
+            Assert.Equal(new object[] { double.NaN }, Host.Place("Rule Numbers").Wire(0, 10.0).Wire(1, "<=4=2.9\n>20=20").Solve().Out(0));
 
             // The rule template that the menu puts in a panel separates its rules by commas.
             var t = Host.Place("Rule Numbers").Wire(0, 0.5, 7, 30);
