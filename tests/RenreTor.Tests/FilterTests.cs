@@ -118,6 +118,13 @@ namespace RenreTor.Tests
             var f = filter.Wire(0, new Point3d(5, 0.3, -7), new Point3d(5, 0.7, 0), new Point3d(10.2, 0, 3)).Solve();
             Assert.Equal(new object[] { new Point3d(5, 0.3, -7), new Point3d(10.2, 0, 3) }, f.Out(0));
             Assert.Equal(new object[] { new Point3d(5, 0.7, 0) }, f.Out(1));
+
+            // A tolerance of zero holds no point off the curve.
+            var exact = Host.Place("Get Curve Region").Wire(0, Host.Segment(0, 0, 5, 10, 0, 5)).Wire(1, 0.0).Solve();
+            var g = (GH_Component)Grasshopper.Instances.ComponentServer.FindObjectByName("Filter by Contain", false, false).CreateInstance();
+            exact.OnPingDocument().AddObject(g, false);
+            g.Params.Input[1].AddSource(exact.Params.Output[0]);
+            Assert.Equal(new object[] { new Point3d(5, 0.7, 0) }, g.Wire(0, new Point3d(5, 0.7, 0)).Solve().Out(1));
         }
     }
 }
