@@ -37,6 +37,7 @@ namespace RenreTor {
                 myData.RemoveAt ( myData.Count - 1 );
                 myData.RemoveAt ( 0 );
             } else {
+                myData.Clear ();
                 this.AddRuntimeMessage ( GH_RuntimeMessageLevel.Warning , NInspector.QQMO () );
             }
             DA.SetDataList ( 0 , myData );
