@@ -39,6 +39,7 @@ namespace RenreTor.Sets
             }
             else
             {
+                Items.Clear();
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, SR.InsufficientList);
             }
 
