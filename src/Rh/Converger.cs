@@ -224,14 +224,14 @@ namespace RenreTor.Rh
         {
             var outPanel = Params.Input[ 3 ].Sources[ 0 ] as GH_Panel;
             outPanel.SetUserText( stepValue.ToString() );
-            outPanel.ExpireSolution( true );
+            OnPingDocument().ScheduleSolution( 1, d => outPanel.ExpireSolution( false ) );
         }
 
         void WriteOutputToPanel( double outputValue )
         {
             var outPanel = Params.Input[ 2 ].Sources[ 0 ] as GH_Panel;
             outPanel.SetUserText( outputValue.ToString() );
-            outPanel.ExpireSolution( true );
+            OnPingDocument().ScheduleSolution( 1, d => outPanel.ExpireSolution( false ) );
         }
 
         #endregion
