@@ -126,6 +126,7 @@ namespace RenreTor.Rh
 
             if (NickName == Strings.EmptyNickName() || NickName == Strings.FileNickName())
                 NickName = Strings.ComponentName();
+            ExpireSolution(true);
         }
 
         protected override void CollectVolatileData_Custom()
