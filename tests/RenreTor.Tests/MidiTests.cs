@@ -94,6 +94,19 @@ namespace RenreTor.Tests
                 }
                 finally { c.RemoveFromDocument(); }
             });
+
+            // Other controllers (here the modulation wheel, all the way up) leave the pedal as it is.
+            Host.WithMidiDevice("B0 01 7F\n90 30 40\n80 30 00\n", () =>
+            {
+                var c = Host.Place("Connect MIDI").Wire(0, true).Solve();
+                try
+                {
+                    Assert.Equal(50, c.RunScheduled().Out<int>(0)[27]);
+                    Assert.Equal(new object[] { false }, c.Out(1));
+                    Assert.Equal(0, c.RunScheduled().Out<int>(0)[27]);
+                }
+                finally { c.RemoveFromDocument(); }
+            });
         }
 
         [Fact]
