@@ -65,6 +65,13 @@ namespace RenreTor.Tests
                 Assert.Equal(new object[] { "hello" }, param.VolatileData.AllData(true).Select(g => g.ScriptVariable()));
                 GH_Group group = doc.Objects.OfType<GH_Group>().Single();
                 Assert.Equal(new[] { panel.InstanceGuid, param.InstanceGuid, example.InstanceGuid }.OrderBy(g => g), group.ObjectIDs.OrderBy(g => g));
+
+                // An example file that cannot be read leaves the opened example in place and says so.
+                File.WriteAllText(Path.Combine(root, "Curves", "demo.gh"), "not an example");
+                canvas.ClickAt(new PointF(110, 150));   // Open
+                Assert.Same(panel, doc.Objects.OfType<GH_Panel>().Single());
+                Assert.Same(group, doc.Objects.OfType<GH_Group>().Single());
+                Assert.Equal(new[] { "The example file could not be read." }, ((IGH_ActiveObject)example).RuntimeMessages(GH_RuntimeMessageLevel.Error));
             }
             finally
             {
@@ -123,6 +130,12 @@ namespace RenreTor.Tests
                 Assert.Equal("Example: demo", group.NickName);
                 Assert.Equal(3, group.ObjectIDs.Count);
                 Assert.Contains(example.InstanceGuid, group.ObjectIDs);
+
+                // An example file that cannot be read leaves the opened example in place.
+                File.WriteAllText(Path.Combine(root, "Curves", "demo.gh"), "not an example");
+                canvas.ClickAt(new PointF(110, 150));   // Open
+                Assert.Same(panel, doc.Objects.OfType<GH_Panel>().Single());
+                Assert.Same(group, doc.Objects.OfType<GH_Group>().Single());
             }
             finally
             {
