@@ -119,7 +119,9 @@ namespace RenreTor.Tests
             try
             {
                 PointF middle = new PointF(image.Attributes.Bounds.X + 100, image.Attributes.Bounds.Y + 50);
+                image.OnPingDocument().NewSolution(false);
                 canvas.SendMouseDoubleClick(middle, MouseButtons.Left);
+                Assert.Equal("Clipping Image", image.VolatileData.AllData(true).Single().ToString());   // renamed by the capture, and solved again
                 image.OnPingDocument().NewSolution(true);
                 Assert.Equal("Clipping Image", image.VolatileData.AllData(true).Single().ToString());
                 Assert.Equal("An image of 530 x 300 pixels.", image.InstanceDescription);
