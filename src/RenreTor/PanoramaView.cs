@@ -293,7 +293,7 @@ namespace RenreTor
                         continue;
                     }
 
-                    var pieces = Split(face, Plane.WorldZX);
+                    var pieces = Split(face, new Plane(center, Vector3d.ZAxis, Vector3d.XAxis));
                     if (pieces != null && pieces.Length > 1)
                     {
                         foreach (var piece in pieces)
@@ -365,7 +365,7 @@ namespace RenreTor
             geometry.Rotate(angle, Vector3d.ZAxis, center);
 
             rad = 0.5 - (0.5 * angle) / Math.PI;
-            if ((rad > 0) && (rad != 0.5))
+            if (rad > 0)
                 rad = 0.5 - rad;
             else if (rad < 0)
                 rad = -0.5 - rad;
@@ -382,7 +382,7 @@ namespace RenreTor
             geometry.Rotate(angle, Vector3d.ZAxis, center);
 
             rad = 0.5 - (0.5 * angle) / Math.PI;
-            if ((rad > 0) && (rad != 0.5))
+            if (rad > 0)
                 rad = 0.5 - rad;
             else if (rad < 0)
                 rad = -0.5 - rad;
