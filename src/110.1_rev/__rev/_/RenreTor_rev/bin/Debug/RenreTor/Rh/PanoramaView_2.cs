@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using RenreTor.Helper.GH;
 using RenreTor.Helper.Rh.Geo;
@@ -212,7 +213,7 @@ namespace RenreTor.Rh
             var bakedIds = new List<Guid>();
             foreach (var id in trackedGeometry.Keys)
             {
-                foreach (var geometry in trackedGeometry[id])
+                foreach (var geometry in trackedGeometry[id].Skip(1))
                 {
                     // get original object attributes
                     var attributes = trackedAttributes[id];
@@ -340,7 +341,7 @@ namespace RenreTor.Rh
                             for (var i = 0; i < brep.Faces.Count; i++)
                             {
                                 // extract brep face
-                                var face = brep.Faces.ExtractFace(i);
+                                var face = brep.Faces[i].DuplicateFace(false);
 
                                 // warn if the face is crossed by the vertical axis through the focal point
                                 var onAxis = IntersectsFocalAxis(face, focalPoint);
@@ -351,7 +352,7 @@ namespace RenreTor.Rh
                                 else
                                 {
                                     // check if we need to split
-                                    var parts = SplitByPlane(face, Plane.WorldZX);
+                                    var parts = SplitByPlane(face, new Plane(focalPoint, Vector3d.ZAxis, Vector3d.XAxis));
 
                                     // split into several parts
                                     if (parts != null && parts.Length > 1)
@@ -460,7 +461,7 @@ namespace RenreTor.Rh
             // translation
             // compute x domain of flow space in radians
             offset = 0.5 - (0.5 * angle / Math.PI);
-            if ((offset > 0) && (offset != 0.5))
+            if (offset > 0)
             {
                 offset = 0.5 - offset;
             }
@@ -491,7 +492,7 @@ namespace RenreTor.Rh
             // translation
             // compute x domain of flow space in radians
             offset = 0.5 - (0.5 * angle / Math.PI);
-            if ((offset > 0) && (offset != 0.5))
+            if (offset > 0)
             {
                 offset = 0.5 - offset;
             }
