@@ -182,6 +182,9 @@ namespace RenreTor.Tests
             var side = Host.Place("Offset Cap").Wire(0, X10).Wire(1, 2.0).Wire(2, false).Wire(3, false).Solve();
             Assert.Equal(24, side.Out<Curve>(0).Single().GetLength(), 9);
             Assert.Empty(side.Messages(GH_RuntimeMessageLevel.Warning));
+            var upright = Host.Place("Offset Cap").Wire(0, new LineCurve(new Point3d(0, 0, 0), new Point3d(0, 0, 10))).Wire(1, 2.0).Wire(3, false).Solve();
+            Assert.Empty(upright.Out(0));
+            Assert.Empty(upright.Messages(GH_RuntimeMessageLevel.Error));
         }
 
         [Fact]
