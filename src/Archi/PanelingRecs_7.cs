@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using a;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-using 촤;
+using RenreTor.Shared;
 
 namespace RenreTor.Archi
 {

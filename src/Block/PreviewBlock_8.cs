@@ -1,6 +1,6 @@
 using RenreTor.Helper.GH;
 using RenreTor.Midi;
-using 촤;
+using RenreTor.Shared;
 
 using Grasshopper;
 using Grasshopper.GUI;

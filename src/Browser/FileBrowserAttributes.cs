@@ -11,7 +11,7 @@ using Rhino.DocObjects;
 using static Rhino.PersistentSettings;
 using RenreTor.GH_Dependency;
 using RenreTor.Helper.GH.Internal;
-using 촤;
+using RenreTor.Shared;
 using static System.IO.File;
 using static System.IO.Path;
 using static System.Math;

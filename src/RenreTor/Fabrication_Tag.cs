@@ -1,6 +1,6 @@
 using Rhino.Geometry;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     class FabricationTag
     {

@@ -3,7 +3,7 @@ using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     static class BrepSorter
     {

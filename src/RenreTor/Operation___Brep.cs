@@ -5,7 +5,7 @@ using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     static class BrepOperations
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using Rhino.Geometry;
 using Rhino;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     static class SurfaceOperations
     {

@@ -70,7 +70,7 @@ namespace RenreTor
             {
                 GH_Path thePath = new GH_Path(i - 1);
 
-                List<Rectangle3d> profiles = 촤.QuadUtil.DivideRectangleRow(getPonts1T, getPonts2T[i - 1], getPonts2T[i], getRectangle);
+                List<Rectangle3d> profiles = RenreTor.Shared.QuadUtil.DivideRectangleRow(getPonts1T, getPonts2T[i - 1], getPonts2T[i], getRectangle);
                 getPlane.AddRange(profiles, thePath);
             }
 
@@ -85,7 +85,7 @@ namespace RenreTor
             Point3d p3 = p22[0];
             Point3d p4 = p22[p22.Count - 1];
 
-            return 촤.QuadUtil.TryCreateRectangle(p1, p2, p3, p4, ref re);
+            return RenreTor.Shared.QuadUtil.TryCreateRectangle(p1, p2, p3, p4, ref re);
         }
 
         protected override System.Drawing.Bitmap Icon => Core.Icons.PanelFromPoints();

@@ -55,7 +55,7 @@ namespace RenreTor
             DA.GetData(1, ref num1);
             DA.GetData(2, ref num2);
 
-            DA.SetDataList(0, 촤.BrepOperations.DivideSurface(surface, num1, num2));
+            DA.SetDataList(0, RenreTor.Shared.BrepOperations.DivideSurface(surface, num1, num2));
         }
 
         protected override System.Drawing.Bitmap Icon => Core.Icons.PanelingSurface();

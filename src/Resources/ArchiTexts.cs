@@ -161,7 +161,7 @@ namespace a
     }
 }
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static partial class 쵣
     {

@@ -1,6 +1,6 @@
 // The start-up notice of the RenreTor curve components: a check for a newer release. No release feed is
 // reachable from this plug-in, so the check never finds one and the notice is never shown.
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static partial class ManagerValidator
     {

@@ -76,7 +76,7 @@ namespace RenreTor.Rh
     }
 }
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static partial class Resources
     {

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     partial class 촱
     {

@@ -5,7 +5,7 @@ using System.Globalization;
 using Rhino.Display;
 using Rhino.Geometry;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     /// <summary>
     /// While shown, draws at each point a dot with its tag in its colour, and around the picked point a

@@ -1,5 +1,5 @@
 // The three axis directions of a voxel cell's edges, and the texts the voxel subdivision writes.
-namespace 촤
+namespace RenreTor.Shared
 {
     /// <summary>The axis an edge of a voxel cell runs along: X, Y or Z.</summary>
     internal enum 쵻

@@ -86,7 +86,7 @@ namespace a
     }
 }
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static partial class Resources
     {

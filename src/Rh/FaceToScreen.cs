@@ -77,8 +77,8 @@ namespace RenreTor.Rh
                     return;
                 }
 
-                촤.쵧.촤();
-                촤.쵧.lg.lf = (long)throttle;
+                RenreTor.Shared.쵧.촤();
+                RenreTor.Shared.쵧.lg.lf = (long)throttle;
 
                 int count = 0;
 
@@ -86,7 +86,7 @@ namespace RenreTor.Rh
                 {
                     if( g.IsReferencedGeometry )
                     {
-                        촤.쵧.lg.촤( g.ReferenceID );
+                        RenreTor.Shared.쵧.lg.촤( g.ReferenceID );
 
                         count++;
                     }
@@ -96,9 +96,9 @@ namespace RenreTor.Rh
             }
             else
             {
-                if( 촤.쵧.lg != null )
+                if( RenreTor.Shared.쵧.lg != null )
                 {
-                    촤.쵧.lg.촠();
+                    RenreTor.Shared.쵧.lg.촠();
                 }
 
                 Message = Resource.MessageIsOff;

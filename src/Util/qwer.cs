@@ -8,7 +8,7 @@ using Rhino.Geometry;
 using Rhino.Runtime;
 using AG = a.ar;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     static internal class GeometryConvert
     {

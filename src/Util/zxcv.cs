@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     static internal class ColorRamp
     {

@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace 촤 {
+namespace RenreTor.Shared {
   public partial class 촱 : GH_Component, ICategoryIndexed {
     public ushort CategoryIndex => 11;
 

@@ -15,7 +15,7 @@ using RenreTor;
 using RenreTor.Helper;
 using RenreTor.Midi;
 using Browser;
-using 촤;
+using RenreTor.Shared;
 
 namespace RenreTor.Example
 {

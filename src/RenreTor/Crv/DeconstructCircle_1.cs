@@ -1,5 +1,5 @@
 using a;
-using 촤;
+using RenreTor.Shared;
 using RenreTor.Midi;
 using Grasshopper.Kernel;
 using Rhino.Geometry;

@@ -58,7 +58,7 @@ namespace RenreTor.Crv // Note the different namespace here.
             Curve curve = null;
             DA.GetData(0, ref curve);
 
-            Polyline targetCurve = 촤.GeometryConvert.ToControlPolygon(curve);
+            Polyline targetCurve = RenreTor.Shared.GeometryConvert.ToControlPolygon(curve);
             bool sm = true;
             DA.GetData(2, ref sm);
 
@@ -68,7 +68,7 @@ namespace RenreTor.Crv // Note the different namespace here.
 
             string runtimeMessage;
             Vector3d vector;
-            if (!촤.GeometryConvert.TryGetDirection(targetCurve, goo, out runtimeMessage, out vector))
+            if (!RenreTor.Shared.GeometryConvert.TryGetDirection(targetCurve, goo, out runtimeMessage, out vector))
             {
                 if (vector.IsZero)
                 {

@@ -80,7 +80,7 @@ namespace RenreTor.Crv // Note the different namespace here.
             List<Brep> ListBrep;
 
 
-            if (촤.GeometryConvert.SplitMeshesAndBreps(geos, out ListMesh, out ListBrep))
+            if (RenreTor.Shared.GeometryConvert.SplitMeshesAndBreps(geos, out ListMesh, out ListBrep))
             {
                 Tools.CurveEditing.ProjectControlPoints(curveList, vec, ListMesh, ListBrep);
                 DA.SetDataList(0, curveList);

@@ -3,7 +3,7 @@ using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 
-using a;using 촤;namespace RenreTor.Meshes
+using a;using RenreTor.Shared;namespace RenreTor.Meshes
 {
     public class TwoRecMesh_8 : GH_Component, ICategoryIndexed
     {
@@ -25,7 +25,7 @@ using a;using 촤;namespace RenreTor.Meshes
                 var pl = TalvaRel.brasaRo.Cast.CastCurveToPolyline(r); var pl2 = TalvaRel.brasaRo.Cast.CastCurveToPolyline(r2);
                 if (null != pl && null != pl2 && pl.Count == pl2.Count)
                 {
-                    DA.SetData(0, 촤.춅.촤(pl, pl2));
+                    DA.SetData(0, RenreTor.Shared.춅.촤(pl, pl2));
                     return;
                 }
 
@@ -33,7 +33,7 @@ using a;using 촤;namespace RenreTor.Meshes
             }
         }
 
-        protected override System.Drawing.Bitmap Icon => 촤.쵣.촠쵒();
+        protected override System.Drawing.Bitmap Icon => RenreTor.Shared.쵣.촠쵒();
         public override Guid ComponentGuid => new Guid(ar.촫쵉());
     }
 }

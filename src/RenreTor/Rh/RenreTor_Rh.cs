@@ -16,7 +16,7 @@ using Rhino.UI;
 using Grasshopper.GUI;
 using RenreTor.Midi;
 
-using 촤;
+using RenreTor.Shared;
 
 namespace RenreTor.Rh
 {
@@ -465,7 +465,7 @@ namespace RenreTor.Rh
 
         #endregion
 
-        protected override System.Drawing.Bitmap Icon => global::촤.Resources.쵚();
+        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.쵚();
         public override Guid ComponentGuid => new Guid(Language.쵕촖());
     }
 
@@ -686,7 +686,7 @@ namespace RenreTor.Rh
 
         #endregion
 
-        protected override System.Drawing.Bitmap Icon => global::촤.Resources.촠춌();
+        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.촠춌();
         public override Guid ComponentGuid => new Guid(Language.쵕쵬());
     }
 
@@ -695,7 +695,7 @@ namespace RenreTor.Rh
         public ushort CategoryIndex => 004;
 
         private double _radius = 30;
-        private readonly 촤.쵐 display;
+        private readonly RenreTor.Shared.쵐 display;
         private readonly MouseCallback_SelectAndTag instance;
         internal Line _mouse = Line.Unset;
 
@@ -713,7 +713,7 @@ namespace RenreTor.Rh
             instance.Enabled = !Locked;
 
             // delegate class
-            display = new 촤.쵐(_radius);
+            display = new RenreTor.Shared.쵐(_radius);
             display.촤(!Locked);
         }
 
@@ -859,13 +859,13 @@ namespace RenreTor.Rh
             ExpireSolution(true);
         }
 
-        protected override System.Drawing.Bitmap Icon => global::촤.Resources.촷();
+        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.촷();
 
         public override Guid ComponentGuid => new Guid(Language.쵕쵇());
     }
 }
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class LibraryItem
     {

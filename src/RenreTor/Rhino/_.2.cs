@@ -5,7 +5,7 @@ using Grasshopper;
 using Grasshopper.Kernel.Data;
 using Rhino.Geometry;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class QuadDivider
     {

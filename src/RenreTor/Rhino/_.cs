@@ -6,7 +6,7 @@ using Grasshopper.Kernel.Data;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static class QuadUtil
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Rhino.Geometry;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static class PolygonUtil
     {

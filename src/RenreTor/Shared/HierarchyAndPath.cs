@@ -8,7 +8,7 @@ using Grasshopper.Kernel.Types;
 using System.Diagnostics;
 using RenreTor.GH_Dependency;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class HierarchyAndPath
     {

@@ -5,7 +5,7 @@ using GH_IO.Serialization;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class MenuCanvas
     {

@@ -3,7 +3,7 @@ using System.Drawing.Drawing2D;
 using Grasshopper.Kernel;
 using RenreTor.GH_Dependency;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class MenuRibbon
     {

@@ -1,7 +1,7 @@
 using System.Drawing;
 using Grasshopper.Kernel;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class SubMenu
     {

@@ -30,14 +30,14 @@ public class BrepBottomTop_1 : Grasshopper.Kernel.GH_Component, ICategoryIndexed
         DA.GetData(0, ref in1);
         if (in1 is not null)
         {
-            촤.BrepSorter.SplitByHeight(in1, out Brep out2, out Brep out1, out Brep out3);
+            RenreTor.Shared.BrepSorter.SplitByHeight(in1, out Brep out2, out Brep out1, out Brep out3);
             DA.SetData(0, out1);
             DA.SetData(1, out2);
             DA.SetData(2, out3);
         }
     }
 
-    protected override Bitmap Icon => 촤.쵣.ig();
+    protected override Bitmap Icon => RenreTor.Shared.쵣.ig();
 
     public override Guid ComponentGuid => new Guid(a.ar.쵱쵇());
 }

@@ -1,5 +1,5 @@
 using Rhino.Geometry;
-using 촤;
+using RenreTor.Shared;
 
 namespace RenreTor.Voxels
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rhino.Geometry;
-using 촤;
+using RenreTor.Shared;
 
 namespace RenreTor.Voxels
 {

@@ -388,8 +388,8 @@ namespace TalvaRel.brileLor
             return Subdivide(
                 lineSideL,
                 lineSideR,
-                촤.Division.ByCount(xCount),
-                촤.Division.ByCount(yCount));
+                RenreTor.Shared.Division.ByCount(xCount),
+                RenreTor.Shared.Division.ByCount(yCount));
         }
 
         public static double GetEdgeAverageLength(int direction, Polyline rec)

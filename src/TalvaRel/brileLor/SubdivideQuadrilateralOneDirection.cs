@@ -31,7 +31,7 @@ namespace TalvaRel.brileLor
         //---------------------------parameters--------------------
         public void SetParameterByCount(int count)
         {
-            divideParameters = 촤.Division.ByCount(count);
+            divideParameters = RenreTor.Shared.Division.ByCount(count);
         }
 
         private double MinLength(){
@@ -53,18 +53,18 @@ namespace TalvaRel.brileLor
         public void SetParameterByDistances(List<double> distances)
         {
             var minLen = MinLength();
-            divideParameters = 촤.Division.ByPattern(distances, minLen);
+            divideParameters = RenreTor.Shared.Division.ByPattern(distances, minLen);
         }
 
         public void SetParameterByDistance(double distance)
         {
             var minLen = MinLength();
-            divideParameters = 촤.Division.ByLength(distance, minLen);
+            divideParameters = RenreTor.Shared.Division.ByLength(distance, minLen);
         }
 
         public void SetParametersByCounts(List<double> parameters)
         {
-            divideParameters = 촤.Division.ByWeights(parameters);
+            divideParameters = RenreTor.Shared.Division.ByWeights(parameters);
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using Grasshopper.Kernel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using 촤;
+using RenreTor.Shared;
 namespace RenreTor.Block
 {
     public class ExistBlockDefinition_5 : Component_AdditionButton, ICategoryIndexed

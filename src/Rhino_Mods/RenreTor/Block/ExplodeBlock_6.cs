@@ -6,7 +6,7 @@ using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using 촤;
+using RenreTor.Shared;
 
 namespace RenreTor.Block
 {

@@ -39,8 +39,8 @@ namespace TalvaRel.torbeRa
             srf.SetDomain(0, new Interval(0, 1));
             srf.SetDomain(1, new Interval(0, 1));
 
-            var uParams = 촤.Division.ByCount(uCount);
-            var vParams = 촤.Division.ByCount(vCount);
+            var uParams = RenreTor.Shared.Division.ByCount(uCount);
+            var vParams = RenreTor.Shared.Division.ByCount(vCount);
 
             return Subdivide(srf, uParams, vParams);
         }
@@ -54,8 +54,8 @@ namespace TalvaRel.torbeRa
             srf.SetDomain(0, new Interval(0, 1));
             srf.SetDomain(1, new Interval(0, 1));
 
-            var uIntervals = 촤.Division.ToIntervals(uParams);
-            var vIntervals = 촤.Division.ToIntervals(vParams);
+            var uIntervals = RenreTor.Shared.Division.ToIntervals(uParams);
+            var vIntervals = RenreTor.Shared.Division.ToIntervals(vParams);
 
             var srfs = new List<Surface>();
             for (int u = 0; u < uIntervals.Count; u++)

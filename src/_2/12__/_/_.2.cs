@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Rhino.Geometry;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static class 쵞
     {

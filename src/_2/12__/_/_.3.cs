@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static class 춀
     {

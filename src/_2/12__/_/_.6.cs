@@ -2,7 +2,7 @@ using Rhino.Geometry;
 using System.Collections.Generic;
 
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal static class 촛
     {

@@ -5,7 +5,7 @@ using Rhino;
 using Rhino.Geometry;
 using Rhino.DocObjects;
 
-namespace 촤
+namespace RenreTor.Shared
 {
     internal class 쵧
     {
