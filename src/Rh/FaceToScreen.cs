@@ -77,8 +77,8 @@ namespace RenreTor.Rh
                     return;
                 }
 
-                RenreTor.Shared.쵧.촤();
-                RenreTor.Shared.쵧.lg.lf = (long)throttle;
+                RenreTor.Shared.FaceToScreenRotator.Begin();
+                RenreTor.Shared.FaceToScreenRotator.Instance.ThrottleMilliseconds = (long)throttle;
 
                 int count = 0;
 
@@ -86,7 +86,7 @@ namespace RenreTor.Rh
                 {
                     if( g.IsReferencedGeometry )
                     {
-                        RenreTor.Shared.쵧.lg.촤( g.ReferenceID );
+                        RenreTor.Shared.FaceToScreenRotator.Instance.AddObject( g.ReferenceID );
 
                         count++;
                     }
@@ -96,9 +96,9 @@ namespace RenreTor.Rh
             }
             else
             {
-                if( RenreTor.Shared.쵧.lg != null )
+                if( RenreTor.Shared.FaceToScreenRotator.Instance != null )
                 {
-                    RenreTor.Shared.쵧.lg.촠();
+                    RenreTor.Shared.FaceToScreenRotator.Instance.Stop();
                 }
 
                 Message = Resource.MessageIsOff;

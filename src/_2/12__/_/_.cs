@@ -7,7 +7,7 @@ using Rhino.DocObjects;
 
 namespace RenreTor.Shared
 {
-    internal class 쵧
+    internal class FaceToScreenRotator
     {
         List<Guid> objectIds;
         List<ObjectAttributes> attributes;
@@ -15,10 +15,10 @@ namespace RenreTor.Shared
         List<Point3d> centers;
         List<GeometryBase> geometries;
         System.Diagnostics.Stopwatch timer;
-        public static 쵧 lg;
-        public long lf = 300;
+        public static FaceToScreenRotator Instance;
+        public long ThrottleMilliseconds = 300;
         Vector3d lastCameraDirection = Vector3d.Unset;
-        private 쵧()
+        private FaceToScreenRotator()
         {
             objectIds = new List<Guid>();
             attributes = new List<ObjectAttributes>();
@@ -28,19 +28,19 @@ namespace RenreTor.Shared
             timer = new System.Diagnostics.Stopwatch();
             DisplayPipeline.PreDrawObjects += OnPreDrawObjects;
         }
-        public static void 촤()
+        public static void Begin()
         {
-            if (lg == null)
+            if (Instance == null)
             {
-                lg = new 쵧();
+                Instance = new FaceToScreenRotator();
             }
-            lg.centers.Clear();
-            lg.directions.Clear();
-            lg.objectIds.Clear();
-            lg.attributes.Clear();
-            lg.geometries.Clear();
+            Instance.centers.Clear();
+            Instance.directions.Clear();
+            Instance.objectIds.Clear();
+            Instance.attributes.Clear();
+            Instance.geometries.Clear();
         }
-        public void 촤(Guid id)
+        public void AddObject(Guid id)
         {
             timer = new System.Diagnostics.Stopwatch();
             timer.Start();
@@ -79,7 +79,7 @@ namespace RenreTor.Shared
                 centers.Add(center);
             }
         }
-        public void 촠()
+        public void Stop()
         {
             timer.Stop();
             DisplayPipeline.PreDrawObjects -= OnPreDrawObjects;
@@ -92,11 +92,11 @@ namespace RenreTor.Shared
             objectIds.Clear();
             attributes.Clear();
             geometries.Clear();
-            lg = null;
+            Instance = null;
         }
         private void OnPreDrawObjects(object sender, DrawEventArgs e)
         {
-            if (timer.ElapsedMilliseconds < lf) { return; }
+            if (timer.ElapsedMilliseconds < ThrottleMilliseconds) { return; }
             timer.Restart();
             if (objectIds.Count > 0 && e.Viewport.CameraDirection != lastCameraDirection)
             {
