@@ -4,9 +4,9 @@ using Rhino.Geometry;
 
 namespace RenreTor.Shared
 {
-    internal static class 쵞
+    internal static class ProjectionUtil
     {
-        public static List<double> 촤(List<Point3d> points, Line line)
+        public static List<double> SplitParametersOnLine(List<Point3d> points, Line line)
         {
             List<double> parameters = new List<double> { 0 };
             foreach (double parameter in points.Select(point => { return line.ClosestParameter(point); }).OrderBy(value => value))
@@ -19,7 +19,7 @@ namespace RenreTor.Shared
             parameters.Add(1.0);
             return parameters;
         }
-        public static Point3d 촤(Point3d point, Polyline[] polylines)
+        public static Point3d ClosestPointOnPolylines(Point3d point, Polyline[] polylines)
         {
             if (polylines.Length == 0)
             {
