@@ -6,9 +6,9 @@ using System.Linq;
 
 namespace RenreTor.Shared
 {
-    internal static class 춀
+    internal static class PointUtil
     {
-        public static List<Point3d> 촤(Point3d start, Point3d end, List<double> parameters)
+        public static List<Point3d> PointsBetween(Point3d start, Point3d end, List<double> parameters)
         {
             List<Point3d> points = new List<Point3d>();
             for (int i = 0; i < parameters.Count; i++)
@@ -19,7 +19,7 @@ namespace RenreTor.Shared
             }
             return points;
         }
-        public static Point3d 촤(IEnumerable<Point3d> points)
+        public static Point3d Average(IEnumerable<Point3d> points)
         {
             Point3d sum = Point3d.Origin;
             int count = points.Count();
@@ -29,7 +29,7 @@ namespace RenreTor.Shared
             }
             return sum / count;
         }
-        public static void 촤(ref List<Point3d> points, double size)
+        public static void MergeInCells(ref List<Point3d> points, double size)
         {
             if (points == null || points.Count == 0)
             {
@@ -39,7 +39,7 @@ namespace RenreTor.Shared
             List<int> keys = new List<int>();
             foreach (Point3d point in points)
             {
-                int key = 촤(point, size);
+                int key = CellKey(point, size);
                 keys.Add(key);
                 if (groups.ContainsKey(key))
                 {
@@ -68,7 +68,7 @@ namespace RenreTor.Shared
                 points[i] = groups[key][0];
             }
         }
-        public static void 촠(ref List<Point3d> points, double size)
+        public static void MergeInRoundedCells(ref List<Point3d> points, double size)
         {
             if (points == null || points.Count == 0)
             {
@@ -78,7 +78,7 @@ namespace RenreTor.Shared
             List<int> keys = new List<int>();
             foreach (Point3d point in points)
             {
-                int key = 촠(point, size);
+                int key = RoundedCellKey(point, size);
                 keys.Add(key);
                 if (groups.ContainsKey(key))
                 {
@@ -107,7 +107,7 @@ namespace RenreTor.Shared
                 points[i] = groups[key][0];
             }
         }
-        public static void 춌(ref List<Point3d> points, double size)
+        public static void RemoveDuplicatesInCells(ref List<Point3d> points, double size)
         {
             if (points == null || points.Count == 0)
             {
@@ -117,7 +117,7 @@ namespace RenreTor.Shared
             List<Point3d> result = new List<Point3d>();
             foreach (Point3d point in points)
             {
-                int key = 촤(point, size * 1.5);
+                int key = CellKey(point, size * 1.5);
                 if (!seen.Contains(key))
                 {
                     result.Add(point);
@@ -126,7 +126,7 @@ namespace RenreTor.Shared
             }
             points = result;
         }
-        public static void 쵱(ref List<Point3d> points, double size)
+        public static void RemoveDuplicatesInRoundedCells(ref List<Point3d> points, double size)
         {
             if (points == null || points.Count == 0)
             {
@@ -136,7 +136,7 @@ namespace RenreTor.Shared
             List<Point3d> result = new List<Point3d>();
             foreach (Point3d point in points)
             {
-                int key = 촠(point, size * 1.5);
+                int key = RoundedCellKey(point, size * 1.5);
                 if (!seen.Contains(key))
                 {
                     result.Add(point);
@@ -145,11 +145,11 @@ namespace RenreTor.Shared
             }
             points = result;
         }
-        public static int 촤(Point3d point, double size)
+        public static int CellKey(Point3d point, double size)
         {
             return string.Format(a.ar.촠쵵(), (int)(point.X / size), (int)(point.Y / size), (int)(point.Z / size)).GetHashCode();
         }
-        public static int 촠(Point3d point, double size)
+        public static int RoundedCellKey(Point3d point, double size)
         {
             return string.Format(a.ar.촠쵵(), (int)(point.X / size + 0.5), (int)(point.Y / size + 0.5), (int)(point.Z / size + 0.5)).GetHashCode();
         }
