@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace RenreTor.Shared
 {
-    internal static class 촛
+    internal static class MeshMeasure
     {
-        public static double 촤(Mesh mesh)
+        public static double TenthOfShortestEdge(Mesh mesh)
         {
             double shortest = double.MaxValue;
             int edgeCount = mesh.TopologyEdges.Count;
@@ -21,7 +21,7 @@ namespace RenreTor.Shared
             }
             return shortest / 10.0;
         }
-        public static double 촤(List<Mesh> meshes)
+        public static double TenthOfShortestEdge(List<Mesh> meshes)
         {
             double shortest = double.MaxValue;
             foreach (Mesh mesh in meshes)
@@ -39,7 +39,7 @@ namespace RenreTor.Shared
             }
             return shortest / 10.0;
         }
-        public static double 촠(Mesh mesh)
+        public static double AverageEdgeLength(Mesh mesh)
         {
             double length = 0.0;
             int edgeCount = mesh.TopologyEdges.Count;
@@ -50,7 +50,7 @@ namespace RenreTor.Shared
             length /= edgeCount;
             return length;
         }
-        public static double 춌(Mesh mesh)
+        public static double Area(Mesh mesh)
         {
             return AreaMassProperties.Compute(mesh).Area;
         }
