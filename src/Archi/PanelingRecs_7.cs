@@ -126,7 +126,7 @@ namespace RenreTor.Archi
                             innerPanel.Transform(move);
                             innerFace.Transform(move);
 
-                            var solid = 춅.촤(new List<Polyline>
+                            var solid = MeshOperations.LoftOriented(new List<Polyline>
                                                 { innerPanel, innerFace, outerFace, outerPanel }, true);
                             solids.Add(solid);
                         }

@@ -25,7 +25,7 @@ using a;using RenreTor.Shared;namespace RenreTor.Meshes
                 var pl = TalvaRel.brasaRo.Cast.CastCurveToPolyline(r); var pl2 = TalvaRel.brasaRo.Cast.CastCurveToPolyline(r2);
                 if (null != pl && null != pl2 && pl.Count == pl2.Count)
                 {
-                    DA.SetData(0, RenreTor.Shared.춅.촤(pl, pl2));
+                    DA.SetData(0, RenreTor.Shared.MeshOperations.CleanStripBetween(pl, pl2));
                     return;
                 }
 

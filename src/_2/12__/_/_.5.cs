@@ -6,18 +6,18 @@ using System.Linq;
 
 namespace RenreTor.Shared
 {
-    internal static class 춅
+    internal static class MeshOperations
     {
-        public static Mesh 촤(Polyline first, Polyline second)
+        public static Mesh CleanStripBetween(Polyline first, Polyline second)
         {
-            Mesh mesh = 촠(first, second);
-            촤(ref mesh, 0.001);
+            Mesh mesh = StripBetween(first, second);
+            RemoveSmallFaces(ref mesh, 0.001);
             mesh.Vertices.CombineIdentical(true, true);
             mesh.Compact();
             mesh.RebuildNormals();
             return mesh;
         }
-        public static void 촤(ref Mesh mesh, double minArea)
+        public static void RemoveSmallFaces(ref Mesh mesh, double minArea)
         {
             MeshFaceList faces = mesh.Faces;
             MeshVertexList vertices = mesh.Vertices;
@@ -58,7 +58,7 @@ namespace RenreTor.Shared
                 mesh.Faces.RemoveAt(smallFaces[i]);
             }
         }
-        public static Mesh 촤(Mesh mesh, float distance, bool solid)
+        public static Mesh Offset(Mesh mesh, float distance, bool solid)
         {
             mesh.Vertices.CombineIdentical(true, true);
             Mesh offset = mesh.DuplicateMesh();
@@ -72,7 +72,7 @@ namespace RenreTor.Shared
                 Polyline[] offsetEdges = offset.GetNakedEdges();
                 for (int i = 0; edges != null && offsetEdges != null && i < offsetEdges.Length; i++)
                 {
-                    Mesh side = 촠(edges[i], offsetEdges[i]);
+                    Mesh side = StripBetween(edges[i], offsetEdges[i]);
                     offset.Append(side);
                 }
                 mesh.Flip(true, true, true);
@@ -87,7 +87,7 @@ namespace RenreTor.Shared
             offset.RebuildNormals();
             return offset;
         }
-        public static Mesh 촤(Polyline polyline)
+        public static Mesh QuadFromPolyline(Polyline polyline)
         {
             if (polyline != null && polyline.Count > 3)
             {
@@ -107,7 +107,7 @@ namespace RenreTor.Shared
             }
             return null;
         }
-        public static Mesh 촤(List<Polyline> polylines, bool closed)
+        public static Mesh LoftOriented(List<Polyline> polylines, bool closed)
         {
             closed = closed && polylines.Count > 2;
             if (closed)
@@ -132,7 +132,7 @@ namespace RenreTor.Shared
             mesh.Unweld(1.0, true);
             return mesh;
         }
-        public static Mesh 촠(List<Polyline> polylines, bool closed)
+        public static Mesh Loft(List<Polyline> polylines, bool closed)
         {
             closed = closed && polylines.Count > 2;
             if (closed)
@@ -155,7 +155,7 @@ namespace RenreTor.Shared
             }
             return mesh;
         }
-        public static Mesh 촠(Polyline first, Polyline second)
+        public static Mesh StripBetween(Polyline first, Polyline second)
         {
             Mesh mesh = new Mesh();
             mesh.Vertices.AddVertices(first);
@@ -168,7 +168,7 @@ namespace RenreTor.Shared
             mesh.RebuildNormals();
             return mesh;
         }
-        public static void 촤(Plane plane, double width, double height, Vector3d extrusion, out Rectangle3d rectangle, out Mesh box)
+        public static void RectangleAndBox(Plane plane, double width, double height, Vector3d extrusion, out Rectangle3d rectangle, out Mesh box)
         {
             rectangle = new Rectangle3d(plane, new Interval(-0.5 * width, 0.5 * width), new Interval(-0.5 * height, 0.5 * height));
             box = null;
@@ -193,7 +193,7 @@ namespace RenreTor.Shared
                 TalvaRel.calreRa.Modify.FlipSolidOrientation(ref box);
             }
         }
-        public static string 촤(Curve curve, Vector3d direction, double thickness, out Mesh mesh)
+        public static string ExtrudeCurve(Curve curve, Vector3d direction, double thickness, out Mesh mesh)
         {
             mesh = null;
             if (direction.Length == 0 || !curve.IsValid)
@@ -221,7 +221,7 @@ namespace RenreTor.Shared
                 p3.Transform(translation);
                 p4.Transform(translation);
                 int count = p1.Count;
-                mesh = 촠(new List<Polyline> { p1, p3, p4, p2 }, true);
+                mesh = Loft(new List<Polyline> { p1, p3, p4, p2 }, true);
                 if (!p1.IsClosed)
                 {
                     mesh.Faces.AddFace(0, count, 2 * count, 3 * count);
@@ -241,14 +241,14 @@ namespace RenreTor.Shared
                 Polyline p1 = path;
                 Polyline p2 = p1.Duplicate();
                 p2.Transform(translation);
-                mesh = 촠(new List<Polyline> { p1, p2 }, false);
+                mesh = Loft(new List<Polyline> { p1, p2 }, false);
                 mesh.Vertices.CombineIdentical(true, true);
                 TalvaRel.calreRa.Modify.FlipSolidOrientation(ref mesh);
                 mesh.Unweld(1.0, true);
             }
             return a.ar.촞();
         }
-        public static Mesh 촤(Polyline polyline, Vector3d direction, bool capped)
+        public static Mesh ExtrudePolyline(Polyline polyline, Vector3d direction, bool capped)
         {
             Polyline profile = polyline.Duplicate();
             if (TalvaRel.brileLor.Evaluate.PolylineZDirection(profile) * direction < 0)
@@ -287,21 +287,21 @@ namespace RenreTor.Shared
             }
             return mesh;
         }
-        public static Mesh 촤(Polyline path, double size)
+        public static Mesh Pipe(Polyline path, double size)
         {
-            return 춌(path, TalvaRel.brileLor.Poly.CreateCircle(size));
+            return Sweep(path, TalvaRel.brileLor.Poly.CreateCircle(size));
         }
-        public static List<Mesh> 촤(List<Polyline> paths, double size)
+        public static List<Mesh> Pipe(List<Polyline> paths, double size)
         {
             Polyline profile = TalvaRel.brileLor.Poly.CreateCircle(size);
             List<Mesh> meshes = new List<Mesh>();
             foreach (Polyline path in paths)
             {
-                meshes.Add(춌(path, profile));
+                meshes.Add(Sweep(path, profile));
             }
             return meshes;
         }
-        public static Mesh 춌(Polyline path, Polyline profile)
+        public static Mesh Sweep(Polyline path, Polyline profile)
         {
             List<Point3d> vertices = new List<Point3d>();
             NurbsCurve curve = Curve.CreateInterpolatedCurve(path.ToArray(), 3).ToNurbsCurve();
