@@ -8,10 +8,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace RenreTor.Shared {
-  public partial class 촱 : GH_Component, ICategoryIndexed {
+  public partial class RoofLines : GH_Component, ICategoryIndexed {
     public ushort CategoryIndex => 11;
 
-    public 촱() : base(ar.쵣촪(), ar.쵣촷(), ar.쵣쵒(), ar.촤(), ar.촠촮()) { }
+    public RoofLines() : base(ar.쵣촪(), ar.쵣촷(), ar.쵣쵒(), ar.촤(), ar.촠촮()) { }
 
     protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager) {
       pManager.AddCurveParameter(ar.촞촣(), ar.촞촣(), ar.촞촣(), GH_ParamAccess.item);
@@ -47,7 +47,7 @@ namespace RenreTor.Shared {
       double tolerance = 0.0;
       DA.GetData(1, ref tolerance);
       Line[][] pairs =
-        촤<Line>(outline.GetSegments()).ToArray();
+        PairWithNext<Line>(outline.GetSegments()).ToArray();
       Line[] bisectors = new Line[pairs.Length];
       for (int i = 0; i < pairs.Length; i++) {
         Line[] pair = pairs[i];
