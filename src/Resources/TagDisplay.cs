@@ -11,19 +11,19 @@ namespace RenreTor.Shared
     /// While shown, draws at each point a dot with its tag in its colour, and around the picked point a
     /// circle of the selection radius, facing the camera.
     /// </summary>
-    internal partial class 쵐
+    internal partial class TagDisplay
     {
-        internal Point3d[] hy = new Point3d[0];
-        internal string[] hz = new string[0];
-        internal string[] ic = new string[0];
-        internal double ia;
-        internal int ib = -1;
+        internal Point3d[] Points = new Point3d[0];
+        internal string[] Tags = new string[0];
+        internal string[] Colours = new string[0];
+        internal double Radius;
+        internal int PickedIndex = -1;
         private bool m_shown;
 
-        internal 쵐(double radius) { ia = radius; }
+        internal TagDisplay(double radius) { Radius = radius; }
 
         /// <summary>Shows or hides the tags.</summary>
-        internal void 촤(bool show)
+        internal void Show(bool show)
         {
             if (show == m_shown) return;
             m_shown = show;
@@ -32,24 +32,24 @@ namespace RenreTor.Shared
         }
 
         /// <summary>Forgets the points, tags and pick.</summary>
-        internal void 촤()
+        internal void Clear()
         {
-            hy = new Point3d[0];
-            hz = new string[0];
-            ic = new string[0];
-            ib = -1;
+            Points = new Point3d[0];
+            Tags = new string[0];
+            Colours = new string[0];
+            PickedIndex = -1;
         }
 
         private void Draw(object sender, DrawEventArgs e)
         {
-            for (int i = 0; i < hy.Length; i++)
+            for (int i = 0; i < Points.Length; i++)
             {
-                string tag = i < hz.Length ? hz[i] : string.Empty;
-                Color colour = ToColour(i < ic.Length ? ic[i] : null);
-                e.Display.DrawDot(hy[i], tag, colour, Color.White);
+                string tag = i < Tags.Length ? Tags[i] : string.Empty;
+                Color colour = ToColour(i < Colours.Length ? Colours[i] : null);
+                e.Display.DrawDot(Points[i], tag, colour, Color.White);
             }
-            if (ib >= 0 && ib < hy.Length && ia > 0)
-                e.Display.DrawCircle(new Circle(new Plane(hy[ib], e.Viewport.CameraDirection), ia), Color.Black);
+            if (PickedIndex >= 0 && PickedIndex < Points.Length && Radius > 0)
+                e.Display.DrawCircle(new Circle(new Plane(Points[PickedIndex], e.Viewport.CameraDirection), Radius), Color.Black);
         }
 
         /// <summary>A colour from "r,g,b", "#rrggbb" or a colour name; dark grey when there is none.</summary>

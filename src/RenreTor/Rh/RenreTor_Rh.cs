@@ -695,7 +695,7 @@ namespace RenreTor.Rh
         public ushort CategoryIndex => 004;
 
         private double _radius = 30;
-        private readonly RenreTor.Shared.쵐 display;
+        private readonly RenreTor.Shared.TagDisplay display;
         private readonly MouseCallback_SelectAndTag instance;
         internal Line _mouse = Line.Unset;
 
@@ -713,14 +713,14 @@ namespace RenreTor.Rh
             instance.Enabled = !Locked;
 
             // delegate class
-            display = new RenreTor.Shared.쵐(_radius);
-            display.촤(!Locked);
+            display = new RenreTor.Shared.TagDisplay(_radius);
+            display.Show(!Locked);
         }
 
         public override void RemovedFromDocument(GH_Document document)
         {
             instance.Enabled = false;
-            display.촤(false);
+            display.Show(false);
         }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -761,7 +761,7 @@ namespace RenreTor.Rh
             {
                 base.Locked = value;
                 instance.Enabled = !base.Locked;
-                display.촤(!base.Locked);
+                display.Show(!base.Locked);
             }
         }
         private void RadiusText_TextChanged(GH_MenuTextBox sender, String text)
@@ -817,10 +817,10 @@ namespace RenreTor.Rh
                 coloured.Add(c);
             }
 
-            display.ic = coloured.ToArray();
-            display.hz = tagged.ToArray();
-            display.hy = points.ToArray();
-            display.ia = _radius;
+            display.Colours = coloured.ToArray();
+            display.Tags = tagged.ToArray();
+            display.Points = points.ToArray();
+            display.Radius = _radius;
 
             if (!_mouse.IsValid) return;
 
@@ -840,7 +840,7 @@ namespace RenreTor.Rh
                     where = counter;
                 }
             }
-            display.ib = where;
+            display.PickedIndex = where;
 
             if (!choose.IsValid) return;
 
@@ -850,7 +850,7 @@ namespace RenreTor.Rh
 
         protected override void BeforeSolveInstance()
         {
-            display.촤();
+            display.Clear();
         }
 
         internal void UpdateMousePointer(System.Drawing.Point system)
