@@ -2,11 +2,11 @@
 namespace RenreTor.Shared
 {
     /// <summary>The axis an edge of a voxel cell runs along: X, Y or Z.</summary>
-    internal enum 쵻
+    internal enum EdgeAxis
     {
-        촤,
-        촠,
-        춌
+        X,
+        Y,
+        Z
     }
 }
 

@@ -5,13 +5,13 @@ namespace RenreTor.Voxels
 {
     internal struct CellEdge
     {
-        public 쵻 Kind { get; private set; }
+        public EdgeAxis Kind { get; private set; }
 
         public CellIndex Start { get; private set; }
 
         public Line Line { get; private set; }
 
-        public CellEdge(CellIndex index, 쵻 kind, Point3d origin, double len) : this()
+        public CellEdge(CellIndex index, EdgeAxis kind, Point3d origin, double len) : this()
         {
             Start = index;
             CellIndex end = index.Step(kind);

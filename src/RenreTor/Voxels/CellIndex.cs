@@ -20,15 +20,15 @@ namespace RenreTor.Voxels
 
         public int[] Values => new[] { X, Y, Z };
 
-        public CellIndex Step(쵻 kind)
+        public CellIndex Step(EdgeAxis kind)
         {
             switch (kind)
             {
-                case 쵻.촤:
+                case EdgeAxis.X:
                     return new CellIndex(X + 1, Y, Z);
-                case 쵻.촠:
+                case EdgeAxis.Y:
                     return new CellIndex(X, Y + 1, Z);
-                case 쵻.춌:
+                case EdgeAxis.Z:
                     return new CellIndex(X, Y, Z + 1);
                 default:
                     return this;

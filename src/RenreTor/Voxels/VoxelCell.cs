@@ -40,9 +40,9 @@ namespace RenreTor.Voxels
             _length = length;
             Edges = new[]
             {
-                new CellEdge(index, 쵻.촤, origin, length),
-                new CellEdge(index, 쵻.촠, origin, length),
-                new CellEdge(index, 쵻.춌, origin, length)
+                new CellEdge(index, EdgeAxis.X, origin, length),
+                new CellEdge(index, EdgeAxis.Y, origin, length),
+                new CellEdge(index, EdgeAxis.Z, origin, length)
             };
             Reset();
         }
@@ -146,22 +146,22 @@ namespace RenreTor.Voxels
             return Neighbors().Select(it => it.GetBoundingBox()).ToArray();
         }
 
-        public VoxelCell[] CellsAroundEdge(쵻 kind)
+        public VoxelCell[] CellsAroundEdge(EdgeAxis kind)
         {
             var cells = new[] { this, null, null, null };
             switch (kind)
             {
-                case 쵻.촤:
+                case EdgeAxis.X:
                     cells[1] = _down;
                     cells[2] = _front;
                     cells[3] = _downFront;
                     return cells;
-                case 쵻.촠:
+                case EdgeAxis.Y:
                     cells[1] = _down;
                     cells[2] = _downLeft;
                     cells[3] = _left;
                     return cells;
-                case 쵻.춌:
+                case EdgeAxis.Z:
                     cells[1] = _left;
                     cells[2] = _front;
                     cells[3] = _leftFront;
