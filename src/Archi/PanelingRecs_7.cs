@@ -190,7 +190,7 @@ namespace RenreTor.Archi
         {
             get
             {
-                return 쵣.춊();
+                return ComponentIcons.PanelingRecs();
             }
         }
 

@@ -163,8 +163,8 @@ namespace a
 
 namespace RenreTor.Shared
 {
-    internal static partial class 쵣
+    internal static partial class ComponentIcons
     {
-        internal static Bitmap 춊() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap PanelingRecs() => RenreTor.IconPlaceholder.Blank();
     }
 }

@@ -137,9 +137,9 @@ namespace a
 
 namespace RenreTor.Shared
 {
-    internal static partial class 쵣
+    internal static partial class ComponentIcons
     {
-        internal static Bitmap 촠쵒() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap TwoRecMesh() => RenreTor.IconPlaceholder.Blank();
     }
 }
 

@@ -80,8 +80,8 @@ namespace RenreTor.Shared
 {
     internal static partial class Resources
     {
-        internal static Bitmap 쵚() => RenreTor.IconPlaceholder.Blank();
-        internal static Bitmap 촠춌() => RenreTor.IconPlaceholder.Blank();
-        internal static Bitmap 촷() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap ScatterFromLib() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap ScreenSlider() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap SelectAndTag() => RenreTor.IconPlaceholder.Blank();
     }
 }

@@ -85,9 +85,9 @@ namespace a
 
 namespace RenreTor.Shared
 {
-    internal static partial class 쵣
+    internal static partial class ComponentIcons
     {
-        internal static Bitmap ig() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap BrepBottomTop() => RenreTor.IconPlaceholder.Blank();
     }
 }
 

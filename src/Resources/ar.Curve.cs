@@ -98,8 +98,8 @@ namespace RenreTor.Shared
         internal static Bitmap Line() => RenreTor.IconPlaceholder.Blank();
     }
 
-    internal static partial class 쵣
+    internal static partial class ComponentIcons
     {
-        internal static Bitmap 촠쵞() => RenreTor.IconPlaceholder.Blank();
+        internal static Bitmap RoofLines() => RenreTor.IconPlaceholder.Blank();
     }
 }

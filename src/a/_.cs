@@ -118,7 +118,7 @@ namespace RenreTor.Shared {
       return result;
     }
 
-    protected override System.Drawing.Bitmap Icon => 쵣.촠쵞();
+    protected override System.Drawing.Bitmap Icon => ComponentIcons.RoofLines();
 
     public override Guid ComponentGuid => new Guid(ar.쵣춇());
   }

@@ -33,7 +33,7 @@ using a;using RenreTor.Shared;namespace RenreTor.Meshes
             }
         }
 
-        protected override System.Drawing.Bitmap Icon => RenreTor.Shared.쵣.촠쵒();
+        protected override System.Drawing.Bitmap Icon => RenreTor.Shared.ComponentIcons.TwoRecMesh();
         public override Guid ComponentGuid => new Guid(ar.촫쵉());
     }
 }

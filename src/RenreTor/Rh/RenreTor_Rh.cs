@@ -465,7 +465,7 @@ namespace RenreTor.Rh
 
         #endregion
 
-        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.쵚();
+        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.ScatterFromLib();
         public override Guid ComponentGuid => new Guid(Language.쵕촖());
     }
 
@@ -686,7 +686,7 @@ namespace RenreTor.Rh
 
         #endregion
 
-        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.촠춌();
+        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.ScreenSlider();
         public override Guid ComponentGuid => new Guid(Language.쵕쵬());
     }
 
@@ -859,7 +859,7 @@ namespace RenreTor.Rh
             ExpireSolution(true);
         }
 
-        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.촷();
+        protected override System.Drawing.Bitmap Icon => global::RenreTor.Shared.Resources.SelectAndTag();
 
         public override Guid ComponentGuid => new Guid(Language.쵕쵇());
     }

@@ -37,7 +37,7 @@ public class BrepBottomTop_1 : Grasshopper.Kernel.GH_Component, ICategoryIndexed
         }
     }
 
-    protected override Bitmap Icon => RenreTor.Shared.쵣.ig();
+    protected override Bitmap Icon => RenreTor.Shared.ComponentIcons.BrepBottomTop();
 
     public override Guid ComponentGuid => new Guid(a.ar.쵱쵇());
 }
