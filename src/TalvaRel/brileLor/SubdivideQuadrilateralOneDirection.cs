@@ -13,7 +13,7 @@ namespace TalvaRel.brileLor
     /// </summary>
     public class SubdivideQuadrilateralOneDirection
     {
-        private readonly Point3d[] vg;
+        private readonly Point3d[] corners;
         public List<double> divideParameters;
         public bool parallel = false;
         public bool subdivide01 = true;
@@ -21,11 +21,11 @@ namespace TalvaRel.brileLor
         public SubdivideQuadrilateralOneDirection(Polyline pl)
         {
             if (pl.Count < 4) return;
-            vg = new[] { pl[0], pl[1], pl[2], pl[3] };
+            corners = new[] { pl[0], pl[1], pl[2], pl[3] };
         }
         public SubdivideQuadrilateralOneDirection(Point3d pt0, Point3d pt1, Point3d pt2, Point3d pt3)
         {
-            vg = new[] { pt0, pt1, pt2, pt3 };
+            corners = new[] { pt0, pt1, pt2, pt3 };
         }
 
         //---------------------------parameters--------------------
@@ -37,14 +37,14 @@ namespace TalvaRel.brileLor
         private double MinLength(){
             if (subdivide01)
             {
-                var length01 = vg[0].DistanceTo(vg[1]);
-                var length23 = vg[2].DistanceTo(vg[3]);
+                var length01 = corners[0].DistanceTo(corners[1]);
+                var length23 = corners[2].DistanceTo(corners[3]);
                 return Math.Min(length01, length23);
             }
             else
             {
-                var length30 = vg[0].DistanceTo(vg[3]);
-                var length12 = vg[2].DistanceTo(vg[1]);
+                var length30 = corners[0].DistanceTo(corners[3]);
+                var length12 = corners[2].DistanceTo(corners[1]);
                 return Math.Min(length30, length12);
 
             }
@@ -79,17 +79,17 @@ namespace TalvaRel.brileLor
             Point3d l0, l1, l2, l3;
             if (subdivide01)
             {
-                l0 = vg[0];
-                l1 = vg[1];
-                l2 = vg[3];
-                l3 = vg[2];
+                l0 = corners[0];
+                l1 = corners[1];
+                l2 = corners[3];
+                l3 = corners[2];
             }
             else
             {
-                l0 = vg[0];
-                l1 = vg[3];
-                l2 = vg[1];
-                l3 = vg[2];
+                l0 = corners[0];
+                l1 = corners[3];
+                l2 = corners[1];
+                l3 = corners[2];
             }
 
             List<Point3d> pl23L;
