@@ -31,6 +31,7 @@ namespace RenreTor.Block
         internal const string UnableFindBlockDefinition = "No block definition named ";
         internal const string ErrorType_InstanceReference = "The input is not a block instance.";
         internal const string ErrorType_InstanceDefinition = "The input is not a block definition.";
+        internal const string DefinitionNotInDocument = "Block definition not found in the active document.";
 
         internal static partial class Block
         {

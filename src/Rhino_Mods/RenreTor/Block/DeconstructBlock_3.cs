@@ -50,7 +50,7 @@ namespace RenreTor.Block
             var insDefinition = RhinoDoc.ActiveDoc.InstanceDefinitions.FindId(index);
             if (insDefinition is null)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Block definition not found in the active document.");
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Hints.DefinitionNotInDocument);
                 return;
             }
             DA.SetData(0, insDefinition);
