@@ -5,5 +5,6 @@ namespace TalvaRel.Lang
     {
         internal static string ok => "OK";
         internal static string intersection => "The offset crosses itself; only its first piece is kept.";
+        internal static string failed => "Offset failed";
     }
 }

@@ -230,11 +230,11 @@ namespace TalvaRel.brileLor
                 {
                     //3.3 双边Offset,分两次进行偏移
                     Curve[] curves = curve.Offset(plane, distance, tol, CurveOffsetCornerStyle.Sharp);
-                    if (curves == null || curves.Length == 0) { info = "Offset failed"; return null; }
+                    if (curves == null || curves.Length == 0) { info = Lang.Reminder.failed; return null; }
                     if (curves.Length > 1) info = Lang.Reminder.intersection;
                     Curve curve1 = curves[0];
                     curves = curve.Offset(plane, -distance, tol, CurveOffsetCornerStyle.Sharp);
-                    if (curves == null || curves.Length == 0) { info = "Offset failed"; return null; }
+                    if (curves == null || curves.Length == 0) { info = Lang.Reminder.failed; return null; }
                     if (curves.Length > 1) info = Lang.Reminder.intersection;
                     Curve curve2 = curves[0];
                     if (curve.IsClosed)
@@ -246,7 +246,7 @@ namespace TalvaRel.brileLor
                 {
                     //3.4 单边Offset
                     Curve[] curves = curve.Offset(plane, distance, tol, CurveOffsetCornerStyle.Sharp);
-                    if (curves == null || curves.Length == 0) { info = "Offset failed"; return null; }
+                    if (curves == null || curves.Length == 0) { info = Lang.Reminder.failed; return null; }
                     if (curves.Length > 1) info = Lang.Reminder.intersection;
                     Curve curve2 = curves[0];
                     if (curve.IsClosed)
