@@ -85,8 +85,8 @@ namespace RenreTor
             {
                 if (clear == true && boids != null)
                 {
-                    boids = new Flock(boundingBox, boidCount);
                     mthread.Stop();
+                    boids = new Flock(boundingBox, boidCount);
                     return;
                 }
 

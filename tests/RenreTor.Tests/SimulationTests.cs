@@ -111,12 +111,11 @@ namespace RenreTor.Tests
                 c.Set(1, true);
                 doc.NewSolution(false);
 
-                // Reset while running: a new flock in the given box, and the run stops (a step
-                // under way when it stops may still move the birds once)
+                // Reset while running: the run stops, then a new flock is made in the given box,
+                // which no step of the old run moves
                 c.Wire(2, new Box(new BoundingBox(10, 10, 10, 20, 20, 20))).Set(0, true);
                 doc.RunScheduledSolution();
                 Assert.False(doc.SolutionScheduled);
-                System.Threading.Thread.Sleep(200);
                 RhinoDoc.ActiveDoc.Views.Redraw();
                 Point3d[] reset = Birds();
                 Assert.True(Inside(reset, 9, 21));

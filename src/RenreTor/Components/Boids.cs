@@ -92,8 +92,8 @@ namespace RenreTor.Fun
             {
                 if (reset)
                 {
-                    boidsAgents = new Crowd(bBox, num);
                     multiThread.Stop();
+                    boidsAgents = new Crowd(bBox, num);
                 }
                 else
                 {

@@ -100,8 +100,8 @@ namespace TalvaRel.Fun
             {
                 if (inReset && boids != null)
                 {
-                    boids = new BoidsSet(inBoxBound, inBoidsNum);
                     m_multithread.Stop();
+                    boids = new BoidsSet(inBoxBound, inBoidsNum);
                 }
                 else
                 {

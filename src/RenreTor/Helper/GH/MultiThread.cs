@@ -90,6 +90,9 @@ namespace RenreTor.Helper.GH {
             if ((this.idle == false)) {
                 this.idle = true;
                 this.finished = true;
+                while ((Thread.VolatileRead(ref this.activeThreads) > 0)) {
+                    Thread.Sleep(this.loopPause);
+                }
             }
         }
         
