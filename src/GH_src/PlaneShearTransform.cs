@@ -58,7 +58,7 @@ namespace TalvaRel
             DA.GetData(3, ref _Tar_Pla_Local);
             DA.GetData(4, ref _Tar_Pt_Local);
 
-            if (_Sou_Pla_Local.IsValid && _Sou_Pt_Local.IsValid && _Tar_Pla_Local.IsValid && _Tar_Pt_Local.IsValid)
+            if (_Sou_Pla_Local.IsValid && _Sou_Pt_Local.IsValid && _Tar_Pla_Local.IsValid && _Tar_Pt_Local.IsValid && _Sou_Pla_Local.DistanceTo(_Sou_Pt_Local) != 0)
             {
                 //OPTIONAL
                 // If you need to scale then input this, one point on your Plane and one on your target Plane

@@ -63,7 +63,7 @@ pManager.AddGeometryParameter(Strings.GeometryLabel(), Strings.GeometryLabel(), 
             DA.GetData(3, ref dest);
             DA.GetData(4, ref point3d2);
 
-            if (src.IsValid && point3d1.IsValid && dest.IsValid && point3d2.IsValid)
+            if (src.IsValid && point3d1.IsValid && dest.IsValid && point3d2.IsValid && src.DistanceTo(point3d1) != 0)
             {
                 Point3d point3d3 = Point3d.Unset;
                 Point3d point3d4 = Point3d.Unset;

@@ -118,6 +118,9 @@ namespace RenreTor.Tests
                 .Wire(3, to).Wire(4, P(11, 0, 1)).Wire(5, P(14, 3, 0)).Solve();
             Near(P(18, 9, 4), (Transform)scaled.Out(0).Single() * P(2, 3, 4));
             Assert.Empty(scaled.Out(1));
+
+            // a source point on the source plane gives no height to shear by: no transform
+            Assert.Empty(Host.Place("Plane Shear Transform").Wire(0, Plane.WorldXY).Wire(1, P(1, 1, 0)).Wire(3, to).Wire(4, P(11, 0, 1)).Solve().Out(0));
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace RenreTor.Trans
                 DA.GetData(3, ref PlaneTo);
                 DA.GetData(4, ref InPlaneToPointTo);
 
-                if (PlaneFrom.IsValid && InPlaneFromPointFrom.IsValid && PlaneTo.IsValid && InPlaneToPointTo.IsValid)
+                if (PlaneFrom.IsValid && InPlaneFromPointFrom.IsValid && PlaneTo.IsValid && InPlaneToPointTo.IsValid && PlaneFrom.DistanceTo(InPlaneFromPointFrom) != 0)
                 {
                     Point3d PtTargetPlaneTo = Point3d.Unset;
                     Point3d InPlaneToPointTarget = Point3d.Unset;
