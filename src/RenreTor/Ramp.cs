@@ -145,7 +145,7 @@ namespace RenreTor
 
                     var transform = Transform.PlanarProjection(rampPlane);
 
-                    foreach (var stc in stairCurves)
+                    foreach (var stc in stairCurves.Select(c => c.DuplicateCurve()))
                     {
                         stc.Transform(transform);
                         stairOutlines.Add(Surface.CreateExtrusion(stc, new Vector3d(0, 0, 2 * rampHeight)).ToBrep());

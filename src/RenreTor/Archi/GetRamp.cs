@@ -122,7 +122,7 @@ namespace RenreTor.Archi
                             {
                                 List<Brep> brepList1 = new List<Brep>();
                                 Transform transform = Transform.PlanarProjection(worldXy);
-                                foreach (Curve curve3 in curveList1)
+                                foreach (Curve curve3 in curveList1.Select(x => x.DuplicateCurve()))
                                 {
                                     curve3.Transform(transform);
                                     brepList1.Add(Surface.CreateExtrusion(curve3, new Vector3d(0.0, 0.0, 2.0 * num1)).ToBrep());

@@ -161,7 +161,7 @@ namespace TalvaRel
 				{
 					var temp = new List<Brep>();
 					var trans = Rhino.Geometry.Transform.PlanarProjection(pl);
-					foreach (var crv in Railouter)
+					foreach (var crv in Railouter.Select(c => c.DuplicateCurve()))
 					{
 						crv.Transform(trans);
 						temp.Add(Surface.CreateExtrusion(crv, new Vector3d(0,0,2*thickness)).ToBrep());
