@@ -90,6 +90,7 @@ namespace TalvaRel
 
                 var list = new List<GeometryBase>();
                 DA.GetDataList(6, list);
+                list = list.ConvertAll(ele => ele?.Duplicate());
                 if (list.Count > 0)
                 {
                     foreach (var ele in list) if (ele != null) ele.Transform(_Xform_Local);

@@ -101,6 +101,7 @@ pManager.AddGeometryParameter(Strings.GeometryLabel(), Strings.GeometryLabel(), 
 
                 var geometries = new List<GeometryBase>();
                 DA.GetDataList(6, geometries);
+                geometries = geometries.ConvertAll(g => g?.Duplicate());
                 if (geometries.Count > 0)
                 {
                     foreach (var g in geometries)

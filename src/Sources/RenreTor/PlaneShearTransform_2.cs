@@ -95,6 +95,7 @@ namespace RenreTor.Trans
                     DA.SetData(0, shearTransform);
                     var geometryListFrom = new List<GeometryBase>();
                     DA.GetDataList(6, geometryListFrom);
+                    geometryListFrom = geometryListFrom.ConvertAll(geo => geo?.Duplicate());
                     if (geometryListFrom.Count > 0)
                     {
                         foreach (var geo in geometryListFrom)
