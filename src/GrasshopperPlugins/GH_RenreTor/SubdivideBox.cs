@@ -67,7 +67,7 @@ namespace RenreTor.Subdivide
                 box.AddChildren(x1, x2, x3, x4, x5, x6);
                 box.AddLowerChildren(x7, x8, x9, x10);
                 box.AddMiddleChildren(x11, x12, x13, x14);
-                box.AddChildren(x15, x16, x17, x18);
+                box.AddUpperChildren(x15, x16, x17, x18);
             }
 
             return true;
